@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class LoadDefenseMultiplayer : Photon.MonoBehaviour
+{
+	void Start()
+    {
+        SystemDefenseOnline.isFlagDisconnect = true;
+        PhotonNetwork.LoadLevel("GameDefenseMultiplayer");
+	}
+}
