@@ -1,0 +1,218 @@
+// Stand-in for the Spine runtime (spine-csharp): skeleton, slots, skins, attachments and atlases as plain data,
+// and an AnimationState that plays placeholder-length animations (no skeleton data ships) and raises Complete.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+namespace Spine
+{
+    public class Skeleton
+    {
+        readonly Dictionary<string, Slot> slots = new Dictionary<string, Slot>();
+        public float r = 1, g = 1, b = 1, a = 1;
+        public bool flipX;
+        public Skin Skin { get; set; }
+
+        /// <summary>The slot of that name, made on first request since no skeleton data lists the slots.</summary>
+        public Slot FindSlot(string slotName)
+        {
+            if (!slots.TryGetValue(slotName, out var slot)) slots[slotName] = slot = new Slot(slotName);
+            return slot;
+        }
+
+        public void SetSkin(string skinName) => Skin = new Skin(skinName);
+    }
+
+    public class Skin
+    {
+        public string Name { get; }
+        public Skin(string name) { Name = name; }
+    }
+
+    public class Slot
+    {
+        public float r = 1, g = 1, b = 1, a = 1;
+        public string Name { get; }
+        public Attachment Attachment { get; set; }
+        public Slot(string name) { Name = name; }
+        public override string ToString() => Name;
+    }
+
+    public abstract class Attachment
+    {
+        public string Name { get; }
+        protected Attachment(string name) { Name = name; }
+        public override string ToString() => Name;
+    }
+
+    public class RegionAttachment : Attachment
+    {
+        public float Width { get; set; }
+        public float Height { get; set; }
+        public float RegionOriginalWidth { get; set; }
+        public float RegionOriginalHeight { get; set; }
+        public RegionAttachment(string name) : base(name) { }
+        public void UpdateOffset() { }
+    }
+
+    public class Atlas
+    {
+        readonly Dictionary<string, AtlasRegion> regions = new Dictionary<string, AtlasRegion>();
+
+        /// <summary>The region of that name, made on first request since no atlas data ships.</summary>
+        public AtlasRegion FindRegion(string name)
+        {
+            if (!regions.TryGetValue(name, out var region)) regions[name] = region = new AtlasRegion { name = name };
+            return region;
+        }
+    }
+
+    public class AtlasRegion
+    {
+        public string name;
+        public int width, height, originalWidth, originalHeight;
+    }
+
+    public class AtlasAttachmentLoader
+    {
+        readonly Atlas[] atlases;
+        public AtlasAttachmentLoader(params Atlas[] atlasArray) { atlases = atlasArray; }
+
+        public RegionAttachment NewRegionAttachment(Skin skin, string name, string path)
+        {
+            AtlasRegion region = atlases[0].FindRegion(path);
+            return new RegionAttachment(name)
+            {
+                Width = region.width,
+                Height = region.height,
+                RegionOriginalWidth = region.originalWidth,
+                RegionOriginalHeight = region.originalHeight,
+            };
+        }
+    }
+
+    public class Animation
+    {
+        /// <summary>The length of every animation: no skeleton data ships, so all share this placeholder.</summary>
+        public static float PlaceholderDuration = 1f;
+
+        static Animation() { EngineLoop.Resetting += () => PlaceholderDuration = 1f; }
+
+        public string name;
+        public float duration;
+        public Animation(string name) { this.name = name; duration = PlaceholderDuration; }
+        public string Name => name;
+    }
+
+    public class TrackEntry
+    {
+        public Animation animation;
+        internal float trackTime, delay;
+        internal int completed;
+        public Animation Animation => animation;
+        public int TrackIndex { get; internal set; }
+        public bool Loop { get; internal set; }
+        public float TrackTime => trackTime;
+        public override string ToString() => animation.name;
+    }
+
+    public class EventData
+    {
+        public string name;
+        public EventData(string name) { this.name = name; }
+        public string Name => name;
+        public override string ToString() => name;
+    }
+
+    public class Event
+    {
+        public EventData Data { get; }
+        public Event(float time, EventData data) { Data = data; }
+        public override string ToString() => Data.Name;
+    }
+
+    public class AnimationState
+    {
+        public delegate void TrackEntryDelegate(TrackEntry trackEntry);
+        public delegate void TrackEntryEventDelegate(TrackEntry trackEntry, Spine.Event e);
+
+        public event TrackEntryDelegate Complete;
+        public event TrackEntryEventDelegate Event;
+
+        readonly SortedDictionary<int, TrackEntry> tracks = new SortedDictionary<int, TrackEntry>();
+        readonly List<TrackEntry> queue = new List<TrackEntry>();
+
+        public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
+        {
+            queue.RemoveAll(e => e.TrackIndex == trackIndex);
+            var entry = new TrackEntry { animation = new Animation(animationName), TrackIndex = trackIndex, Loop = loop };
+            tracks[trackIndex] = entry;
+            return entry;
+        }
+
+        /// <summary>Queues an animation after the track's last one: it starts delay seconds after that one
+        /// starts, or, for delay &lt;= 0, at that one's end plus delay. On an empty track it starts at once.</summary>
+        public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
+        {
+            TrackEntry last = queue.LastOrDefault(e => e.TrackIndex == trackIndex) ?? GetCurrent(trackIndex);
+            if (last == null) return SetAnimation(trackIndex, animationName, loop);
+            var entry = new TrackEntry { animation = new Animation(animationName), TrackIndex = trackIndex, Loop = loop };
+            entry.delay = delay <= 0 ? Math.Max(0, last.animation.duration + delay) : delay;
+            queue.Add(entry);
+            return entry;
+        }
+
+        public TrackEntry GetCurrent(int trackIndex) => tracks.TryGetValue(trackIndex, out var e) ? e : null;
+
+        public void ClearTrack(int trackIndex)
+        {
+            tracks.Remove(trackIndex);
+            queue.RemoveAll(e => e.TrackIndex == trackIndex);
+        }
+
+        /// <summary>Advances every track by delta seconds: raises Complete when an animation's duration has
+        /// passed (each loop for a looping one), then starts the track's queued animation when due.</summary>
+        public void Update(float delta)
+        {
+            foreach (int track in tracks.Keys.ToArray())
+            {
+                TrackEntry entry = tracks[track];
+                entry.trackTime += delta;
+                float d = entry.animation.duration;
+                while (GetCurrent(track) == entry && entry.trackTime >= d * (entry.completed + 1)
+                    && (entry.completed == 0 || entry.Loop && d > 0))
+                {
+                    entry.completed++;
+                    if (Complete != null)
+                        foreach (TrackEntryDelegate h in Complete.GetInvocationList())
+                            Call(() => h(entry));
+                }
+                TrackEntry next = queue.FirstOrDefault(e => e.TrackIndex == track);
+                if (GetCurrent(track) == entry && next != null && entry.trackTime >= next.delay)
+                {
+                    queue.Remove(next);
+                    next.trackTime = entry.trackTime - next.delay;
+                    tracks[track] = next;
+                }
+            }
+        }
+
+        /// <summary>Host's part: raises the Event event for the named animation event (it would come from the
+        /// skeleton data, which does not ship), with the current entry of the lowest playing track.</summary>
+        public void RaiseEvent(string eventName)
+        {
+            TrackEntry entry = tracks.Values.FirstOrDefault();
+            var e = new Spine.Event(entry?.trackTime ?? 0, new EventData(eventName));
+            if (Event != null)
+                foreach (TrackEntryEventDelegate h in Event.GetInvocationList())
+                    Call(() => h(entry, e));
+        }
+
+        static void Call(Action handler)
+        {
+            try { handler(); }
+            catch (Exception ex) { EngineLoop.Report(ex); }
+        }
+    }
+}
