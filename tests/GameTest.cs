@@ -1,6 +1,10 @@
 // Each test plays the host: a fresh engine, first-run GameManager values, and its own save and server folders.
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -21,12 +25,42 @@ public abstract class GameTest : IDisposable
         Environment.SetEnvironmentVariable("STICKMAN_USER_ID", null);
         Debug.Silent = true;
         Game.Output = null;
-        ResetStatics(typeof(GameManager));
+        RestoreStatics();
         Game.Reset();
     }
 
-    /// <summary>Runs a static class's field initializers again: the values of a fresh start of the program.</summary>
-    protected static void ResetStatics(Type type) => type.TypeInitializer.Invoke(null, null);
+    /// <summary>Static state of the game's classes as a fresh start of the program has it (GameManager's first-run
+    /// defaults), taken before any test runs.</summary>
+    static readonly Dictionary<FieldInfo, object> firstValues = new[] { typeof(GameManager), typeof(SaveGameController) }
+        .SelectMany(t => t.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static))
+        .Where(f => !f.IsLiteral && !f.IsInitOnly).ToDictionary(f => f, f => Copy(f.GetValue(null)));
+
+    static void RestoreStatics()
+    {
+        foreach (var p in firstValues) p.Key.SetValue(null, Copy(p.Value));
+    }
+
+    static object Copy(object value)
+    {
+        if (value is Array a)
+        {
+            var copy = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
+            for (int i = 0; i < a.Length; i++) copy.SetValue(Copy(a.GetValue(i)), i);
+            return copy;
+        }
+        return value is IList l ? Activator.CreateInstance(l.GetType(), l) : value;
+    }
+
+    /// <summary>A restart of the program: statics and objects as new; only the save folder stays.</summary>
+    protected static void Restart()
+    {
+        RestoreStatics();
+        Game.Reset();
+    }
+
+    /// <summary>Builds objects as a scene would hold them, from the host's scene format (each child of the
+    /// top line is a root object).</summary>
+    protected static GameObject[] Scene(string text) => PrefabFile.LoadScene(text, "Test");
 
     protected static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
 

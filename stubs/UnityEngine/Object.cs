@@ -70,7 +70,6 @@ namespace UnityEngine
         void Attach(Component c)
         {
             c.gameObject = this;
-            c.name = null;
             components.Add(c);
         }
 
