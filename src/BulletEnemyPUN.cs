@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BulletEnemyPUN : Photon.MonoBehaviour
+{
+    public int damageBullet;
+    public GameObject _tar;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Skill2Scythe : MonoBehaviour
+{
+    public int damage;
+}

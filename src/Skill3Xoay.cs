@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Skill3Xoay : MonoBehaviour
+{
+    public int indexXoay;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SkillLongSword : MonoBehaviour
+{
+    public void ChayStart(int dmg) { }
+}

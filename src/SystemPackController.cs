@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SystemPackController : MonoBehaviour
+{
+    public void ShowPackIndex(int packIndex) { }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TextmeshBlood : MonoBehaviour
+{
+    public int blood;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TutorialController : MonoBehaviour
+{
+    public GameObject _target;
+}

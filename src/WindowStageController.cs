@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class WindowStageController : MonoBehaviour
+{
+    public int idWindow;
+}
