@@ -6,6 +6,14 @@ namespace Spine.Unity.Modules
     {
         public int colliderLayer;
         public bool isLeft;
-        public void Apply() { }
+        public float explosionForce = 600;
+
+        public void Apply()
+        {
+            GameObject ragdoll = new GameObject(name + " Ragdoll");
+            ragdoll.layer = colliderLayer;
+            ragdoll.transform.SetParent(transform, false);
+            ragdoll.AddComponent<Rigidbody2D>().AddForce(new Vector2(isLeft ? -explosionForce : explosionForce, explosionForce));
+        }
     }
 }
