@@ -21,7 +21,8 @@ public class ShopTests : GameTest
         Buttons($"/Shop/{name}", "B", n, click, "      ") + Buttons($"/Shop/{name}", "U", n, "OnclickUpgrade", "      ");
 
     static string Players(string name, int n) => $"    {name}\n" +
-        string.Concat(Enumerable.Range(0, n).Select(i => $"      P{i}\n        +SkeletonAnimation\n        +EquipmentClothes\n"));
+        string.Concat(Enumerable.Range(0, n).Select(i => $"      P{i}\n        +SkeletonAnimation\n        +EquipmentClothes\n" +
+            "          attachments = [" + string.Join(", ", Enumerable.Range(0, 8).Select(k => "{slot1 = slot" + k + "}")) + "]\n"));
 
     // The hub's objects that the shops use, as the Shop scene holds them.
     static readonly string HubScene = "Hub\n  Audio\n    +AudioController\n" +
@@ -196,7 +197,6 @@ public class ShopTests : GameTest
         var shop = Hub();
         var skins = shop.systemShopAll[2].GetComponent<ShopSkinController>();
         var clothes = skins.playerWp[0].GetComponent<EquipmentClothes>();
-        clothes.attachments = Enumerable.Range(0, 8).Select(i => new EquipmentClothes.SlotRegionPair { slot1 = "slot" + i }).ToArray();
         Tap(shop.btnShopAll[2]);
         var skeleton = clothes.GetComponent<SkeletonRenderer>().Skeleton;
         Assert.Equal("Clothes/1Iron/Iron_Head", skeleton.FindSlot("slot0").Attachment.Name);
