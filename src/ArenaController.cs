@@ -97,6 +97,17 @@ public class ArenaController : PunBehaviour
     public void Start()
     {
         ScenePhotonView = GetComponent<PhotonView>();
+        PhotonNetwork.ConnectUsingSettings("arena_1.0");
+    }
+
+    public override void OnConnectedToMaster()
+    {
+        PhotonNetwork.JoinRandomRoom();
+    }
+
+    public override void OnPhotonRandomJoinFailed(object[] codeAndMsg)
+    {
+        PhotonNetwork.JoinOrCreateRoom("Arena" + UnityEngine.Random.Range(1, 9999), new RoomOptions(), TypedLobby.Default);
     }
 
     public void SetKillLayer(string nameKiller, int teamKiller, string nameVictim, int teamVictim)

@@ -31,7 +31,8 @@ public abstract class GameTest : IDisposable
 
     /// <summary>Static state of the game's classes as a fresh start of the program has it (GameManager's first-run
     /// defaults), taken before any test runs.</summary>
-    static readonly Dictionary<FieldInfo, object> firstValues = new[] { typeof(GameManager), typeof(SaveGameController) }
+    static readonly Dictionary<FieldInfo, object> firstValues = new[] { typeof(GameManager), typeof(SaveGameController),
+        typeof(SelectMapController), typeof(ArenaController) }
         .SelectMany(t => t.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static))
         .Where(f => !f.IsLiteral && !f.IsInitOnly).ToDictionary(f => f, f => Copy(f.GetValue(null)));
 
