@@ -426,6 +426,7 @@ public class SystemDefenseOnline : Photon.PunBehaviour
     {
         isOnce = false;
         isLobbyJoined = true;
+        SetButton(ButtonType.Create);
         btnCreateRoom.SetActive(true);
         txtConnection.gameObject.SetActive(false);
 
