@@ -555,11 +555,11 @@ public class EnemyPUN : Photon.PunBehaviour
         {
             if (crrStage < 150)
             {
-                hitInfo.collider.GetComponent<PlayerController>().getHit_Enemy(150, gameObject);
+                hitInfo.collider.GetComponent<PlayerPUN>().getHit_Enemy(150, gameObject);
             }
             else
             {
-                hitInfo.collider.GetComponent<PlayerController>().getHit_Enemy(300, gameObject);
+                hitInfo.collider.GetComponent<PlayerPUN>().getHit_Enemy(300, gameObject);
             }
         }
     }

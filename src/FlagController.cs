@@ -2,5 +2,11 @@ using UnityEngine;
 
 public class FlagController : MonoBehaviour
 {
-    public void GetFlag(string countryCode, string style, int size, Vector3 scale) { }
+    public tk2dSprite sprFlag;
+
+    public void GetFlag(string countryCode, string style, int size, Vector3 scale)
+    {
+        sprFlag.SetSprite(countryCode.ToLower());
+        transform.localScale = scale;
+    }
 }
