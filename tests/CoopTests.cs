@@ -72,6 +72,12 @@ public class CoopTests : GameTest
         Assert.Equal("Room 003", PhotonNetwork.room.Name);
         Assert.Equal("Me", PhotonNetwork.room.CustomProperties["RoomOwner"]);
         Assert.True(PhotonNetwork.isMasterClient);
+        Game.Tap("LeftRoom");
+        EngineLoop.RunFrames(4);
+        Assert.Null(PhotonNetwork.room);
+        Game.Tap("OnClickCreateRoom");
+        EngineLoop.RunFrames(3);
+        Assert.Equal("Room 003", PhotonNetwork.room.Name);
 
         PhotonPlayer friend = PhotonServer.AddPlayer("Friend", new Hashtable { { "Index", 1 }, { "Ready", false } });
         EngineLoop.RunFrames(2);
