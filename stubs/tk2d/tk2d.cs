@@ -32,9 +32,10 @@ public class tk2dUIItem : MonoBehaviour
     public string SendMessageOnClickMethodName = "";
 
     /// <summary>A tap on the item: its message goes by name to the target's scripts, with the item as argument
-    /// where the method takes one.</summary>
+    /// where the method takes one. An inactive item, or one whose collider is disabled, gets no tap.</summary>
     public void SimulateClick()
     {
+        if (!isActiveAndEnabled || GetComponent<Collider>() != null && !GetComponent<Collider>().enabled) return;
         if (sendMessageTarget != null && SendMessageOnClickMethodName.Length > 0)
             sendMessageTarget.SendMessage(SendMessageOnClickMethodName, this);
     }
