@@ -50,6 +50,11 @@ public static class InappController
             case prefix + "pet":
                 GameManager.levelPet[2] = 1;
                 break;
+            case prefix + "pack0":
+            case prefix + "pack1":
+            case prefix + "pack2":
+                GameManager.packUnlock[productId[productId.Length - 1] - '0'] = 1;
+                break;
             default:
                 Debug.Log("Unknown product: " + productId);
                 return;
