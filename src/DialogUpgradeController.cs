@@ -473,6 +473,10 @@ public class DialogUpgradeController : MonoBehaviour {
 
          if(GameManager.Tutorial<4&&tu!=null)
         {
+            if(GameManager.Tutorial==type+1)
+            {
+                GameManager.Tutorial++;
+            }
             tu.transform.parent=btnclose.gameObject.transform;
             tu.transform.localPosition=new Vector3(0,0,-2);
         }

@@ -94,6 +94,9 @@ public class ShopController : MonoBehaviour {
 			}
 		}
 		SettextInfoPlayer ();
+		if (GameManager.Tutorial == 3 && idbtn == 2) {
+			GameManager.Tutorial = 4;
+		}
 		if (GameManager.Tutorial == 4) {
 			selectMapCon.GetComponent<SelectMapController> ().tutorialBack ();
 		}

@@ -55,6 +55,10 @@ public class StageController : MonoBehaviour
 	{
 		AudioController.Instance.SoundButtonAll();
 		GameManager.stage = idStage + idMap * 10;
+		if (GameManager.Tutorial == 4)
+		{
+			GameManager.Tutorial = 5;
+		}
 		SceneManager.LoadScene("LoadingGamePlay");
 	}
 }
