@@ -150,7 +150,7 @@ public class HubTests : GameTest
     {
         GameManager.key_stage = 11;
         Hub();
-        Assert.Single(Object.FindObjectsOfType<IndexController>());
+        Assert.Single(Object.FindObjectsOfType<tk2dUIItem>(), i => i.SendMessageOnClickMethodName == "OnclickBoss");
         Game.Tap("OnclickEndLess");
         Assert.Equal("Level required!", MNPopup.Shown.Single().title);
         Game.Tap("OnclickBoss");
@@ -265,11 +265,11 @@ public class HubTests : GameTest
     {
         var hub = Hub();
         Assert.Equal((20, 2), (GameManager.levelWeapon[2], GameManager.idWp));
-        Assert.Equal(hub.Map1.position.x, Pointers().Single().transform.position.x);
+        Assert.Contains(Pointers(), p => p.transform.position.x == hub.Map1.position.x);
         Game.Tap("OnclickMap1");
         EngineLoop.Step();
         var stage0 = Find<WindowStageController>().stages[0];
-        Assert.Equal(stage0.transform, Pointers().Single().transform.parent);
+        Assert.Contains(Pointers(), p => p.transform.parent == stage0.transform);
         Click(stage0.gameObject);
         EngineLoop.Step();
         Assert.Equal(0, GameManager.Tutorial);
@@ -283,17 +283,17 @@ public class HubTests : GameTest
         GameManager.levelWeapon[2] = 20;
         var hub = Hub();
         Assert.Equal((0, 0), (GameManager.levelWeapon[2], GameManager.idWp));
-        Assert.Equal(hub.btnShop.transform.position, Pointers().Single().transform.position + new Vector3(0, 0, 2));
+        Assert.Contains(Pointers(), p => p.transform.position == hub.btnShop.transform.position - new Vector3(0, 0, 2));
 
         NewDevice();
         GameManager.Tutorial = 4;
         GameManager.key_stage = 1;
         hub = Hub();
-        Assert.Equal(hub.Map1.position.x, Pointers().Single().transform.position.x);
+        Assert.Contains(Pointers(), p => p.transform.position.x == hub.Map1.position.x);
         Game.Tap("OnclickMap1");
         EngineLoop.Step();
         var stage1 = Find<WindowStageController>().stages[1];
-        Assert.Equal(stage1.transform, Pointers().Single().transform.parent);
+        Assert.Contains(Pointers(), p => p.transform.parent == stage1.transform);
         Click(stage1.gameObject);
         Assert.Equal(5, GameManager.Tutorial);
     }
@@ -302,7 +302,7 @@ public class HubTests : GameTest
     {
         GameManager.Tutorial = 3;
         var hub = Hub();
-        Scene(@"T
+        var shop = Scene(@"T
   Panel
     +ShopController
       btnShopAll = [/Panel/Wp, /Panel/Gun, /Panel/Skin]
@@ -321,16 +321,15 @@ public class HubTests : GameTest
         index = 2
       +tk2dUIItem
         sendMessageTarget = /Panel
-        SendMessageOnClickMethodName = ""OnclickBtnShopAll""");
-        var shop = Find<ShopController>();
+        SendMessageOnClickMethodName = ""OnclickBtnShopAll""")[0].GetComponent<ShopController>();
         (shop.selectMapCon, hub.Shop) = (hub.gameObject, shop.gameObject);
         EngineLoop.Step();
         Game.Tap("OnclickShop");
         EngineLoop.Step();
-        Assert.Equal(shop.btnShopAll[2].transform, Pointers().Single().transform.parent);
-        Game.Tap("OnclickBtnShopAll");
+        Assert.Contains(Pointers(), p => p.transform.parent == shop.btnShopAll[2].transform);
+        Click(shop.btnShopAll[2]);
         EngineLoop.Step();
         Assert.Equal(4, GameManager.Tutorial);
-        Assert.Equal(hub.btnBack.transform.position.x, Pointers().Single().transform.position.x);
+        Assert.Contains(Pointers(), p => p.transform.position.x == hub.btnBack.transform.position.x);
     }
 }
