@@ -2036,6 +2036,7 @@ public class EnemyController : MonoBehaviour
                     player.GetComponent<PlayerController>().AfterEnemyDie();
                 }
                 checkDropItem();
+                player.GetComponent<PlayerController>().AddExp();
                 if (_target != null)
                 {
                     rigi.velocity = Vector2.zero;
@@ -2119,7 +2120,7 @@ public class EnemyController : MonoBehaviour
 
         if (!isdeath && !isShield && !isKillyourself && !isJump && !isInstance)
         {
-            if (typeOfEnemy < 16 &&( typeOfEnemy >= 20 && typeOfEnemy <=24)&& typeOfEnemy !=12)
+            if (typeOfEnemy < 16 ||( typeOfEnemy >= 20 && typeOfEnemy <=24)&& typeOfEnemy !=12)
             {
                 if (wayMove == 1 && _target != null)
                 {
