@@ -40,6 +40,16 @@ static class Play
 
     public static void Kill(EnemyController enemy) => enemy.Hit_Player(250000000, 20, false, false);
 
+    /// <summary>A boss kill: the stage is won and the win screen comes up.</summary>
+    public static SystemWinController Win()
+    {
+        var boss = Enemy(41, 3);
+        EngineLoop.RunSeconds(0.4f);
+        Kill(boss);
+        EngineLoop.RunSeconds(4.1f);
+        return Object.FindObjectOfType<SystemWinController>();
+    }
+
     public static bool Has(Component c, string child) => c.GetComponentsInChildren<Transform>().Any(t => t.name == child);
 }
 
@@ -168,6 +178,199 @@ public class StageTests : GameTest
         Assert.True(melee.HealthMaxEnemy > hp);
         EngineLoop.RunSeconds(8.5f);
         Assert.False(GameManager.isBlock);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void J23_KillsCountGiveExpAndDropLootThatFliesToThePlayerAndIsPickedUp()
+    {
+        GameManager.Exp = 9;
+        var player = Play.Scene("GamePlay");
+        var enemy = Play.Enemy(0, 1);
+        var shot = Play.Enemy(0, 3);
+        EngineLoop.RunSeconds(0.4f);
+        float hp = enemy.HealthMaxEnemy;
+        Play.Anim(player).RaiseEvent("attack");
+        EngineLoop.Step();
+        Assert.Equal((hp - enemy.HealthMaxEnemy).ToString(), Find<TextmeshBlood>().textMesh.text);
+        for (int i = 0; i < 10 && !enemy.isdeath; i++) Play.Anim(player).RaiseEvent("attack");
+        Assert.Equal((1, 1), (GameManager.progressMission[0], GameManager.progressMissionDaily[0]));
+        Assert.Equal((2, 0, 1), (GameManager.levelPlayer, GameManager.Exp, GameManager.totalPoint));
+        Assert.Equal("2", player.textMeshlevelPlayer.text);
+        Play.Touch(1);
+        for (int i = 0; i < 8 && !shot.isdeath; i++)
+        {
+            Play.Anim(player).RaiseEvent("attack");
+            Play.Trigger(Find<BulletController>().gameObject, shot);
+            EngineLoop.Step();
+        }
+        Assert.Equal(1, GameManager.progressMission[1]);
+        EngineLoop.RunSeconds(2.5f);
+        Assert.True(enemy == null);
+        Assert.Empty(GameManager.AllEnemy);
+
+        UnityEngine.Random.InitState(1);
+        var crowd = Enumerable.Range(0, 200).Select(i => Play.Enemy(0, 2)).ToArray();
+        EngineLoop.RunSeconds(0.4f);
+        foreach (var e in crowd) Play.Kill(e);
+        EngineLoop.RunSeconds(5);
+        var coin = Play.All<CoinDrop>().First(c => c.CompareTag("Coin"));
+        Assert.True(coin.transform.position.x < 2);
+        EngineLoop.RunSeconds(2.1f);
+        var items = Play.All<DestroyItemController>();
+        Assert.All(items, i => Assert.Equal(0.6f, i.GetComponent<tk2dSprite>().color.a));
+        Play.Trigger(player.gameObject, coin);
+        Play.Trigger(player.gameObject, Play.All<CoinDrop>().First(c => c.CompareTag("Gem")));
+        Play.Trigger(player.gameObject, items[0]);
+        Assert.Equal((coin.numberCoin, coin.numberCoin, 4), (GameManager.totalCoin, GameManager.coinDrop, GameManager.totalGem));
+        Assert.True(items[0].CompareTag("Def") ? player.effDef.activeSelf : GameManager.isDmg);
+        EngineLoop.RunSeconds(3);
+        Assert.Empty(Play.All<DestroyItemController>());
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void J24_TheTwinBossesBurnTheGroundReviveEachOtherAndWinTogether()
+    {
+        GameManager.idSkin = -1;
+        GameManager.levelPlayer = 100;
+        var player = Play.Scene("GamePlay", 154);
+        var boss = Play.Enemy(45, 1.5f);
+        EngineLoop.Step();
+        var twin = Play.All<Boss452>().Single();
+        EngineLoop.RunSeconds(0.4f);
+        Play.Anim(twin).SetAnimation(0, "attack2", false);
+        Play.Anim(twin).RaiseEvent("attack");
+        EngineLoop.RunSeconds(0.6f);
+        Assert.NotNull(Find<FireBurnBoss452>());
+        float hp = Play.Health(player);
+        EngineLoop.RunSeconds(1.1f);
+        Assert.True(Play.Health(player) < hp);
+        Play.Anim(boss).SetAnimation(0, "attack3", false);
+        Play.Anim(boss).RaiseEvent("attack");
+        Play.Touch(0);
+        Assert.NotEqual("attack1", Play.AnimName(player));
+
+        Play.Kill(twin);
+        EngineLoop.RunSeconds(22.5f);
+        Assert.False(twin.isdeath);
+        Play.Kill(twin);
+        Play.Kill(boss);
+        EngineLoop.RunSeconds(4.1f);
+        Assert.Equal("Boss 5 Complete", Find<SystemWinController>().textMeshStage.text);
+        Assert.Equal(1, GameManager.bonusStage[154]);
+        Assert.Equal(0, GameManager.key_stage);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void J24_BossTotemsFallAndBreakAndEggsBite()
+    {
+        GameManager.idSkin = -1;
+        var player = Play.Scene("GamePlay", 150);
+        var totemBoss = Play.Enemy(41, 3);
+        var eggBoss = Play.Enemy(43, 1);
+        EngineLoop.RunSeconds(0.4f);
+        Play.Anim(totemBoss).SetAnimation(0, "attack3", false);
+        Play.Anim(totemBoss).RaiseEvent("attack");
+        var platform = Scene("S\n  Ground tag=Platform\n    +BoxCollider2D")[0];
+        Play.Trigger(Find<BulletController>().gameObject, platform.transform);
+        EngineLoop.Step();
+        var totem = GameManager.AllColumn.Single();
+        totem.transform.position = new Vector3(1, 0, 0);
+        for (int i = 0; i < 6; i++) Play.Anim(player).RaiseEvent("attack");
+        EngineLoop.RunSeconds(1.1f);
+        Assert.True(totem == null);
+        Assert.Empty(GameManager.AllColumn);
+
+        Play.Anim(eggBoss).SetAnimation(0, "attack3", false);
+        Play.Anim(eggBoss).RaiseEvent("attack");
+        var egg = Find<EggController>();
+        EngineLoop.RunSeconds(4.1f);
+        Assert.Equal("attack", Play.AnimName(egg));
+        float hp = Play.Health(player);
+        Play.Anim(egg).RaiseEvent("attack");
+        Assert.True(Play.Health(player) < hp);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void J25_PauseStopsTimeUntilContinueGivesTheJoystickBack()
+    {
+        Play.Scene("GamePlay", 7);
+        var ui = Find<UIGamePlayController>();
+        Game.Tap("OnclickPause");
+        Assert.Equal(0, Time.timeScale);
+        Assert.False(ui.joystick.activeSelf);
+        Game.Tap("OnclickSound");
+        Game.Tap("OnclickMusic");
+        Assert.Equal((0, 0), (GameManager.key_sound, GameManager.key_music));
+        Game.Tap("OnclickContinue");
+        EngineLoop.RunSeconds(0.3f);
+        Assert.Equal((1f, true), (Time.timeScale, ui.joystick.activeSelf));
+        Assert.Null(Find<Spine.SystemPause>());
+
+        Game.Tap("OnclickPause");
+        GameManager.stage = 0;
+        Game.Tap("OnclickReplay");
+        EngineLoop.Step();
+        Assert.Equal(("LoadingGamePlay", 7), (Game.Scene, GameManager.stage));
+    }
+
+    [Fact]
+    public void J26_AWinUnlocksTheNextStageWithTheFirstClearBonusThenReplaysForLess()
+    {
+        GameManager.key_stage = 9;
+        Play.Scene("GamePlay", 9);
+        var win = Play.Win();
+        Assert.Equal("Stage 10 Complete", win.textMeshStage.text);
+        Assert.Equal((10, 1, 10), (GameManager.key_stage, GameManager.bonusStage[9], PlayerPrefs.GetInt("key_stage")));
+        Assert.Equal(("5000", "45", 5045), (win.textMeshCoin.text, win.textMeshGem.text, GameManager.totalCoin + GameManager.totalGem));
+        EngineLoop.RunSeconds(2.1f);
+        Assert.Equal("idle", Play.AnimName(win));
+
+        Game.Tap("OnclickReplay");
+        EngineLoop.Step();
+        Assert.True(Game.RunUntilScene("GamePlay", 5));
+        win = Play.Win();
+        Assert.Equal(("1250", "7", 10), (win.textMeshCoin.text, win.textMeshGem.text, GameManager.key_stage));
+        Game.Tap("OnclickNext");
+        EngineLoop.Step();
+        Assert.Equal(("LoadingGamePlay", 10), (Game.Scene, GameManager.stage));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void J18_TheWinScreenBonusIsPaidAgainAfterARewardVideo()
+    {
+        Scene("S\n  Ads\n    +AdsVideoController");
+        Play.Scene("GamePlay", 3);
+        var win = Play.Win();
+        Assert.Equal((2600, 15), (GameManager.totalCoin, GameManager.totalGem));
+        Game.Tap("OnclickX2");
+        EngineLoop.RunFrames(2);
+        Assert.Equal((5200, 30, "5200"), (GameManager.totalCoin, GameManager.totalGem, win.textMeshCoin.text));
+        Assert.False(win._btnX2.activeSelf);
+    }
+
+    [Fact]
+    public void J27_ThePlayerFallsAndTheLoseScreenOffersRetryAndHome()
+    {
+        GameManager.idSkin = -1;
+        var player = Play.Scene("GamePlay", 100);
+        for (int life = 0; life < 2; life++)
+        {
+            player = Find<PlayerController>();
+            var enemy = Play.Enemy(0, 1);
+            EngineLoop.RunSeconds(1.7f);
+            Play.Anim(enemy).RaiseEvent("attack");
+            Assert.Equal(("fall", true), (Play.AnimName(player), GameManager.isStop));
+            EngineLoop.RunSeconds(4.1f);
+            Assert.Equal("Stage 101 Failed", Find<SystemLoseController>().textMeshStage.text);
+            Game.Tap(life == 0 ? "OnclickReplay" : "OnclickHome");
+            EngineLoop.Step();
+            Assert.True(Game.RunUntilScene(life == 0 ? "GamePlay" : "LoadingShop", 5));
+        }
         Assert.Empty(EngineLoop.Exceptions);
     }
 }
