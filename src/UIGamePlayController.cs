@@ -126,7 +126,7 @@ public class UIGamePlayController : MonoBehaviour
     {
         for (int i = 0; i < 2; i++)
         {
-            GameObject enemy = Instantiate(Resources.Load("Enemy/0"), new Vector3(6 + 2 * i, -2, 0), Quaternion.identity) as GameObject;
+            GameObject enemy = Instantiate(Resources.Load("Enemy/0"), new Vector3(6 + 2 * i, 0, 0), Quaternion.identity) as GameObject;
             GameManager.AllEnemy.Add(enemy);
         }
     }

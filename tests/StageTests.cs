@@ -72,7 +72,7 @@ public class StageTests : GameTest
         Assert.Equal("attack1", Play.AnimName(player));
         Play.Anim(player).RaiseEvent("attack");
         Assert.True(near.HealthMaxEnemy < hp);
-        Assert.Equal(far.HealthMaxEnemy, behind.HealthMaxEnemy);
+        Assert.Equal((hp, hp), (far.HealthMaxEnemy, behind.HealthMaxEnemy));
         Assert.True(GameManager.isCR);
         Assert.Equal("1", player.combo.textMeshNumberCombo.text);
         Play.Anim(player).RaiseEvent("chuyen");
