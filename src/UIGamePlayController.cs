@@ -14,7 +14,7 @@ public class UIGamePlayController : MonoBehaviour
     void Awake()
     {
         // the defense scene is the one with the tower
-        GameManager.isDefense = GameObject.FindGameObjectWithTag("MyTower") != null;
+        GameManager.isDefense = FindObjectOfType<MyTowerController>() != null;
         GameManager.isMSGamePlay = true;
         GameManager.isStop = false;
         GameManager.coinDrop = 0;

@@ -8,7 +8,7 @@ public class DefenseTests : GameTest
     /// <summary>An enemy of the defense waves, set up as its spawner does.</summary>
     static EnemyController Enemy(float x, float hp = 1, float dmg = 1)
     {
-        var enemy = Play.Enemy(0, x);
+        var enemy = StageHost.Enemy(0, x);
         enemy.SetDataDefense(hp, dmg, 1);
         return enemy;
     }
@@ -17,26 +17,26 @@ public class DefenseTests : GameTest
     public void J28_EnemiesGoForTheNearerTargetTurretsShootDiamondsPayUpgradesAndTheTowerFalls()
     {
         GameManager.idSkin = -1;
-        var player = Play.Scene("GameDefense");
+        var player = StageHost.Scene("GameDefense");
         var tower = Find<MyTowerController>();
         Assert.True(GameManager.isDefense);
         var atTower = Enemy(1);
         var atPlayer = Enemy(-7);
         EngineLoop.RunSeconds(1.7f);
-        Play.Anim(atTower).RaiseEvent("attack");
-        Play.Anim(atPlayer).RaiseEvent("attack");
+        StageHost.Anim(atTower).RaiseEvent("attack");
+        StageHost.Anim(atPlayer).RaiseEvent("attack");
         Assert.True(tower.curHpMax < tower.HpMax);
-        Assert.True(Play.Health(player) < 1);
+        Assert.True(StageHost.Health(player) < 1);
 
         Game.Tap("OnclickUpgradeTower");
         Assert.Equal("Lv 1", tower.textMeshLevelTowerBtn.text);
         Random.InitState(1);
         var crowd = Enumerable.Range(0, 40).Select(i => Enemy(3)).ToArray();
         EngineLoop.RunSeconds(0.4f);
-        foreach (var e in crowd) Play.Kill(e);
+        foreach (var e in crowd) StageHost.Kill(e);
         EngineLoop.RunSeconds(1);
         Assert.True(GameManager.totalDiamond > 0);
-        Assert.DoesNotContain(Play.All<CoinDrop>(), c => c.type == 2);
+        Assert.DoesNotContain(StageHost.All<CoinDrop>(), c => c.type == 2);
         GameManager.totalDiamond = 435;
         for (int i = 0; i < 29; i++) Game.Tap("OnclickUpgradeTower");
         Assert.Equal(("Lv 30", 0), (tower.textMeshLevelTowerBtn.text, GameManager.totalDiamond));
@@ -50,24 +50,24 @@ public class DefenseTests : GameTest
         EngineLoop.RunSeconds(0.5f);
         Assert.True(tough.HealthMaxEnemy < full);
         Assert.True(tough.speed < speed);
-        Assert.Contains(Play.All<BulletDefense>(), b => b.type == 0);
-        Play.Anim(tower.systemGun[4].transform).RaiseEvent("attack");
-        Play.Trigger(Play.All<BulletDefense>().Single(b => b.type == 1).gameObject, tough);
+        Assert.Contains(StageHost.All<BulletDefense>(), b => b.type == 0);
+        StageHost.Anim(tower.systemGun[4].transform).RaiseEvent("attack");
+        StageHost.Trigger(StageHost.All<BulletDefense>().Single(b => b.type == 1).gameObject, tough);
         Assert.NotNull(Find<Spine.Explode>());
         EngineLoop.RunSeconds(4.7f);
         Assert.NotNull(GameObject.Find("Lighting(Clone)"));
-        Assert.Equal("attack", Play.AnimName(tower.systemGun[5].transform));
-        Play.Anim(tower.systemGun[5].transform).RaiseEvent("attack");
+        Assert.Equal("attack", StageHost.AnimName(tower.systemGun[5].transform));
+        StageHost.Anim(tower.systemGun[5].transform).RaiseEvent("attack");
         float x = tough.transform.position.x;
-        Play.Trigger(Play.All<BulletDefense>().Single(b => b.type == 2).gameObject, tough);
+        StageHost.Trigger(StageHost.All<BulletDefense>().Single(b => b.type == 2).gameObject, tough);
         EngineLoop.RunSeconds(0.6f);
         Assert.True(tough.transform.position.x > x);
 
         var medal = (GameObject)Object.Instantiate(Resources.Load("medal"));
-        Play.Trigger(player.gameObject, medal.transform);
+        StageHost.Trigger(player.gameObject, medal.transform);
         var brute = Enemy(1, 1000, 10000);
         EngineLoop.RunSeconds(1.7f);
-        Play.Anim(brute).RaiseEvent("attack");
+        StageHost.Anim(brute).RaiseEvent("attack");
         EngineLoop.RunSeconds(4.1f);
         Assert.Equal("1", Find<SystemLoseGameDefense>().textMeshmedal.text);
         Assert.Equal(1, GameManager.totalMedal);
@@ -85,8 +85,8 @@ public class DefenseTests : GameTest
         GameManager.levelWeapon[3] = 12;
         GameManager.levelWeapon[6] = 12;
         GameManager.idGun = 9;
-        var player = Play.Scene("GamePlay");
-        var enemy = Play.Enemy(0, 3);
+        var player = StageHost.Scene("GamePlay");
+        var enemy = StageHost.Enemy(0, 3);
         var o = Scene("S\n  Spin\n    +EndlessRotate\n  Text\n    +MeshRenderer\n    +SetLayerTextMesh\n      layer = \"UI\"\n      order = 5\n"
             + "  Dot\n    +tk2dSprite\n    +PointRedController\n  Eff\n    +tk2dSpriteAnimator\n    +Completetk2dAnim\n      anim = /Eff\n"
             + "  Shield\n    +SkeletonAnimation\n    +ShieldSkillController\n      skeletonShield = /Shield\n  Spiral at=(2,2)\n    +TestLocal\n"
@@ -101,14 +101,14 @@ public class DefenseTests : GameTest
         Assert.Equal("k3", o[4].GetComponent<SkeletonAnimation>().skeleton.Skin.Name);
         Assert.Equal("c", o[9].GetComponent<SkeletonAnimation>().skeleton.FindSlot("wp").Attachment.Name);
         float hp = enemy.HealthMaxEnemy;
-        Play.Trigger(o[8], enemy);
+        StageHost.Trigger(o[8], enemy);
         Assert.True(enemy.HealthMaxEnemy < hp);
         hp = enemy.HealthMaxEnemy;
-        Play.Touch(1);
-        Play.Anim(player).RaiseEvent("attack");
+        StageHost.Touch(1);
+        StageHost.Anim(player).RaiseEvent("attack");
         var bullet = Find<BulletController>();
         bullet.transform.position = enemy.transform.position;
-        Play.Trigger(bullet.gameObject, enemy);
+        StageHost.Trigger(bullet.gameObject, enemy);
         EngineLoop.Step();
         Assert.True(enemy.HealthMaxEnemy < hp);
         Find<UIGamePlayController>().SetCombo(3);

@@ -7,7 +7,7 @@ using Xunit;
 
 /// <summary>Plays the host in the stage and defense scenes: the scene as the game loads it, enemies placed as
 /// their spawner would, taps on the attack buttons, Spine events and trigger messages.</summary>
-static class Play
+static class StageHost
 {
     public static PlayerController Scene(string name, int stage = 0)
     {
@@ -59,38 +59,38 @@ public class StageTests : GameTest
     public void J21_ThePlayerHitsWhatIsAheadWithTheWeaponAndTheGun()
     {
         GameManager.levelTalentWp[7] = 1;
-        var player = Play.Scene("GamePlay", 100);
+        var player = StageHost.Scene("GamePlay", 100);
         player.transform.position = new Vector3(5, 0, 0);
-        var near = Play.Enemy(0, 6);
-        var far = Play.Enemy(0, 8);
-        var behind = Play.Enemy(0, 4);
+        var near = StageHost.Enemy(0, 6);
+        var far = StageHost.Enemy(0, 8);
+        var behind = StageHost.Enemy(0, 4);
         EngineLoop.RunSeconds(0.4f);
         float hp = near.HealthMaxEnemy;
         Assert.Equal(3, Find<CameraFollow>().transform.position.x, 3);
 
-        Play.Touch(0);
-        Assert.Equal("attack1", Play.AnimName(player));
-        Play.Anim(player).RaiseEvent("attack");
+        StageHost.Touch(0);
+        Assert.Equal("attack1", StageHost.AnimName(player));
+        StageHost.Anim(player).RaiseEvent("attack");
         Assert.True(near.HealthMaxEnemy < hp);
         Assert.Equal((hp, hp), (far.HealthMaxEnemy, behind.HealthMaxEnemy));
         Assert.True(GameManager.isCR);
         Assert.Equal("1", player.combo.textMeshNumberCombo.text);
-        Play.Anim(player).RaiseEvent("chuyen");
-        Play.Touch(0);
-        Assert.Equal("attack2", Play.AnimName(player));
-        Play.Anim(player).RaiseEvent("attack1");
-        Assert.Equal("hit2", Play.AnimName(near));
-        Play.Anim(player).RaiseEvent("attack2");
+        StageHost.Anim(player).RaiseEvent("chuyen");
+        StageHost.Touch(0);
+        Assert.Equal("attack2", StageHost.AnimName(player));
+        StageHost.Anim(player).RaiseEvent("attack1");
+        Assert.Equal("hit2", StageHost.AnimName(near));
+        StageHost.Anim(player).RaiseEvent("attack2");
         EngineLoop.RunFrames(3);
         Assert.NotEqual(new Vector3(3, 0, -10), Find<CameraFollow>().transform.position);
 
-        Play.Touch(1);
+        StageHost.Touch(1);
         Assert.False(player.playerchild[0].activeSelf);
-        Play.Anim(player).RaiseEvent("attack");
+        StageHost.Anim(player).RaiseEvent("attack");
         var bullet = Find<BulletController>();
         Assert.Equal(0, bullet.type);
         hp = far.HealthMaxEnemy;
-        Play.Trigger(bullet.gameObject, far);
+        StageHost.Trigger(bullet.gameObject, far);
         EngineLoop.Step();
         Assert.True(far.HealthMaxEnemy < hp);
         Assert.Null(Find<BulletController>());
@@ -108,22 +108,22 @@ public class StageTests : GameTest
         GameManager.levelWeapon[3] = 25;
         GameManager.idGun = 8;
         GameManager.levelGun[8] = 1;
-        var player = Play.Scene("GamePlay", 100);
-        var enemy = Play.Enemy(0, 1);
+        var player = StageHost.Scene("GamePlay", 100);
+        var enemy = StageHost.Enemy(0, 1);
         EngineLoop.RunSeconds(0.4f);
-        for (int i = 0; i < 30 && !Play.Has(enemy, "EffFire(Clone)"); i++)
-            Play.Anim(player).RaiseEvent("attack");
-        Assert.True(Play.Has(enemy, "EffFire(Clone)"));
+        for (int i = 0; i < 30 && !StageHost.Has(enemy, "EffFire(Clone)"); i++)
+            StageHost.Anim(player).RaiseEvent("attack");
+        Assert.True(StageHost.Has(enemy, "EffFire(Clone)"));
 
-        Play.Touch(1);
-        Assert.Equal("attack1", Play.AnimName(player));
+        StageHost.Touch(1);
+        Assert.Equal("attack1", StageHost.AnimName(player));
         float hp = enemy.HealthMaxEnemy;
-        Play.Anim(player).RaiseEvent("attack");
-        Play.Anim(player).RaiseEvent("attack");
+        StageHost.Anim(player).RaiseEvent("attack");
+        StageHost.Anim(player).RaiseEvent("attack");
         Assert.True(enemy.HealthMaxEnemy < hp);
         Assert.Null(Find<BulletController>());
-        Play.Touch(-1);
-        Assert.Equal("idle", Play.AnimName(player));
+        StageHost.Touch(-1);
+        Assert.Equal("idle", StageHost.AnimName(player));
         Assert.Empty(EngineLoop.Exceptions);
     }
 
@@ -131,50 +131,50 @@ public class StageTests : GameTest
     public void J22_EnemiesChaseAttackShootSplitExplodeAndTheWitchCagesAndHeals()
     {
         GameManager.idSkin = -1;
-        var player = Play.Scene("GamePlay", 5);
-        var melee = Play.Enemy(0, 1);
-        var gunner = Play.Enemy(2, 5);
+        var player = StageHost.Scene("GamePlay", 5);
+        var melee = StageHost.Enemy(0, 1);
+        var gunner = StageHost.Enemy(2, 5);
         EngineLoop.RunSeconds(1.7f);
         Assert.True(gunner.rigi.velocity.x < 0);
-        Assert.Equal("attack1", Play.AnimName(melee));
-        Play.Anim(melee).RaiseEvent("attack");
-        float hp = Play.Health(player);
+        Assert.Equal("attack1", StageHost.AnimName(melee));
+        StageHost.Anim(melee).RaiseEvent("attack");
+        float hp = StageHost.Health(player);
         Assert.True(hp < 1);
-        Play.Anim(gunner).RaiseEvent("attack");
-        Play.Trigger(Find<BulletController>().gameObject, player);
-        Assert.True(Play.Health(player) < hp);
-        hp = Play.Health(player);
+        StageHost.Anim(gunner).RaiseEvent("attack");
+        StageHost.Trigger(Find<BulletController>().gameObject, player);
+        Assert.True(StageHost.Health(player) < hp);
+        hp = StageHost.Health(player);
         EngineLoop.RunSeconds(1.1f);
-        Assert.True(Play.Health(player) < hp);
+        Assert.True(StageHost.Health(player) < hp);
 
-        var giant = Play.Enemy(19, 2);
+        var giant = StageHost.Enemy(19, 2);
         EngineLoop.RunSeconds(0.4f);
-        Play.Kill(giant);
+        StageHost.Kill(giant);
         EngineLoop.RunSeconds(1.1f);
         Assert.True(giant == null);
-        Assert.Equal(new[] { 20, 21 }, Play.All<EnemyController>().Select(e => e.typeOfEnemy).Where(t => t > 2).OrderBy(t => t));
+        Assert.Equal(new[] { 20, 21 }, StageHost.All<EnemyController>().Select(e => e.typeOfEnemy).Where(t => t > 2).OrderBy(t => t));
 
-        var kamikaze = Play.Enemy(11, 3);
+        var kamikaze = StageHost.Enemy(11, 3);
         EngineLoop.RunSeconds(0.4f);
         kamikaze.Hit_Player((int)kamikaze.HealthMaxEnemy / 2, 20, false, false);
         EngineLoop.RunSeconds(1.5f);
-        Assert.Equal("attack2", Play.AnimName(kamikaze));
-        hp = Play.Health(player);
-        Play.Anim(kamikaze).RaiseEvent("attack");
+        Assert.Equal("attack2", StageHost.AnimName(kamikaze));
+        hp = StageHost.Health(player);
+        StageHost.Anim(kamikaze).RaiseEvent("attack");
         EngineLoop.Step();
         Assert.True(kamikaze == null);
-        Assert.True(Play.Health(player) < hp);
+        Assert.True(StageHost.Health(player) < hp);
 
-        Play.Anim(player).RaiseEvent("attack");
-        var witch = Play.Enemy(18, 4);
+        StageHost.Anim(player).RaiseEvent("attack");
+        var witch = StageHost.Enemy(18, 4);
         EngineLoop.RunSeconds(0.7f);
-        Assert.Equal("attack1", Play.AnimName(witch));
-        Play.Anim(witch).RaiseEvent("attack");
+        Assert.Equal("attack1", StageHost.AnimName(witch));
+        StageHost.Anim(witch).RaiseEvent("attack");
         Assert.True(GameManager.isBlock);
         hp = melee.HealthMaxEnemy;
         EngineLoop.RunSeconds(1.6f);
-        Assert.Equal("attack2", Play.AnimName(witch));
-        Play.Anim(witch).RaiseEvent("attack");
+        Assert.Equal("attack2", StageHost.AnimName(witch));
+        StageHost.Anim(witch).RaiseEvent("attack");
         Assert.True(melee.HealthMaxEnemy > hp);
         EngineLoop.RunSeconds(8.5f);
         Assert.False(GameManager.isBlock);
@@ -185,23 +185,23 @@ public class StageTests : GameTest
     public void J23_KillsCountGiveExpAndDropLootThatFliesToThePlayerAndIsPickedUp()
     {
         GameManager.Exp = 9;
-        var player = Play.Scene("GamePlay");
-        var enemy = Play.Enemy(0, 1);
-        var shot = Play.Enemy(0, 3);
+        var player = StageHost.Scene("GamePlay");
+        var enemy = StageHost.Enemy(0, 1);
+        var shot = StageHost.Enemy(0, 3);
         EngineLoop.RunSeconds(0.4f);
         float hp = enemy.HealthMaxEnemy;
-        Play.Anim(player).RaiseEvent("attack");
+        StageHost.Anim(player).RaiseEvent("attack");
         EngineLoop.Step();
         Assert.Equal((hp - enemy.HealthMaxEnemy).ToString(), Find<TextmeshBlood>().textMesh.text);
-        for (int i = 0; i < 10 && !enemy.isdeath; i++) Play.Anim(player).RaiseEvent("attack");
+        for (int i = 0; i < 10 && !enemy.isdeath; i++) StageHost.Anim(player).RaiseEvent("attack");
         Assert.Equal((1, 1), (GameManager.progressMission[0], GameManager.progressMissionDaily[0]));
         Assert.Equal((2, 0, 1), (GameManager.levelPlayer, GameManager.Exp, GameManager.totalPoint));
         Assert.Equal("2", player.textMeshlevelPlayer.text);
-        Play.Touch(1);
+        StageHost.Touch(1);
         for (int i = 0; i < 8 && !shot.isdeath; i++)
         {
-            Play.Anim(player).RaiseEvent("attack");
-            Play.Trigger(Find<BulletController>().gameObject, shot);
+            StageHost.Anim(player).RaiseEvent("attack");
+            StageHost.Trigger(Find<BulletController>().gameObject, shot);
             EngineLoop.Step();
         }
         Assert.Equal(1, GameManager.progressMission[1]);
@@ -210,22 +210,22 @@ public class StageTests : GameTest
         Assert.Empty(GameManager.AllEnemy);
 
         UnityEngine.Random.InitState(1);
-        var crowd = Enumerable.Range(0, 200).Select(i => Play.Enemy(0, 2)).ToArray();
+        var crowd = Enumerable.Range(0, 200).Select(i => StageHost.Enemy(0, 2)).ToArray();
         EngineLoop.RunSeconds(0.4f);
-        foreach (var e in crowd) Play.Kill(e);
+        foreach (var e in crowd) StageHost.Kill(e);
         EngineLoop.RunSeconds(5);
-        var coin = Play.All<CoinDrop>().First(c => c.CompareTag("Coin"));
+        var coin = StageHost.All<CoinDrop>().First(c => c.CompareTag("Coin"));
         Assert.True(coin.transform.position.x < 2);
         EngineLoop.RunSeconds(2.1f);
-        var items = Play.All<DestroyItemController>();
+        var items = StageHost.All<DestroyItemController>();
         Assert.All(items, i => Assert.Equal(0.6f, i.GetComponent<tk2dSprite>().color.a));
-        Play.Trigger(player.gameObject, coin);
-        Play.Trigger(player.gameObject, Play.All<CoinDrop>().First(c => c.CompareTag("Gem")));
-        Play.Trigger(player.gameObject, items[0]);
+        StageHost.Trigger(player.gameObject, coin);
+        StageHost.Trigger(player.gameObject, StageHost.All<CoinDrop>().First(c => c.CompareTag("Gem")));
+        StageHost.Trigger(player.gameObject, items[0]);
         Assert.Equal((coin.numberCoin, coin.numberCoin, 4), (GameManager.totalCoin, GameManager.coinDrop, GameManager.totalGem));
         Assert.True(items[0].CompareTag("Def") ? player.effDef.activeSelf : GameManager.isDmg);
         EngineLoop.RunSeconds(3);
-        Assert.Empty(Play.All<DestroyItemController>());
+        Assert.Empty(StageHost.All<DestroyItemController>());
         Assert.Empty(EngineLoop.Exceptions);
     }
 
@@ -234,28 +234,28 @@ public class StageTests : GameTest
     {
         GameManager.idSkin = -1;
         GameManager.levelPlayer = 100;
-        var player = Play.Scene("GamePlay", 154);
-        var boss = Play.Enemy(45, 1.5f);
+        var player = StageHost.Scene("GamePlay", 154);
+        var boss = StageHost.Enemy(45, 1.5f);
         EngineLoop.Step();
-        var twin = Play.All<Boss452>().Single();
+        var twin = StageHost.All<Boss452>().Single();
         EngineLoop.RunSeconds(0.4f);
-        Play.Anim(twin).SetAnimation(0, "attack2", false);
-        Play.Anim(twin).RaiseEvent("attack");
+        StageHost.Anim(twin).SetAnimation(0, "attack2", false);
+        StageHost.Anim(twin).RaiseEvent("attack");
         EngineLoop.RunSeconds(0.6f);
         Assert.NotNull(Find<FireBurnBoss452>());
-        float hp = Play.Health(player);
+        float hp = StageHost.Health(player);
         EngineLoop.RunSeconds(1.1f);
-        Assert.True(Play.Health(player) < hp);
-        Play.Anim(boss).SetAnimation(0, "attack3", false);
-        Play.Anim(boss).RaiseEvent("attack");
-        Play.Touch(0);
-        Assert.NotEqual("attack1", Play.AnimName(player));
+        Assert.True(StageHost.Health(player) < hp);
+        StageHost.Anim(boss).SetAnimation(0, "attack3", false);
+        StageHost.Anim(boss).RaiseEvent("attack");
+        StageHost.Touch(0);
+        Assert.NotEqual("attack1", StageHost.AnimName(player));
 
-        Play.Kill(twin);
+        StageHost.Kill(twin);
         EngineLoop.RunSeconds(22.5f);
         Assert.False(twin.isdeath);
-        Play.Kill(twin);
-        Play.Kill(boss);
+        StageHost.Kill(twin);
+        StageHost.Kill(boss);
         EngineLoop.RunSeconds(4.1f);
         Assert.Equal("Boss 5 Complete", Find<SystemWinController>().textMeshStage.text);
         Assert.Equal(1, GameManager.bonusStage[154]);
@@ -267,37 +267,37 @@ public class StageTests : GameTest
     public void J24_BossTotemsFallAndBreakAndEggsBite()
     {
         GameManager.idSkin = -1;
-        var player = Play.Scene("GamePlay", 150);
-        var totemBoss = Play.Enemy(41, 3);
-        var eggBoss = Play.Enemy(43, 1);
+        var player = StageHost.Scene("GamePlay", 150);
+        var totemBoss = StageHost.Enemy(41, 3);
+        var eggBoss = StageHost.Enemy(43, 1);
         EngineLoop.RunSeconds(0.4f);
-        Play.Anim(totemBoss).SetAnimation(0, "attack3", false);
-        Play.Anim(totemBoss).RaiseEvent("attack");
+        StageHost.Anim(totemBoss).SetAnimation(0, "attack3", false);
+        StageHost.Anim(totemBoss).RaiseEvent("attack");
         var platform = Scene("S\n  Ground tag=Platform\n    +BoxCollider2D")[0];
-        Play.Trigger(Find<BulletController>().gameObject, platform.transform);
+        StageHost.Trigger(Find<BulletController>().gameObject, platform.transform);
         EngineLoop.Step();
         var totem = GameManager.AllColumn.Single();
         totem.transform.position = new Vector3(1, 0, 0);
-        for (int i = 0; i < 6; i++) Play.Anim(player).RaiseEvent("attack");
+        for (int i = 0; i < 6; i++) StageHost.Anim(player).RaiseEvent("attack");
         EngineLoop.RunSeconds(1.1f);
         Assert.True(totem == null);
         Assert.Empty(GameManager.AllColumn);
 
-        Play.Anim(eggBoss).SetAnimation(0, "attack3", false);
-        Play.Anim(eggBoss).RaiseEvent("attack");
+        StageHost.Anim(eggBoss).SetAnimation(0, "attack3", false);
+        StageHost.Anim(eggBoss).RaiseEvent("attack");
         var egg = Find<EggController>();
         EngineLoop.RunSeconds(4.1f);
-        Assert.Equal("attack", Play.AnimName(egg));
-        float hp = Play.Health(player);
-        Play.Anim(egg).RaiseEvent("attack");
-        Assert.True(Play.Health(player) < hp);
+        Assert.Equal("attack", StageHost.AnimName(egg));
+        float hp = StageHost.Health(player);
+        StageHost.Anim(egg).RaiseEvent("attack");
+        Assert.True(StageHost.Health(player) < hp);
         Assert.Empty(EngineLoop.Exceptions);
     }
 
     [Fact]
     public void J25_PauseStopsTimeUntilContinueGivesTheJoystickBack()
     {
-        Play.Scene("GamePlay", 7);
+        StageHost.Scene("GamePlay", 7);
         var ui = Find<UIGamePlayController>();
         Game.Tap("OnclickPause");
         Assert.Equal(0, Time.timeScale);
@@ -321,18 +321,18 @@ public class StageTests : GameTest
     public void J26_AWinUnlocksTheNextStageWithTheFirstClearBonusThenReplaysForLess()
     {
         GameManager.key_stage = 9;
-        Play.Scene("GamePlay", 9);
-        var win = Play.Win();
+        StageHost.Scene("GamePlay", 9);
+        var win = StageHost.Win();
         Assert.Equal("Stage 10 Complete", win.textMeshStage.text);
         Assert.Equal((10, 1, 10), (GameManager.key_stage, GameManager.bonusStage[9], PlayerPrefs.GetInt("key_stage")));
         Assert.Equal(("5000", "45", 5045), (win.textMeshCoin.text, win.textMeshGem.text, GameManager.totalCoin + GameManager.totalGem));
         EngineLoop.RunSeconds(2.1f);
-        Assert.Equal("idle", Play.AnimName(win));
+        Assert.Equal("idle", StageHost.AnimName(win));
 
         Game.Tap("OnclickReplay");
         EngineLoop.Step();
         Assert.True(Game.RunUntilScene("GamePlay", 5));
-        win = Play.Win();
+        win = StageHost.Win();
         Assert.Equal(("1250", "7", 10), (win.textMeshCoin.text, win.textMeshGem.text, GameManager.key_stage));
         Game.Tap("OnclickNext");
         EngineLoop.Step();
@@ -344,8 +344,8 @@ public class StageTests : GameTest
     public void J18_TheWinScreenBonusIsPaidAgainAfterARewardVideo()
     {
         Scene("S\n  Ads\n    +AdsVideoController");
-        Play.Scene("GamePlay", 3);
-        var win = Play.Win();
+        StageHost.Scene("GamePlay", 3);
+        var win = StageHost.Win();
         Assert.Equal((2600, 15), (GameManager.totalCoin, GameManager.totalGem));
         Game.Tap("OnclickX2");
         EngineLoop.RunFrames(2);
@@ -357,14 +357,14 @@ public class StageTests : GameTest
     public void J27_ThePlayerFallsAndTheLoseScreenOffersRetryAndHome()
     {
         GameManager.idSkin = -1;
-        var player = Play.Scene("GamePlay", 100);
+        var player = StageHost.Scene("GamePlay", 100);
         for (int life = 0; life < 2; life++)
         {
             player = Find<PlayerController>();
-            var enemy = Play.Enemy(0, 1);
+            var enemy = StageHost.Enemy(0, 1);
             EngineLoop.RunSeconds(1.7f);
-            Play.Anim(enemy).RaiseEvent("attack");
-            Assert.Equal(("fall", true), (Play.AnimName(player), GameManager.isStop));
+            StageHost.Anim(enemy).RaiseEvent("attack");
+            Assert.Equal(("fall", true), (StageHost.AnimName(player), GameManager.isStop));
             EngineLoop.RunSeconds(4.1f);
             Assert.Equal("Stage 101 Failed", Find<SystemLoseController>().textMeshStage.text);
             Game.Tap(life == 0 ? "OnclickReplay" : "OnclickHome");
