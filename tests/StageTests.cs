@@ -1,0 +1,376 @@
+using System.Linq;
+using HedgehogTeam.EasyTouch;
+using Spine.Unity;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>Plays the host in the stage and defense scenes: the scene as the game loads it, enemies placed as
+/// their spawner would, taps on the attack buttons, Spine events and trigger messages.</summary>
+static class StageHost
+{
+    public static PlayerController Scene(string name, int stage = 0)
+    {
+        GameManager.stage = stage;
+        PrefabFile.LoadScene("S\n  Audio\n    +AudioController", "Audio");
+        SceneManager.LoadScene(name);
+        EngineLoop.RunFrames(2);
+        return Object.FindObjectOfType<PlayerController>();
+    }
+
+    public static EnemyController Enemy(int id, float x)
+    {
+        var enemy = (GameObject)Object.Instantiate(Resources.Load("Enemy/" + id), new Vector3(x, 0, 0), Quaternion.identity);
+        GameManager.AllEnemy.Add(enemy);
+        return enemy.GetComponent<EnemyController>();
+    }
+
+    public static Spine.AnimationState Anim(Component c) => c.GetComponentInChildren<SkeletonAnimation>().state;
+    public static string AnimName(Component c) => c.GetComponentInChildren<SkeletonAnimation>().AnimationName;
+
+    /// <summary>A touch on the attack (0) or gun (1) button; -1 touches elsewhere.</summary>
+    public static void Touch(int button) => EasyTouch.TouchDown(button < 0 ? null
+        : Object.FindObjectsOfType<Spine.BtnAttackController>().First(b => b.typeOFBtn == button).gameObject);
+
+    public static void Trigger(GameObject target, Component other) => target.SendMessage("OnTriggerEnter2D", other.GetComponent<Collider2D>());
+
+    public static float Health(PlayerController player) => player.clipHealth.ClipRect.x + 1;
+
+    public static T[] All<T>() where T : Object => Object.FindObjectsOfType<T>();
+
+    public static void Kill(EnemyController enemy) => enemy.Hit_Player(250000000, 20, false, false);
+
+    /// <summary>A boss kill: the stage is won and the win screen comes up.</summary>
+    public static SystemWinController Win()
+    {
+        var boss = Enemy(41, 3);
+        EngineLoop.RunSeconds(0.4f);
+        Kill(boss);
+        EngineLoop.RunSeconds(4.1f);
+        return Object.FindObjectOfType<SystemWinController>();
+    }
+
+    public static bool Has(Component c, string child) => c.GetComponentsInChildren<Transform>().Any(t => t.name == child);
+}
+
+public class StageTests : GameTest
+{
+    [Fact]
+    public void J21_ThePlayerHitsWhatIsAheadWithTheWeaponAndTheGun()
+    {
+        GameManager.levelTalentWp[7] = 1;
+        var player = StageHost.Scene("GamePlay", 100);
+        player.transform.position = new Vector3(5, 0, 0);
+        var near = StageHost.Enemy(0, 6);
+        var far = StageHost.Enemy(0, 8);
+        var behind = StageHost.Enemy(0, 4);
+        EngineLoop.RunSeconds(0.4f);
+        float hp = near.HealthMaxEnemy;
+        Assert.Equal(3, Find<CameraFollow>().transform.position.x, 3);
+
+        StageHost.Touch(0);
+        Assert.Equal("attack1", StageHost.AnimName(player));
+        StageHost.Anim(player).RaiseEvent("attack");
+        Assert.True(near.HealthMaxEnemy < hp);
+        Assert.Equal((hp, hp), (far.HealthMaxEnemy, behind.HealthMaxEnemy));
+        Assert.True(GameManager.isCR);
+        Assert.Equal("1", player.combo.textMeshNumberCombo.text);
+        StageHost.Anim(player).RaiseEvent("chuyen");
+        StageHost.Touch(0);
+        Assert.Equal("attack2", StageHost.AnimName(player));
+        StageHost.Anim(player).RaiseEvent("attack1");
+        Assert.Equal("hit2", StageHost.AnimName(near));
+        StageHost.Anim(player).RaiseEvent("attack2");
+        EngineLoop.RunFrames(3);
+        Assert.NotEqual(new Vector3(3, 0, -10), Find<CameraFollow>().transform.position);
+
+        StageHost.Touch(1);
+        Assert.False(player.playerchild[0].activeSelf);
+        StageHost.Anim(player).RaiseEvent("attack");
+        var bullet = Find<BulletController>();
+        Assert.Equal(0, bullet.type);
+        hp = far.HealthMaxEnemy;
+        StageHost.Trigger(bullet.gameObject, far);
+        EngineLoop.Step();
+        Assert.True(far.HealthMaxEnemy < hp);
+        Assert.Null(Find<BulletController>());
+        Assert.Equal("7 / 8", player.textMeshBullet.text);
+        EngineLoop.RunSeconds(3.1f);
+        Assert.False(GameManager.isCR);
+        Assert.Equal("8 / 8", player.textMeshBullet.text);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void J21_WeaponEffectsAndAHeldGunStopWhenTheTouchLeaves()
+    {
+        GameManager.idWp = 3;
+        GameManager.levelWeapon[3] = 25;
+        GameManager.idGun = 8;
+        GameManager.levelGun[8] = 1;
+        var player = StageHost.Scene("GamePlay", 100);
+        var enemy = StageHost.Enemy(0, 1);
+        EngineLoop.RunSeconds(0.4f);
+        for (int i = 0; i < 30 && !StageHost.Has(enemy, "EffFire(Clone)"); i++)
+            StageHost.Anim(player).RaiseEvent("attack");
+        Assert.True(StageHost.Has(enemy, "EffFire(Clone)"));
+
+        StageHost.Touch(1);
+        Assert.Equal("attack1", StageHost.AnimName(player));
+        float hp = enemy.HealthMaxEnemy;
+        StageHost.Anim(player).RaiseEvent("attack");
+        StageHost.Anim(player).RaiseEvent("attack");
+        Assert.True(enemy.HealthMaxEnemy < hp);
+        Assert.Null(Find<BulletController>());
+        StageHost.Touch(-1);
+        Assert.Equal("idle", StageHost.AnimName(player));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void J22_EnemiesChaseAttackShootSplitExplodeAndTheWitchCagesAndHeals()
+    {
+        GameManager.idSkin = -1;
+        var player = StageHost.Scene("GamePlay", 5);
+        var melee = StageHost.Enemy(0, 1);
+        var gunner = StageHost.Enemy(2, 5);
+        EngineLoop.RunSeconds(1.7f);
+        Assert.True(gunner.rigi.velocity.x < 0);
+        Assert.Equal("attack1", StageHost.AnimName(melee));
+        StageHost.Anim(melee).RaiseEvent("attack");
+        float hp = StageHost.Health(player);
+        Assert.True(hp < 1);
+        StageHost.Anim(gunner).RaiseEvent("attack");
+        StageHost.Trigger(Find<BulletController>().gameObject, player);
+        Assert.True(StageHost.Health(player) < hp);
+        hp = StageHost.Health(player);
+        EngineLoop.RunSeconds(1.1f);
+        Assert.True(StageHost.Health(player) < hp);
+
+        var giant = StageHost.Enemy(19, 2);
+        EngineLoop.RunSeconds(0.4f);
+        StageHost.Kill(giant);
+        EngineLoop.RunSeconds(1.1f);
+        Assert.True(giant == null);
+        Assert.Equal(new[] { 20, 21 }, StageHost.All<EnemyController>().Select(e => e.typeOfEnemy).Where(t => t > 2).OrderBy(t => t));
+
+        var kamikaze = StageHost.Enemy(11, 3);
+        EngineLoop.RunSeconds(0.4f);
+        kamikaze.Hit_Player((int)kamikaze.HealthMaxEnemy / 2, 20, false, false);
+        EngineLoop.RunSeconds(1.5f);
+        Assert.Equal("attack2", StageHost.AnimName(kamikaze));
+        hp = StageHost.Health(player);
+        StageHost.Anim(kamikaze).RaiseEvent("attack");
+        EngineLoop.Step();
+        Assert.True(kamikaze == null);
+        Assert.True(StageHost.Health(player) < hp);
+
+        StageHost.Anim(player).RaiseEvent("attack");
+        var witch = StageHost.Enemy(18, 4);
+        EngineLoop.RunSeconds(0.7f);
+        Assert.Equal("attack1", StageHost.AnimName(witch));
+        StageHost.Anim(witch).RaiseEvent("attack");
+        Assert.True(GameManager.isBlock);
+        hp = melee.HealthMaxEnemy;
+        EngineLoop.RunSeconds(1.6f);
+        Assert.Equal("attack2", StageHost.AnimName(witch));
+        StageHost.Anim(witch).RaiseEvent("attack");
+        Assert.True(melee.HealthMaxEnemy > hp);
+        EngineLoop.RunSeconds(8.5f);
+        Assert.False(GameManager.isBlock);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void J23_KillsCountGiveExpAndDropLootThatFliesToThePlayerAndIsPickedUp()
+    {
+        GameManager.Exp = 9;
+        var player = StageHost.Scene("GamePlay");
+        var enemy = StageHost.Enemy(0, 1);
+        var shot = StageHost.Enemy(0, 3);
+        EngineLoop.RunSeconds(0.4f);
+        float hp = enemy.HealthMaxEnemy;
+        StageHost.Anim(player).RaiseEvent("attack");
+        EngineLoop.Step();
+        Assert.Equal((hp - enemy.HealthMaxEnemy).ToString(), Find<TextmeshBlood>().textMesh.text);
+        for (int i = 0; i < 10 && !enemy.isdeath; i++) StageHost.Anim(player).RaiseEvent("attack");
+        Assert.Equal((1, 1), (GameManager.progressMission[0], GameManager.progressMissionDaily[0]));
+        Assert.Equal((2, 0, 1), (GameManager.levelPlayer, GameManager.Exp, GameManager.totalPoint));
+        Assert.Equal("2", player.textMeshlevelPlayer.text);
+        StageHost.Touch(1);
+        for (int i = 0; i < 8 && !shot.isdeath; i++)
+        {
+            StageHost.Anim(player).RaiseEvent("attack");
+            StageHost.Trigger(Find<BulletController>().gameObject, shot);
+            EngineLoop.Step();
+        }
+        Assert.Equal(1, GameManager.progressMission[1]);
+        EngineLoop.RunSeconds(2.5f);
+        Assert.True(enemy == null);
+        Assert.Empty(GameManager.AllEnemy);
+
+        UnityEngine.Random.InitState(1);
+        var crowd = Enumerable.Range(0, 200).Select(i => StageHost.Enemy(0, 2)).ToArray();
+        EngineLoop.RunSeconds(0.4f);
+        foreach (var e in crowd) StageHost.Kill(e);
+        EngineLoop.RunSeconds(5);
+        var coin = StageHost.All<CoinDrop>().First(c => c.CompareTag("Coin"));
+        Assert.True(coin.transform.position.x < 2);
+        EngineLoop.RunSeconds(2.1f);
+        var items = StageHost.All<DestroyItemController>();
+        Assert.All(items, i => Assert.Equal(0.6f, i.GetComponent<tk2dSprite>().color.a));
+        StageHost.Trigger(player.gameObject, coin);
+        StageHost.Trigger(player.gameObject, StageHost.All<CoinDrop>().First(c => c.CompareTag("Gem")));
+        StageHost.Trigger(player.gameObject, items[0]);
+        Assert.Equal((coin.numberCoin, coin.numberCoin, 4), (GameManager.totalCoin, GameManager.coinDrop, GameManager.totalGem));
+        Assert.True(items[0].CompareTag("Def") ? player.effDef.activeSelf : GameManager.isDmg);
+        EngineLoop.RunSeconds(3);
+        Assert.Empty(StageHost.All<DestroyItemController>());
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void J24_TheTwinBossesBurnTheGroundReviveEachOtherAndWinTogether()
+    {
+        GameManager.idSkin = -1;
+        GameManager.levelPlayer = 100;
+        var player = StageHost.Scene("GamePlay", 154);
+        var boss = StageHost.Enemy(45, 1.5f);
+        EngineLoop.Step();
+        var twin = StageHost.All<Boss452>().Single();
+        EngineLoop.RunSeconds(0.4f);
+        StageHost.Anim(twin).SetAnimation(0, "attack2", false);
+        StageHost.Anim(twin).RaiseEvent("attack");
+        EngineLoop.RunSeconds(0.6f);
+        Assert.NotNull(Find<FireBurnBoss452>());
+        float hp = StageHost.Health(player);
+        EngineLoop.RunSeconds(1.1f);
+        Assert.True(StageHost.Health(player) < hp);
+        StageHost.Anim(boss).SetAnimation(0, "attack3", false);
+        StageHost.Anim(boss).RaiseEvent("attack");
+        StageHost.Touch(0);
+        Assert.NotEqual("attack1", StageHost.AnimName(player));
+
+        StageHost.Kill(twin);
+        EngineLoop.RunSeconds(22.5f);
+        Assert.False(twin.isdeath);
+        StageHost.Kill(twin);
+        StageHost.Kill(boss);
+        EngineLoop.RunSeconds(4.1f);
+        Assert.Equal("Boss 5 Complete", Find<SystemWinController>().textMeshStage.text);
+        Assert.Equal(1, GameManager.bonusStage[154]);
+        Assert.Equal(0, GameManager.key_stage);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void J24_BossTotemsFallAndBreakAndEggsBite()
+    {
+        GameManager.idSkin = -1;
+        var player = StageHost.Scene("GamePlay", 150);
+        var totemBoss = StageHost.Enemy(41, 3);
+        var eggBoss = StageHost.Enemy(43, 1);
+        EngineLoop.RunSeconds(0.4f);
+        StageHost.Anim(totemBoss).SetAnimation(0, "attack3", false);
+        StageHost.Anim(totemBoss).RaiseEvent("attack");
+        var platform = Scene("S\n  Ground tag=Platform\n    +BoxCollider2D")[0];
+        StageHost.Trigger(Find<BulletController>().gameObject, platform.transform);
+        EngineLoop.Step();
+        var totem = GameManager.AllColumn.Single();
+        totem.transform.position = new Vector3(1, 0, 0);
+        for (int i = 0; i < 6; i++) StageHost.Anim(player).RaiseEvent("attack");
+        EngineLoop.RunSeconds(1.1f);
+        Assert.True(totem == null);
+        Assert.Empty(GameManager.AllColumn);
+
+        StageHost.Anim(eggBoss).SetAnimation(0, "attack3", false);
+        StageHost.Anim(eggBoss).RaiseEvent("attack");
+        var egg = Find<EggController>();
+        EngineLoop.RunSeconds(4.1f);
+        Assert.Equal("attack", StageHost.AnimName(egg));
+        float hp = StageHost.Health(player);
+        StageHost.Anim(egg).RaiseEvent("attack");
+        Assert.True(StageHost.Health(player) < hp);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void J25_PauseStopsTimeUntilContinueGivesTheJoystickBack()
+    {
+        StageHost.Scene("GamePlay", 7);
+        var ui = Find<UIGamePlayController>();
+        Game.Tap("OnclickPause");
+        Assert.Equal(0, Time.timeScale);
+        Assert.False(ui.joystick.activeSelf);
+        Game.Tap("OnclickSound");
+        Game.Tap("OnclickMusic");
+        Assert.Equal((0, 0), (GameManager.key_sound, GameManager.key_music));
+        Game.Tap("OnclickContinue");
+        EngineLoop.RunSeconds(0.3f);
+        Assert.Equal((1f, true), (Time.timeScale, ui.joystick.activeSelf));
+        Assert.Null(Find<Spine.SystemPause>());
+
+        Game.Tap("OnclickPause");
+        GameManager.stage = 0;
+        Game.Tap("OnclickReplay");
+        EngineLoop.Step();
+        Assert.Equal(("LoadingGamePlay", 7), (Game.Scene, GameManager.stage));
+    }
+
+    [Fact]
+    public void J26_AWinUnlocksTheNextStageWithTheFirstClearBonusThenReplaysForLess()
+    {
+        GameManager.key_stage = 9;
+        StageHost.Scene("GamePlay", 9);
+        var win = StageHost.Win();
+        Assert.Equal("Stage 10 Complete", win.textMeshStage.text);
+        Assert.Equal((10, 1, 10), (GameManager.key_stage, GameManager.bonusStage[9], PlayerPrefs.GetInt("key_stage")));
+        Assert.Equal(("5000", "45", 5045), (win.textMeshCoin.text, win.textMeshGem.text, GameManager.totalCoin + GameManager.totalGem));
+        EngineLoop.RunSeconds(2.1f);
+        Assert.Equal("idle", StageHost.AnimName(win));
+
+        Game.Tap("OnclickReplay");
+        EngineLoop.Step();
+        Assert.True(Game.RunUntilScene("GamePlay", 5));
+        win = StageHost.Win();
+        Assert.Equal(("1250", "7", 10), (win.textMeshCoin.text, win.textMeshGem.text, GameManager.key_stage));
+        Game.Tap("OnclickNext");
+        EngineLoop.Step();
+        Assert.Equal(("LoadingGamePlay", 10), (Game.Scene, GameManager.stage));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void J18_TheWinScreenBonusIsPaidAgainAfterARewardVideo()
+    {
+        Scene("S\n  Ads\n    +AdsVideoController");
+        StageHost.Scene("GamePlay", 3);
+        var win = StageHost.Win();
+        Assert.Equal((2600, 15), (GameManager.totalCoin, GameManager.totalGem));
+        Game.Tap("OnclickX2");
+        EngineLoop.RunFrames(2);
+        Assert.Equal((5200, 30, "5200"), (GameManager.totalCoin, GameManager.totalGem, win.textMeshCoin.text));
+        Assert.False(win._btnX2.activeSelf);
+    }
+
+    [Fact]
+    public void J27_ThePlayerFallsAndTheLoseScreenOffersRetryAndHome()
+    {
+        GameManager.idSkin = -1;
+        var player = StageHost.Scene("GamePlay", 100);
+        for (int life = 0; life < 2; life++)
+        {
+            player = Find<PlayerController>();
+            var enemy = StageHost.Enemy(0, 1);
+            EngineLoop.RunSeconds(1.7f);
+            StageHost.Anim(enemy).RaiseEvent("attack");
+            Assert.Equal(("fall", true), (StageHost.AnimName(player), GameManager.isStop));
+            EngineLoop.RunSeconds(4.1f);
+            Assert.Equal("Stage 101 Failed", Find<SystemLoseController>().textMeshStage.text);
+            Game.Tap(life == 0 ? "OnclickReplay" : "OnclickHome");
+            EngineLoop.Step();
+            Assert.True(Game.RunUntilScene(life == 0 ? "GamePlay" : "LoadingShop", 5));
+        }
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+}
