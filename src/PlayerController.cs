@@ -187,6 +187,10 @@ public class PlayerController : MonoBehaviour
             }
             isFocus = idGun == 6 || idGun == 8;
             SetAnim("attack1", isFocus);
+            if (GameManager.Tutorial == 0)
+            {
+                GameManager.Tutorial = 1;
+            }
         }
     }
     // the touch left the gun button: a held gun stops

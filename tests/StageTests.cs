@@ -86,6 +86,7 @@ public class StageTests : GameTest
 
         StageHost.Touch(1);
         Assert.False(player.playerchild[0].activeSelf);
+        Assert.Equal(1, GameManager.Tutorial);
         StageHost.Anim(player).RaiseEvent("attack");
         var bullet = Find<BulletController>();
         Assert.Equal(0, bullet.type);
