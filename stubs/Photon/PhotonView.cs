@@ -105,7 +105,6 @@ public class PhotonStream
     public PhotonStream(bool write) { isWriting = write; }
 
     public bool isWriting { get; }
-    public bool isReading => !isWriting;
     public void SendNext(object obj) => data.Add(obj);
     public object ReceiveNext() => data[read++];
 }

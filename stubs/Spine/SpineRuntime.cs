@@ -113,7 +113,6 @@ namespace Spine
         public Animation Animation => animation;
         public int TrackIndex { get; internal set; }
         public bool Loop { get; internal set; }
-        public float TrackTime => trackTime;
         public override string ToString() => animation.name;
     }
 

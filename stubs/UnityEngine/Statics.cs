@@ -11,8 +11,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float time => (float)timeExact;
-        public static float unscaledTime => (float)unscaledExact;
-        public static float realtimeSinceStartup => (float)unscaledExact;
         public static float timeScale { get => scale; set => scale = Math.Max(0, value); }
 
         internal static void Advance(float step)
