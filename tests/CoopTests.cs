@@ -12,7 +12,6 @@ public class CoopTests : GameTest
 {
     static readonly int[] Melee = { 0, 1, 4, 5, 8 };
 
-    static void Tap(GameObject button) => button.GetComponent<tk2dUIItem>().SimulateClick();
     static void Place(GameObject g, float x) => g.transform.position = new Vector3(x, g.transform.position.y, 0);
     static Spine.AnimationState Anim(GameObject g) => g.GetComponentInChildren<SkeletonAnimation>().state;
     static string Text(string name) => GameObject.Find(name).GetComponent<tk2dTextMesh>().text;

@@ -63,6 +63,9 @@ public abstract class GameTest : IDisposable
     /// top line is a root object).</summary>
     protected static GameObject[] Scene(string text) => PrefabFile.LoadScene(text, "Test");
 
+    /// <summary>A tap on a button: its tk2dUIItem sends its message.</summary>
+    protected static void Tap(GameObject button) => button.GetComponent<tk2dUIItem>().SimulateClick();
+
     protected static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
 
     public void Dispose()

@@ -14,7 +14,6 @@ public class HubTests : GameTest
         return Find<SelectMapController>();
     }
 
-    static void Click(GameObject button) => button.GetComponent<tk2dUIItem>().SimulateClick();
 
     static int ButtonSounds() => Object.FindObjectsOfType<AudioSource>()
         .Count(s => s.played.Contains(AudioController.Instance.buttonAll));
@@ -127,10 +126,10 @@ public class HubTests : GameTest
         var window = Find<WindowStageController>();
         Assert.Equal(1, window.idWindow);
         Assert.Equal(new[] { false, false, true }, window.stages.Take(3).Select(s => s.LockStage.activeSelf));
-        Click(window.stages[2].gameObject);
+        Tap(window.stages[2].gameObject);
         EngineLoop.Step();
         Assert.Equal("Shop", Game.Scene);
-        Click(window.stages[1].gameObject);
+        Tap(window.stages[1].gameObject);
         EngineLoop.Step();
         Assert.Equal(11, GameManager.stage);
         Assert.Equal("LoadingGamePlay", Game.Scene);
@@ -181,17 +180,17 @@ public class HubTests : GameTest
         var rows = Object.FindObjectsOfType<BonusMissionController>().OrderBy(m => m.typeOfMission).ToArray();
         var daily = Object.FindObjectsOfType<BonusMissionDailyController>().OrderBy(m => m.typeOfMission).ToArray();
 
-        Click(rows[0].buttonReceive);
-        Click(rows[0].buttonReceive);
+        Tap(rows[0].buttonReceive);
+        Tap(rows[0].buttonReceive);
         Assert.Equal(1000, GameManager.totalCoin);
         Assert.Equal(1, GameManager.receive[0]);
-        Click(rows[7].buttonReceive);
+        Tap(rows[7].buttonReceive);
         Assert.Equal(10, GameManager.totalGem);
         Assert.Equal(2, GameManager.receive[7]);
 
-        Click(daily[0].buttonReceive);
-        Click(daily[2].buttonReceive);
-        Click(daily[2].buttonReceive);
+        Tap(daily[0].buttonReceive);
+        Tap(daily[2].buttonReceive);
+        Tap(daily[2].buttonReceive);
         Assert.Equal(15, GameManager.totalGem);
         Assert.Equal(new[] { 0, 0, 1 }, GameManager.receiveDaily.Take(3));
     }
@@ -270,7 +269,7 @@ public class HubTests : GameTest
         EngineLoop.Step();
         var stage0 = Find<WindowStageController>().stages[0];
         Assert.Contains(Pointers(), p => p.transform.parent == stage0.transform);
-        Click(stage0.gameObject);
+        Tap(stage0.gameObject);
         EngineLoop.Step();
         Assert.Equal(0, GameManager.Tutorial);
         Assert.Equal("LoadingGamePlay", Game.Scene);
@@ -294,7 +293,7 @@ public class HubTests : GameTest
         EngineLoop.Step();
         var stage1 = Find<WindowStageController>().stages[1];
         Assert.Contains(Pointers(), p => p.transform.parent == stage1.transform);
-        Click(stage1.gameObject);
+        Tap(stage1.gameObject);
         Assert.Equal(5, GameManager.Tutorial);
     }
     [Fact]
@@ -327,7 +326,7 @@ public class HubTests : GameTest
         Game.Tap("OnclickShop");
         EngineLoop.Step();
         Assert.Contains(Pointers(), p => p.transform.parent == shop.btnShopAll[2].transform);
-        Click(shop.btnShopAll[2]);
+        Tap(shop.btnShopAll[2]);
         EngineLoop.Step();
         Assert.Equal(4, GameManager.Tutorial);
         Assert.Contains(Pointers(), p => p.transform.position.x == hub.btnBack.transform.position.x);

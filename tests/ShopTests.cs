@@ -62,7 +62,6 @@ public class ShopTests : GameTest
         return Find<ShopController>();
     }
 
-    static void Tap(GameObject button) => button.GetComponent<tk2dUIItem>().SimulateClick();
 
     static DialogUpgradeController Dialog(GameObject upgradeButton)
     {
