@@ -24,7 +24,7 @@ public class EnterName : MonoBehaviour
             });
             p.Show();
         }
-        else if (_txtEnterName.text.Length > 15)
+        else if (_txtEnterName.text.Length > 14)
         {
             MNPopup p = new MNPopup("Name Error!", "Character name must be between 4-14 characters!");
             p.AddAction("Ok", delegate ()

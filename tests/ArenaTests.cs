@@ -74,7 +74,7 @@ public class ArenaTests : GameTest
         Game.Tap("ShowPVPDialog");
         Game.Tap("ChoiceModeGem");
         var enterName = Find<EnterName>();
-        foreach (var (name, message) in new[] { ("Abc", "between 4-14"), ("Abcdefghijklmnop", "between 4-14"), ("Ab#cd", "symbols") })
+        foreach (var (name, message) in new[] { ("Abc", "between 4-14"), ("Abcdefghijklmno", "between 4-14"), ("Ab#cd", "symbols") })
         {
             enterName._txtEnterName.text = name;
             Game.Tap("EnteredName");
