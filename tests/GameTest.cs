@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -65,6 +66,15 @@ public abstract class GameTest : IDisposable
 
     /// <summary>A tap on a button: its tk2dUIItem sends its message.</summary>
     protected static void Tap(GameObject button) => button.GetComponent<tk2dUIItem>().SimulateClick();
+
+    /// <summary>The hub as a player reaches it: the start (Splash, LoadingFirst, Menu), then scene Shop.</summary>
+    protected static SelectMapController Hub()
+    {
+        Game.Start();
+        SceneManager.LoadScene("Shop");
+        EngineLoop.RunFrames(2);
+        return Find<SelectMapController>();
+    }
 
     protected static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
 

@@ -5,16 +5,6 @@ using Xunit;
 
 public class HubTests : GameTest
 {
-    /// <summary>The hub as a player reaches it: the start (Splash, LoadingFirst, Menu), then scene Shop.</summary>
-    static SelectMapController Hub()
-    {
-        Game.Start();
-        SceneManager.LoadScene("Shop");
-        EngineLoop.RunFrames(2);
-        return Find<SelectMapController>();
-    }
-
-
     static int ButtonSounds() => Object.FindObjectsOfType<AudioSource>()
         .Count(s => s.played.Contains(AudioController.Instance.buttonAll));
 

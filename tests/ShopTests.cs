@@ -52,7 +52,7 @@ public class ShopTests : GameTest
 
     SelectMapController hub;
 
-    ShopController Hub()
+    ShopController Shop()
     {
         GameManager.Tutorial = 5;
         GameManager.countPack = 1;
@@ -82,7 +82,7 @@ public class ShopTests : GameTest
         GameManager.levelTalentWp[0] = 2;
         GameManager.levelTalentDef[3] = 1;
         GameManager.levelTalentDef[9] = 1;
-        var shop = Hub();
+        var shop = Shop();
         Game.Tap("OnclickShop");
         EngineLoop.RunSeconds(0.6f);
         Assert.Equal(0.2f, shop.transform.localPosition.y, 3);
@@ -107,7 +107,7 @@ public class ShopTests : GameTest
     public void J11_WeaponIsBoughtWithGemsUpgradedWithCoinsAndEquipped()
     {
         GameManager.totalGem = 1000;
-        Hub();
+        Shop();
         var weapons = Find<ShopWeaponController>();
         var dialog = Dialog(weapons.btnUpgrade[3]);
         Assert.Equal(("Buy", "700"), (dialog.textMeshUpgrade.text, dialog.textMeshPrice.text));
@@ -138,7 +138,7 @@ public class ShopTests : GameTest
         GameManager.levelWeapon[2] = 24;
         GameManager.totalGem = 50;
         GameManager.totalMedal = 12;
-        Hub();
+        Shop();
         var weapons = Find<ShopWeaponController>();
         var dialog = Dialog(weapons.btnUpgrade[1]);
         Assert.Equal(("Evolve", "gem"), (dialog.textMeshUpgrade.text, dialog.spriteCoinAndGem.spriteName));
@@ -164,7 +164,7 @@ public class ShopTests : GameTest
     {
         GameManager.totalGem = 300;
         GameManager.levelGun[5] = 19;
-        var shop = Hub();
+        var shop = Shop();
         Tap(shop.btnShopAll[1]);
         var guns = Find<ShopGunController>();
         var dialog = Dialog(guns.btnUpgrade[2]);
@@ -193,7 +193,7 @@ public class ShopTests : GameTest
     public void J13_SkinIsPreviewedBoughtAndEquippedWithItsClothes()
     {
         GameManager.totalGem = 300;
-        var shop = Hub();
+        var shop = Shop();
         var skins = shop.systemShopAll[2].GetComponent<ShopSkinController>();
         var clothes = skins.playerWp[0].GetComponent<EquipmentClothes>();
         Tap(shop.btnShopAll[2]);
@@ -222,7 +222,7 @@ public class ShopTests : GameTest
     {
         GameManager.totalGem = 1000;
         GameManager.levelTalentDef[10] = 2;
-        var shop = Hub();
+        var shop = Shop();
         Tap(shop.btnShopAll[3]);
         var pets = Find<Spine.ShopPetAndHpController>();
         Tap(pets.btnBuyEquip[1]);
@@ -252,7 +252,7 @@ public class ShopTests : GameTest
     public void J15_CoinsAndGemsAreAddedOnlyWhenTheStorePays()
     {
         GameManager.totalCoin = 5;
-        Hub();
+        Shop();
         Game.Tap("OnclickShopCoinGem");
         EngineLoop.Step();
         Game.Tap("OnclickBuyCoin", 1);
@@ -271,11 +271,14 @@ public class ShopTests : GameTest
         Assert.Empty(EngineLoop.Exceptions);
     }
 
-    static SkillTreeController SkillTree()
+    /// <summary>The talent panel of scene Shop, slid in by OnclickTalent.</summary>
+    static SkillTreeController Talents()
     {
-        Game.Tap("OnclickSkillTree");
-        EngineLoop.Step();
-        return GameObject.Find("SkillTree(Clone)").GetComponent<SkillTreeController>();
+        var tree = Hub().systemTalent.GetComponent<SkillTreeController>();
+        Game.Tap("OnclickTalent");
+        EngineLoop.RunSeconds(0.6f);
+        Assert.Equal(0.2f, tree.transform.localPosition.y, 3);
+        return tree;
     }
 
     [Fact]
@@ -284,8 +287,7 @@ public class ShopTests : GameTest
         GameManager.levelPlayer = 5;
         GameManager.totalPoint = 1;
         GameManager.totalCoin = 10000;
-        Hub();
-        var tree = SkillTree();
+        var tree = Talents();
         var fury = tree.talentWp[0].GetComponent<TalentController>();
         var cleave = tree.talentWp[1].GetComponent<TalentController>();
         Assert.Equal("0/5", fury.textMeshLevel.text);
@@ -303,7 +305,7 @@ public class ShopTests : GameTest
 
         Tap(popup.btnUpgrade);
         Assert.Equal(1, GameManager.levelTalentWp[0]);
-        Assert.Equal(Color.red, hub.textMeshSkillPoint.color);
+        Assert.Equal(Color.red, Find<SelectMapController>().textMeshSkillPoint.color);
         Assert.Empty(EngineLoop.Exceptions);
     }
 
@@ -311,8 +313,7 @@ public class ShopTests : GameTest
     public void J16_TalentAboveThePlayerLevelCannotBeUpgradedAndOnlyAnOwnedZodiacIsChosen()
     {
         GameManager.levelZodiac[2] = 1;
-        Hub();
-        var tree = SkillTree();
+        var tree = Talents();
         Tap(tree.talentWp[7]);
         var popup = Find<UpgradeTalent>();
         Assert.False(popup.btnUpgrade.activeSelf);

@@ -30,6 +30,20 @@ namespace UnityEngine
         /// point at the clones; then wakes them up.</summary>
         internal static GameObject[] CloneRoots(GameObject[] sources, Dictionary<Object, Object> map, Action<GameObject> place)
         {
+            GameObject[] copies = CopyAssets(sources, map);
+            foreach (var copy in copies)
+            {
+                place?.Invoke(copy);
+                foreach (var g in copy.transform.SelfAndDescendants()) { g.gameObject.isAsset = false; EngineLoop.Register(g.gameObject); }
+            }
+            foreach (var copy in copies) EngineLoop.ActivateTree(copy);
+            return copies;
+        }
+
+        /// <summary>Copies hierarchies with one map, still as assets (not in the scene): references between
+        /// them point at the copies. A prefab nested in a prefab or scene is such a copy.</summary>
+        internal static GameObject[] CopyAssets(GameObject[] sources, Dictionary<Object, Object> map)
+        {
             bool was = EngineLoop.buildingAsset;
             EngineLoop.buildingAsset = true;
             GameObject[] copies;
@@ -38,12 +52,6 @@ namespace UnityEngine
             foreach (var pair in map.ToArray())
                 if (pair.Key is Component from && !(from is Transform))
                     CopyFields(from, pair.Value, from.GetType(), map);
-            foreach (var copy in copies)
-            {
-                place?.Invoke(copy);
-                foreach (var g in copy.transform.SelfAndDescendants()) { g.gameObject.isAsset = false; EngineLoop.Register(g.gameObject); }
-            }
-            foreach (var copy in copies) EngineLoop.ActivateTree(copy);
             return copies;
         }
 
