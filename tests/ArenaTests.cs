@@ -7,12 +7,7 @@ using Xunit;
 
 public class ArenaTests : GameTest
 {
-    const string Hub = "Hub\n  Map\n    +SelectMapController\n      pvpDialog = /PVP\n"
-        + "      btnSound = /Sound\n      btnMusic = /Sound\n      btnLanguage = /Sound\n  Sound\n    +tk2dSprite\n"
-        + "  PVP inactive\n    +PVPModeDialog\n      _selectMapController = /Map\n      _EnterName = /EnterName\n"
-        + "  EnterName inactive\n    +EnterName\n";
-
-    /// <summary>The hub of a level-10 player, started with the game server's ArenaConfig answer (null: none).</summary>
+    /// <summary>The hub of a level-10 player, reached with the game server's ArenaConfig answer (null: none).</summary>
     SelectMapController OpenHub(string arenaConfig)
     {
         string file = Path.Combine(ServerDir, "games.example/StickmanGhost2/ArenaConfig.php");
@@ -22,9 +17,7 @@ public class ArenaTests : GameTest
         GameManager.Tutorial = 5;
         GameManager.countPack = 1;
         GameManager.levelPlayer = 10;
-        Scene(Hub);
-        EngineLoop.RunFrames(2);
-        return Find<SelectMapController>();
+        return Hub();
     }
 
     [Fact]
@@ -72,6 +65,9 @@ public class ArenaTests : GameTest
     {
         var map = OpenHub("1.0:1");
         Game.Tap("ShowPVPDialog");
+        Game.Tap("CloseDialog");
+        Assert.False(map.pvpDialog.activeSelf);
+        Game.Tap("ShowPVPDialog");
         Game.Tap("ChoiceModeGem");
         var enterName = Find<EnterName>();
         foreach (var (name, message) in new[] { ("Abc", "between 4-14"), ("Abcdefghijklmno", "between 4-14"), ("Ab#cd", "symbols") })
@@ -92,7 +88,7 @@ public class ArenaTests : GameTest
         Game.Tap("ChoiceModeGem");
         Assert.Equal(new Color(1, 0, 0, 1), map.textmeshGem.color);
         EngineLoop.Step();
-        Assert.Equal((9999, 29, ""), (GameManager.totalCoin, GameManager.totalGem, Game.Scene));
+        Assert.Equal((9999, 29, "Shop"), (GameManager.totalCoin, GameManager.totalGem, Game.Scene));
 
         GameManager.totalGem = 30;
         Game.Tap("ChoiceModeGem");
