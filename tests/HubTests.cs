@@ -186,23 +186,26 @@ public class HubTests : GameTest
     }
 
     [Fact]
-    public void J18_GiftVideoPaysCoinsHpOrGemsByBonusGift()
+    public void J18_TheGiftDialogShowsItsGiftAndItsVideoPaysIt()
     {
         GameManager.key_stage = 30;
         var hub = Hub();
         Game.Tap("OnclickGift");
         Assert.False(hub.Gift.activeSelf);
-        Assert.Equal("SystemGift(Clone)", hub.pointMid.GetChild(hub.pointMid.childCount - 1).name);
-        foreach (int gift in new[] { 0, 1, 2 })
-        {
-            GameManager.BonusGift = gift;
-            AdsVideoController.ShowAds();
-            EngineLoop.Step();
-        }
-        Assert.Equal((8000, 2, 10), (GameManager.totalCoin, GameManager.totalHP, GameManager.totalGem));
-        Assert.Equal(3, GameManager.progressMission[7]);
-        Assert.Equal(3, GameManager.progressMissionDaily[4]);
+        Game.Tap("OnclickClose");
+        EngineLoop.Step();
+        Assert.Null(Find<SystemGiftController>());
+
+        Game.Tap("OnclickGift");
+        EngineLoop.Step();
+        Assert.Equal(new[] { "Coins", "HP", "Gems" }[GameManager.BonusGift], Find<SystemGiftController>().textMeshGift.text);
+        Game.Tap("OnclickWatch");
+        EngineLoop.Step();
+        Assert.Equal(new[] { (8000, 0, 0), (0, 2, 0), (0, 0, 10) }[GameManager.BonusGift],
+            (GameManager.totalCoin, GameManager.totalHP, GameManager.totalGem));
+        Assert.Equal((1, 1), (GameManager.progressMission[7], GameManager.progressMissionDaily[4]));
         Assert.Equal("Congratulations", MNPopup.Shown.Last().title);
+        Assert.Null(Find<SystemGiftController>());
     }
 
     [Fact]

@@ -344,7 +344,7 @@ public class StageTests : GameTest
     [Fact]
     public void J18_TheWinScreenBonusIsPaidAgainAfterARewardVideo()
     {
-        Scene("S\n  Ads\n    +AdsVideoController");
+        Game.Start();
         StageHost.Scene("GamePlay", 3);
         var win = StageHost.Win();
         Assert.Equal((2600, 15), (GameManager.totalCoin, GameManager.totalGem));
