@@ -13,6 +13,9 @@ public static class Game
     /// <summary>Every scene built since the last Reset, in order.</summary>
     public static readonly List<string> ScenesLoaded = new List<string>();
     public static TextWriter Output = Console.Out;
+    /// <summary>The open windows (active root objects), each with the number of the tap that first saw it open.</summary>
+    static Dictionary<GameObject, int> windows = new Dictionary<GameObject, int>();
+    static int taps;
 
     public static string Scene => SceneManager.GetActiveScene().name;
 
@@ -38,9 +41,10 @@ public static class Game
     {
         ScenesLoaded.Add(name);
         Output?.WriteLine("scene " + name);
-        string file = Path.Combine(AppContext.BaseDirectory, "Scenes", name + ".scene");
-        if (File.Exists(file)) PrefabFile.LoadScene(File.ReadAllText(file), name);
+        if (File.Exists(SceneFile(name))) PrefabFile.LoadScene(File.ReadAllText(SceneFile(name)), name);
     }
+
+    public static string SceneFile(string name) => Path.Combine(AppContext.BaseDirectory, "Scenes", name + ".scene");
 
     public static bool RunUntilScene(string name, float maxSeconds)
     {
@@ -49,11 +53,17 @@ public static class Game
     }
 
     /// <summary>A tap: the tk2dUIItem whose click message has that name (the first, or the n-th given after the
-    /// name) is clicked; without one, the message goes to every active script that has such a method.</summary>
-    public static void Tap(string message, int index = 0)
+    /// name; none past the last) is clicked, counting from the window that opened last; without one, the message
+    /// goes to every active script that has such a method. False when nothing took the tap.</summary>
+    public static bool Tap(string message, int index = 0)
     {
-        var items = UnityEngine.Object.FindObjectsOfType<tk2dUIItem>().Where(i => i.SendMessageOnClickMethodName == message).ToArray();
+        taps++;
+        windows = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null)
+            .ToDictionary(t => t.gameObject, t => windows.TryGetValue(t.gameObject, out int opened) ? opened : taps);
+        var items = UnityEngine.Object.FindObjectsOfType<tk2dUIItem>().Where(i => i.SendMessageOnClickMethodName == message)
+            .OrderByDescending(i => windows[i.transform.root.gameObject]).ToArray();
+        if (items.Length == 0) return EngineLoop.Broadcast(message) > 0;
         if (index < items.Length) items[index].SimulateClick();
-        else EngineLoop.Broadcast(message);
+        return index < items.Length;
     }
 }
