@@ -11,6 +11,8 @@ public class PlayerController : MonoBehaviour
     bool isFire = false;
     bool isSock = false;
     bool isSlow = false;
+    bool isright = true;
+    int Run = -1;
     int idWp = 0;
     int idGun = 0;
     int numberAttack = 0;
@@ -28,6 +30,7 @@ public class PlayerController : MonoBehaviour
     float atkSpeedWp = 0;
     float atkSpeedGun = 0;
     float cdGun;
+    float speed = 4f;
     float[] distanceWp = { 1.5f, 1.6f, 2f, 1.8f, 1.6f, 2f, 2.2f, 2.2f, 2f, 2.8f, 2f };
     float[] timeCdgun = { 1.5f, 1.2f, 4f, 7f, 1.5f, 1.8f, 1.5f, 0.6f, 1.5f, 3.5f };
     SkeletonAnimation skeletonAnimationHead;
@@ -42,6 +45,7 @@ public class PlayerController : MonoBehaviour
     public tk2dTextMesh textMeshlevelPlayer;
     public tk2dTextMesh textMeshBullet;
     public tk2dClippedSprite clipHealth;
+    public Rigidbody2D rigi;
     public CameraFollow CMR;
     public UIGamePlayController _UIGamePlay;
     public ComBoController combo;
@@ -154,8 +158,43 @@ public class PlayerController : MonoBehaviour
         {
             transform.position = new Vector3(Mathf.Clamp(transform.position.x, posShield.x - 2.6f, posShield.x + 2.6f), transform.position.y, transform.position.z);
         }
+        else
+        {
+            transform.position = new Vector3(Mathf.Clamp(transform.position.x, -12f, 18f), transform.position.y, transform.position.z);
+        }
         textMeshBullet.text = countBullet + " / " + maxBulletGun.ToString();
         textMeshBullet.Commit();
+        // held: walks the way it faces, between its blows
+        bool walk = Run != -1 && !isDeath && !isSock && (skeletonAnimationHead.AnimationName == "idle" || skeletonAnimationHead.AnimationName == "run");
+        rigi.velocity = new Vector2(walk ? (isright ? speed : -speed) : 0, rigi.velocity.y);
+        skeletonAnimationHead.skeleton.flipX = !isright;
+        if (walk)
+        {
+            SetAnim("run", true);
+        }
+        else if (skeletonAnimationHead.AnimationName == "run")
+        {
+            SetAnim("idle", true);
+        }
+    }
+
+    public void MoveLeft()
+    {
+        OnMoveJoy(Vector2.left);
+    }
+    public void MoveRight()
+    {
+        OnMoveJoy(Vector2.right);
+    }
+    public void OnMoveJoy(Vector2 _vec)
+    {
+        Run = _vec.x < 0 ? 0 : 1;
+        isright = _vec.x >= 0;
+        Gun6();
+    }
+    public void OnStopPlayer()
+    {
+        Run = -1;
     }
 
     void SetAnim(string nameAnim, bool loop)
@@ -280,9 +319,9 @@ public class PlayerController : MonoBehaviour
     void ShowBullet()
     {
         AudioController.Instance.SoundGun1();
-        GameObject bullet = Instantiate(idGun == 3 ? bullet2 : bullet1, transform.position + new Vector3(0.8f, 0.8f, 0), Quaternion.identity);
-        bullet.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 550);
-        bullet.transform.localScale = new Vector3(-1, 1, 1);
+        GameObject bullet = Instantiate(idGun == 3 ? bullet2 : bullet1, transform.position + new Vector3(isright ? 0.8f : -0.8f, 0.8f, 0), Quaternion.identity);
+        bullet.GetComponent<Rigidbody2D>().AddForce((isright ? Vector2.right : -Vector2.right) * 550);
+        bullet.transform.localScale = new Vector3(isright ? -1 : 1, 1, 1);
         bullet.GetComponent<BulletController>().damageBullet = damagePlayerGun;
         if (idGun != 7)
         {
@@ -290,10 +329,11 @@ public class PlayerController : MonoBehaviour
         }
     }
 
-    // the player faces right: what is ahead within reach
+    // what is ahead, the way the player faces, within reach
     bool InFront(GameObject target, float distanceCanAttack)
     {
-        return target.transform.position.x >= transform.position.x && target.transform.position.x - transform.position.x < distanceCanAttack;
+        float ahead = isright ? target.transform.position.x - transform.position.x : transform.position.x - target.transform.position.x;
+        return ahead >= 0 && ahead < distanceCanAttack;
     }
     void HitEnemyBefore(float distanceCanAttack, int way, int damage)
     {

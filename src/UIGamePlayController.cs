@@ -10,6 +10,8 @@ public class UIGamePlayController : MonoBehaviour
     public tk2dClippedSprite clipSpecial;
     public ComboNoti comboNoti;
     bool isEnd;
+    int countWave = -1;
+    int countEnemyOfTurn, maxWave;
 
     void Awake()
     {
@@ -23,6 +25,14 @@ public class UIGamePlayController : MonoBehaviour
         GameManager.totalDiamond = 0;
         GameManager.AllEnemy.Clear();
         GameManager.AllColumn.Clear();
+    }
+
+    void Start()
+    {
+        if (!GameManager.isArena)
+        {
+            StartInstanceStage1();
+        }
     }
 
     public void Win()
@@ -74,6 +84,7 @@ public class UIGamePlayController : MonoBehaviour
         if (GameManager.isDefense)
         {
             stL = Instantiate(Resources.Load("UIGamePlay/SystemLoseGameDefense")) as GameObject;
+            stL.GetComponent<SystemLoseGameDefense>().Wave = countWave + 1;
         }
         else
         {
@@ -121,13 +132,69 @@ public class UIGamePlayController : MonoBehaviour
         clipSpecial.ClipRect = new Rect(Mathf.Min(GameManager.ExpSpecial, 100) / 100f - 1, 0, 1, 1);
     }
 
-    // after the tutorial's first skill: the first enemies of stage 1 come in
+    // the enemies come in: a stage's waves of its map's enemies then the map's boss, a boss stage's boss, the black
+    // hole's waves without end, or the defense's waves from both sides
     public void StartInstanceStage1()
     {
-        for (int i = 0; i < 2; i++)
+        Invoke("SpawnEnemies", 1f);
+    }
+
+    void SpawnEnemies()
+    {
+        if (isEnd)
         {
-            GameObject enemy = Instantiate(Resources.Load("Enemy/0"), new Vector3(6 + 2 * i, 0, 0), Quaternion.identity) as GameObject;
-            GameManager.AllEnemy.Add(enemy);
+            return;
         }
+        // from both sides of the tower, or from the player's right
+        float x = GameManager.isDefense ? (countEnemyOfTurn % 2 == 0 ? -12 : 18) : GameObject.FindGameObjectWithTag("Player").transform.position.x + 10;
+        if (countEnemyOfTurn >= maxWave && GameManager.AllEnemy.Count == 0)
+        {
+            countWave++;
+            countEnemyOfTurn = 0;
+            maxWave = GameManager.isDefense ? (int)(12 + 0.5f * countWave) : 3 + countWave;
+            if (GameManager.isDefense)
+            {
+                GameObject newWave = Instantiate(Resources.Load("NewWave")) as GameObject;
+                newWave.GetComponent<NewWave>().numberWave = countWave + 1;
+                newWave.transform.parent = pointMid;
+                newWave.transform.localPosition = Vector3.zero;
+            }
+            else if (GameManager.stage < 165 && (GameManager.stage >= 150 || countWave == 3))
+            {
+                InstanceEnemy(31 + (GameManager.stage >= 150 ? GameManager.stage - 150 : GameManager.stage / 10), x);
+                return;
+            }
+        }
+        if (countEnemyOfTurn < maxWave)
+        {
+            if (GameManager.isDefense)
+            {
+                InstanceEnemy(Random.Range(0, 10), x).SetDataDefense(1.2f * (countWave + 1), 0.60f * (countWave + 1), countWave + 1);
+            }
+            else if (GameManager.stage == 165)
+            {
+                InstanceEnemy(Random.Range(0, 25), x).SetDataEndless(1.2f * (countWave + 1), 0.60f * (countWave + 1), countWave + 1);
+            }
+            else
+            {
+                InstanceEnemy(GameManager.stage / 10 + Random.Range(0, 10), x);
+            }
+            countEnemyOfTurn++;
+        }
+        Invoke("SpawnEnemies", Random.Range(0.5f, 1.5f));
+    }
+
+    EnemyController InstanceEnemy(int idEnemy, float x)
+    {
+        GameObject enemy = Instantiate(Resources.Load("Enemy/" + idEnemy), new Vector3(x, -2.05f, 0), Quaternion.identity) as GameObject;
+        enemy.GetComponent<EnemyController>().EnemyKilled += OnDeath;
+        GameManager.AllEnemy.Add(enemy);
+        return enemy.GetComponent<EnemyController>();
+    }
+
+    void OnDeath(object sender, System.EventArgs e)
+    {
+        countKillArena++;
+        GameManager.countEnemy++;
     }
 }

@@ -80,6 +80,29 @@ public class DefenseTests : GameTest
     }
 
     [Fact]
+    public void J28_WavesComeFromBothSidesUnderTheirBannerAndTheLoseScreenShowsTheWaveReached()
+    {
+        StageHost.Scene("GameDefense", 0, waves: true);
+        EngineLoop.RunSeconds(1.1f);
+        var banner = Find<NewWave>();
+        EngineLoop.RunSeconds(1);
+        Assert.Equal("1", banner.textMeshWave.text);
+        Assert.True(StageHost.RunUntil(() => GameManager.AllEnemy.Count == 2, 5));
+        Assert.Contains(GameManager.AllEnemy, e => e.transform.position.x < -9);
+        Assert.Contains(GameManager.AllEnemy, e => e.transform.position.x > 15);
+        Assert.True(StageHost.RunUntil(() =>
+        {
+            foreach (var e in StageHost.All<EnemyController>().Where(e => !e.isdeath)) StageHost.Kill(e);
+            return Find<NewWave>() != null && Find<NewWave>() != banner;
+        }, 60));
+        Assert.Equal(2, Find<NewWave>().numberWave);
+        Find<MyTowerController>().GetHit(int.MaxValue);
+        EngineLoop.RunSeconds(4.1f);
+        Assert.Equal("2", Find<SystemLoseGameDefense>().textMeshWave.text);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
     public void J33_SmallComponentsSpinBlinkFollowCountAndHit()
     {
         GameManager.levelWeapon[3] = 12;

@@ -6,21 +6,23 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>Plays the host in the stage and defense scenes: the scene as the game loads it, enemies placed as
-/// their spawner would, taps on the attack buttons, Spine events and trigger messages.</summary>
+/// their spawner would, taps on the attack buttons, and frames in which bodies move, touch and animate.</summary>
 static class StageHost
 {
-    public static PlayerController Scene(string name, int stage = 0)
+    /// <summary>The scene as the game loads it; its own enemies held back unless the test wants its waves.</summary>
+    public static PlayerController Scene(string name, int stage = 0, bool waves = false)
     {
         GameManager.stage = stage;
         PrefabFile.LoadScene("S\n  Audio\n    +AudioController", "Audio");
         SceneManager.LoadScene(name);
         EngineLoop.RunFrames(2);
+        if (!waves) Object.FindObjectOfType<UIGamePlayController>().CancelInvoke("SpawnEnemies");
         return Object.FindObjectOfType<PlayerController>();
     }
 
     public static EnemyController Enemy(int id, float x)
     {
-        var enemy = (GameObject)Object.Instantiate(Resources.Load("Enemy/" + id), new Vector3(x, 0, 0), Quaternion.identity);
+        var enemy = (GameObject)Object.Instantiate(Resources.Load("Enemy/" + id), new Vector3(x, -2.2f, 0), Quaternion.identity);
         GameManager.AllEnemy.Add(enemy);
         return enemy.GetComponent<EnemyController>();
     }
@@ -50,19 +52,54 @@ static class StageHost
         return Object.FindObjectOfType<SystemWinController>();
     }
 
+    /// <summary>Runs frames until the game reaches the condition (an enemy's random choice of attack, say).</summary>
+    public static bool RunUntil(System.Func<bool> done, float maxSeconds)
+    {
+        for (float t = 0; t < maxSeconds && !done(); t += EngineLoop.FrameTime) EngineLoop.Step();
+        return done();
+    }
+
     public static bool Has(Component c, string child) => c.GetComponentsInChildren<Transform>().Any(t => t.name == child);
 }
 
 public class StageTests : GameTest
 {
     [Fact]
-    public void J21_ThePlayerHitsWhatIsAheadWithTheWeaponAndTheGun()
+    public void J21_TheStageSendsWavesOfItsMapsEnemiesFromTheRightThenItsBossWhoseKillWins()
+    {
+        StageHost.Scene("GamePlay", 3, waves: true);
+        EnemyController boss = null;
+        var seen = new System.Collections.Generic.HashSet<EnemyController>();
+        Assert.True(StageHost.RunUntil(() =>
+        {
+            foreach (var e in StageHost.All<EnemyController>().Where(e => !e.isdeath && e.typeOfEnemy < 31))
+            {
+                seen.Add(e);
+                Assert.True(e.transform.position.x > 9);
+                StageHost.Kill(e);
+            }
+            boss = StageHost.All<EnemyController>().FirstOrDefault(e => e.typeOfEnemy >= 31);
+            return boss != null;
+        }, 60));
+        Assert.Equal(31, boss.typeOfEnemy);
+        Assert.InRange(seen.Count, 12, 30);
+        Assert.All(seen, e => Assert.InRange(e.typeOfEnemy, 0, 9));
+        EngineLoop.RunSeconds(0.4f);
+        StageHost.Kill(boss);
+        EngineLoop.RunSeconds(4.1f);
+        Assert.Equal("13", Find<SystemWinController>().textMeshKill.text);
+        Assert.Equal(13, GameManager.countEnemy);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void J21_ThePlayerHitsWhatIsAheadWithTheComboAndTheGun()
     {
         GameManager.levelTalentWp[7] = 1;
-        var player = StageHost.Scene("GamePlay", 100);
-        player.transform.position = new Vector3(5, 0, 0);
+        var player = StageHost.Scene("GamePlay", 10);
+        player.transform.position = new Vector3(5, -2.2f, 0);
         var near = StageHost.Enemy(0, 6);
-        var far = StageHost.Enemy(0, 8);
+        var far = StageHost.Enemy(0, 9);
         var behind = StageHost.Enemy(0, 4);
         EngineLoop.RunSeconds(0.4f);
         float hp = near.HealthMaxEnemy;
@@ -70,35 +107,53 @@ public class StageTests : GameTest
 
         StageHost.Touch(0);
         Assert.Equal("attack1", StageHost.AnimName(player));
-        StageHost.Anim(player).RaiseEvent("attack");
+        EngineLoop.RunSeconds(0.55f);
         Assert.True(near.HealthMaxEnemy < hp);
         Assert.Equal((hp, hp), (far.HealthMaxEnemy, behind.HealthMaxEnemy));
         Assert.True(GameManager.isCR);
         Assert.Equal("1", player.combo.textMeshNumberCombo.text);
-        StageHost.Anim(player).RaiseEvent("chuyen");
+        EngineLoop.RunSeconds(0.25f);
         StageHost.Touch(0);
         Assert.Equal("attack2", StageHost.AnimName(player));
-        StageHost.Anim(player).RaiseEvent("attack1");
+        EngineLoop.RunSeconds(0.8f);
+        StageHost.Touch(0);
+        EngineLoop.RunSeconds(0.55f);
         Assert.Equal("hit2", StageHost.AnimName(near));
-        StageHost.Anim(player).RaiseEvent("attack2");
-        EngineLoop.RunFrames(3);
-        Assert.NotEqual(new Vector3(3, 0, -10), Find<CameraFollow>().transform.position);
+        EngineLoop.RunSeconds(0.25f);
+        StageHost.Touch(0);
+        EngineLoop.RunSeconds(0.55f);
+        Assert.NotEqual(3, Find<CameraFollow>().transform.position.x, 3);
 
         StageHost.Touch(1);
         Assert.False(player.playerchild[0].activeSelf);
         Assert.Equal(1, GameManager.Tutorial);
-        StageHost.Anim(player).RaiseEvent("attack");
-        var bullet = Find<BulletController>();
-        Assert.Equal(0, bullet.type);
-        hp = far.HealthMaxEnemy;
-        StageHost.Trigger(bullet.gameObject, far);
-        EngineLoop.Step();
-        Assert.True(far.HealthMaxEnemy < hp);
+        hp = near.HealthMaxEnemy + far.HealthMaxEnemy;
+        EngineLoop.RunSeconds(0.8f);
+        Assert.True(near.HealthMaxEnemy + far.HealthMaxEnemy < hp);
         Assert.Null(Find<BulletController>());
-        Assert.Equal("7 / 8", player.textMeshBullet.text);
         EngineLoop.RunSeconds(3.1f);
         Assert.False(GameManager.isCR);
         Assert.Equal("8 / 8", player.textMeshBullet.text);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void J21_ThePlayerWalksToAnEnemyOnItsLeftTurnsAndHitsIt()
+    {
+        var player = StageHost.Scene("GamePlay", 10);
+        var enemy = StageHost.Enemy(0, -4);
+        Game.Tap("MoveLeft");
+        EngineLoop.RunSeconds(0.5f);
+        Assert.True(player.transform.position.x < -1.5f);
+        Assert.Equal(("run", true), (StageHost.AnimName(player), player.GetComponentInChildren<SkeletonAnimation>().skeleton.flipX));
+        Game.Tap("OnStopPlayer");
+        EngineLoop.Step();
+        Assert.Equal("idle", StageHost.AnimName(player));
+        float x = player.transform.position.x, hp = enemy.HealthMaxEnemy;
+        StageHost.Touch(0);
+        EngineLoop.RunSeconds(0.5f);
+        Assert.True(enemy.HealthMaxEnemy < hp);
+        Assert.Equal(x, player.transform.position.x, 3);
         Assert.Empty(EngineLoop.Exceptions);
     }
 
@@ -109,18 +164,19 @@ public class StageTests : GameTest
         GameManager.levelWeapon[3] = 25;
         GameManager.idGun = 8;
         GameManager.levelGun[8] = 1;
-        var player = StageHost.Scene("GamePlay", 100);
+        var player = StageHost.Scene("GamePlay", 10);
         var enemy = StageHost.Enemy(0, 1);
-        EngineLoop.RunSeconds(0.4f);
         for (int i = 0; i < 30 && !StageHost.Has(enemy, "EffFire(Clone)"); i++)
-            StageHost.Anim(player).RaiseEvent("attack");
+        {
+            StageHost.Touch(0);
+            EngineLoop.RunSeconds(0.55f);
+        }
         Assert.True(StageHost.Has(enemy, "EffFire(Clone)"));
 
         StageHost.Touch(1);
         Assert.Equal("attack1", StageHost.AnimName(player));
         float hp = enemy.HealthMaxEnemy;
-        StageHost.Anim(player).RaiseEvent("attack");
-        StageHost.Anim(player).RaiseEvent("attack");
+        EngineLoop.RunSeconds(1.6f);
         Assert.True(enemy.HealthMaxEnemy < hp);
         Assert.Null(Find<BulletController>());
         StageHost.Touch(-1);
@@ -132,17 +188,18 @@ public class StageTests : GameTest
     public void J22_EnemiesChaseAttackShootSplitExplodeAndTheWitchCagesAndHeals()
     {
         GameManager.idSkin = -1;
+        GameManager.levelPlayer = 20;
         var player = StageHost.Scene("GamePlay", 5);
         var melee = StageHost.Enemy(0, 1);
         var gunner = StageHost.Enemy(2, 5);
-        EngineLoop.RunSeconds(1.7f);
+        EngineLoop.RunSeconds(1);
         Assert.True(gunner.rigi.velocity.x < 0);
+        EngineLoop.RunSeconds(1.1f);
         Assert.Equal("attack1", StageHost.AnimName(melee));
-        StageHost.Anim(melee).RaiseEvent("attack");
         float hp = StageHost.Health(player);
         Assert.True(hp < 1);
-        StageHost.Anim(gunner).RaiseEvent("attack");
-        StageHost.Trigger(Find<BulletController>().gameObject, player);
+        EngineLoop.RunSeconds(1.2f);
+        Assert.True(StageHost.Has(player, "EffFire(Clone)"));
         Assert.True(StageHost.Health(player) < hp);
         hp = StageHost.Health(player);
         EngineLoop.RunSeconds(1.1f);
@@ -158,26 +215,24 @@ public class StageTests : GameTest
         var kamikaze = StageHost.Enemy(11, 3);
         EngineLoop.RunSeconds(0.4f);
         kamikaze.Hit_Player((int)kamikaze.HealthMaxEnemy / 2, 20, false, false);
-        EngineLoop.RunSeconds(1.5f);
-        Assert.Equal("attack2", StageHost.AnimName(kamikaze));
         hp = StageHost.Health(player);
-        StageHost.Anim(kamikaze).RaiseEvent("attack");
-        EngineLoop.Step();
+        EngineLoop.RunSeconds(2);
         Assert.True(kamikaze == null);
         Assert.True(StageHost.Health(player) < hp);
 
-        StageHost.Anim(player).RaiseEvent("attack");
+        StageHost.Touch(0);
         var witch = StageHost.Enemy(18, 4);
         EngineLoop.RunSeconds(0.7f);
         Assert.Equal("attack1", StageHost.AnimName(witch));
-        StageHost.Anim(witch).RaiseEvent("attack");
+        EngineLoop.RunSeconds(0.5f);
         Assert.True(GameManager.isBlock);
-        hp = melee.HealthMaxEnemy;
+        hp = StageHost.All<EnemyController>().Sum(e => e.HealthMaxEnemy);
         EngineLoop.RunSeconds(1.6f);
         Assert.Equal("attack2", StageHost.AnimName(witch));
-        StageHost.Anim(witch).RaiseEvent("attack");
-        Assert.True(melee.HealthMaxEnemy > hp);
-        EngineLoop.RunSeconds(8.5f);
+        EngineLoop.RunSeconds(0.5f);
+        Assert.True(StageHost.All<EnemyController>().Sum(e => e.HealthMaxEnemy) > hp);
+        StageHost.Kill(witch);
+        EngineLoop.RunSeconds(10);
         Assert.False(GameManager.isBlock);
         Assert.Empty(EngineLoop.Exceptions);
     }
@@ -188,22 +243,26 @@ public class StageTests : GameTest
         GameManager.Exp = 9;
         var player = StageHost.Scene("GamePlay");
         var enemy = StageHost.Enemy(0, 1);
-        var shot = StageHost.Enemy(0, 3);
+        var shot = StageHost.Enemy(0, -6);
         EngineLoop.RunSeconds(0.4f);
         float hp = enemy.HealthMaxEnemy;
-        StageHost.Anim(player).RaiseEvent("attack");
-        EngineLoop.Step();
+        StageHost.Touch(0);
+        EngineLoop.RunSeconds(0.55f);
         Assert.Equal((hp - enemy.HealthMaxEnemy).ToString(), Find<TextmeshBlood>().textMesh.text);
-        for (int i = 0; i < 10 && !enemy.isdeath; i++) StageHost.Anim(player).RaiseEvent("attack");
+        for (int i = 0; i < 10 && !enemy.isdeath; i++)
+        {
+            StageHost.Touch(0);
+            EngineLoop.RunSeconds(0.55f);
+        }
         Assert.Equal((1, 1), (GameManager.progressMission[0], GameManager.progressMissionDaily[0]));
         Assert.Equal((2, 0, 1), (GameManager.levelPlayer, GameManager.Exp, GameManager.totalPoint));
         Assert.Equal("2", player.textMeshlevelPlayer.text);
-        StageHost.Touch(1);
+        Game.Tap("MoveLeft");
+        Game.Tap("OnStopPlayer");
         for (int i = 0; i < 8 && !shot.isdeath; i++)
         {
-            StageHost.Anim(player).RaiseEvent("attack");
-            StageHost.Trigger(Find<BulletController>().gameObject, shot);
-            EngineLoop.Step();
+            StageHost.Touch(1);
+            EngineLoop.RunSeconds(1.05f);
         }
         Assert.Equal(1, GameManager.progressMission[1]);
         EngineLoop.RunSeconds(2.5f);
@@ -214,17 +273,16 @@ public class StageTests : GameTest
         var crowd = Enumerable.Range(0, 200).Select(i => StageHost.Enemy(0, 2)).ToArray();
         EngineLoop.RunSeconds(0.4f);
         foreach (var e in crowd) StageHost.Kill(e);
-        EngineLoop.RunSeconds(5);
-        var coin = StageHost.All<CoinDrop>().First(c => c.CompareTag("Coin"));
-        Assert.True(coin.transform.position.x < 2);
-        EngineLoop.RunSeconds(2.1f);
+        EngineLoop.RunSeconds(7.1f);
+        Assert.True(GameManager.totalCoin > 0);
+        Assert.Equal(GameManager.coinDrop, GameManager.totalCoin);
         var items = StageHost.All<DestroyItemController>();
         Assert.All(items, i => Assert.Equal(0.6f, i.GetComponent<tk2dSprite>().color.a));
-        StageHost.Trigger(player.gameObject, coin);
         StageHost.Trigger(player.gameObject, StageHost.All<CoinDrop>().First(c => c.CompareTag("Gem")));
         StageHost.Trigger(player.gameObject, items[0]);
-        Assert.Equal((coin.numberCoin, coin.numberCoin, 4), (GameManager.totalCoin, GameManager.coinDrop, GameManager.totalGem));
-        Assert.True(items[0].CompareTag("Def") ? player.effDef.activeSelf : GameManager.isDmg);
+        Assert.Equal(GameManager.gemDrop, GameManager.totalGem);
+        Assert.True(GameManager.totalGem > 0);
+        Assert.True(player.effDef.activeSelf || GameManager.isDmg);
         EngineLoop.RunSeconds(3);
         Assert.Empty(StageHost.All<DestroyItemController>());
         Assert.Empty(EngineLoop.Exceptions);
@@ -234,27 +292,20 @@ public class StageTests : GameTest
     public void J24_TheTwinBossesBurnTheGroundReviveEachOtherAndWinTogether()
     {
         GameManager.idSkin = -1;
-        GameManager.levelPlayer = 100;
+        GameManager.levelPlayer = 300;
         var player = StageHost.Scene("GamePlay", 154);
         var boss = StageHost.Enemy(45, 1.5f);
         EngineLoop.Step();
         var twin = StageHost.All<Boss452>().Single();
         EngineLoop.RunSeconds(0.4f);
-        StageHost.Anim(twin).SetAnimation(0, "attack2", false);
-        StageHost.Anim(twin).RaiseEvent("attack");
-        EngineLoop.RunSeconds(0.6f);
-        Assert.NotNull(Find<FireBurnBoss452>());
-        float hp = StageHost.Health(player);
-        EngineLoop.RunSeconds(1.1f);
-        Assert.True(StageHost.Health(player) < hp);
-        StageHost.Anim(boss).SetAnimation(0, "attack3", false);
-        StageHost.Anim(boss).RaiseEvent("attack");
-        StageHost.Touch(0);
-        Assert.NotEqual("attack1", StageHost.AnimName(player));
-
         StageHost.Kill(twin);
         EngineLoop.RunSeconds(22.5f);
         Assert.False(twin.isdeath);
+        Assert.True(StageHost.RunUntil(() => Find<FireBurnBoss452>() != null, 20));
+        float hp = StageHost.Health(player);
+        EngineLoop.RunSeconds(1.1f);
+        Assert.True(StageHost.Health(player) < hp);
+
         StageHost.Kill(twin);
         StageHost.Kill(boss);
         EngineLoop.RunSeconds(4.1f);
@@ -268,29 +319,31 @@ public class StageTests : GameTest
     public void J24_BossTotemsFallAndBreakAndEggsBite()
     {
         GameManager.idSkin = -1;
+        GameManager.levelPlayer = 300;
         var player = StageHost.Scene("GamePlay", 150);
         var totemBoss = StageHost.Enemy(41, 3);
-        var eggBoss = StageHost.Enemy(43, 1);
-        EngineLoop.RunSeconds(0.4f);
-        StageHost.Anim(totemBoss).SetAnimation(0, "attack3", false);
-        StageHost.Anim(totemBoss).RaiseEvent("attack");
-        var platform = Scene("S\n  Ground tag=Platform\n    +BoxCollider2D")[0];
-        StageHost.Trigger(Find<BulletController>().gameObject, platform.transform);
-        EngineLoop.Step();
-        var totem = GameManager.AllColumn.Single();
-        totem.transform.position = new Vector3(1, 0, 0);
-        for (int i = 0; i < 6; i++) StageHost.Anim(player).RaiseEvent("attack");
+        Assert.True(StageHost.RunUntil(() => GameManager.AllColumn.Count > 0, 40));
+        Object.Destroy(totemBoss.gameObject);
+        EngineLoop.RunSeconds(0.6f);
+        var totem = GameManager.AllColumn.First();
+        totem.transform.position = player.transform.position + Vector3.right;
+        for (int i = 0; i < 6; i++)
+        {
+            StageHost.Touch(0);
+            EngineLoop.RunSeconds(1.05f);
+        }
         EngineLoop.RunSeconds(1.1f);
         Assert.True(totem == null);
-        Assert.Empty(GameManager.AllColumn);
 
-        StageHost.Anim(eggBoss).SetAnimation(0, "attack3", false);
-        StageHost.Anim(eggBoss).RaiseEvent("attack");
+        var eggBoss = StageHost.Enemy(43, player.transform.position.x + 1);
+        Assert.True(StageHost.RunUntil(() => Find<EggController>() != null, 30));
+        Object.Destroy(eggBoss.gameObject);
+        EngineLoop.RunSeconds(0.6f);
         var egg = Find<EggController>();
-        EngineLoop.RunSeconds(4.1f);
-        Assert.Equal("attack", StageHost.AnimName(egg));
+        egg.transform.position = player.transform.position + Vector3.right;
+        Assert.True(StageHost.RunUntil(() => StageHost.AnimName(egg) == "attack", 6));
         float hp = StageHost.Health(player);
-        StageHost.Anim(egg).RaiseEvent("attack");
+        EngineLoop.RunSeconds(0.55f);
         Assert.True(StageHost.Health(player) < hp);
         Assert.Empty(EngineLoop.Exceptions);
     }

@@ -1,5 +1,6 @@
 // Stand-in for the Spine runtime (spine-csharp): skeleton, slots, skins, attachments and atlases as plain data,
-// and an AnimationState that plays placeholder-length animations (no skeleton data ships) and raises Complete.
+// and an AnimationState that plays placeholder-length animations, raises their events as the track passes them
+// (the events are the only skeleton data that ships, see SkeletonData) and raises Complete.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -101,8 +102,25 @@ namespace Spine
 
         public string name;
         public float duration;
+        /// <summary>The animation's events, each at its time from the animation's start.</summary>
+        internal readonly List<Event> events = new List<Event>();
         public Animation(string name) { this.name = name; duration = PlaceholderDuration; }
         public string Name => name;
+    }
+
+    /// <summary>A skeleton's data: of it, only the events of its animations ship (src/Resources/SkeletonData.txt).</summary>
+    public class SkeletonData
+    {
+        /// <summary>Per animation: each event's name and where it falls, as a part of the animation's length.</summary>
+        internal readonly Dictionary<string, List<(string name, float part)>> events = new Dictionary<string, List<(string, float)>>();
+
+        public Animation FindAnimation(string animationName)
+        {
+            var animation = new Animation(animationName);
+            if (events.TryGetValue(animationName, out var list))
+                foreach (var (name, part) in list) animation.events.Add(new Event(part * animation.duration, new EventData(name)));
+            return animation;
+        }
     }
 
     public class TrackEntry
@@ -127,7 +145,8 @@ namespace Spine
     public class Event
     {
         public EventData Data { get; }
-        public Event(float time, EventData data) { Data = data; }
+        public float Time { get; }
+        public Event(float time, EventData data) { Time = time; Data = data; }
         public override string ToString() => Data.Name;
     }
 
@@ -141,11 +160,15 @@ namespace Spine
 
         readonly SortedDictionary<int, TrackEntry> tracks = new SortedDictionary<int, TrackEntry>();
         readonly List<TrackEntry> queue = new List<TrackEntry>();
+        /// <summary>The skeleton's data that the animations are found in; set by SkeletonAnimation.</summary>
+        internal SkeletonData Data;
+
+        Animation Find(string animationName) => Data?.FindAnimation(animationName) ?? new Animation(animationName);
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
             queue.RemoveAll(e => e.TrackIndex == trackIndex);
-            var entry = new TrackEntry { animation = new Animation(animationName), TrackIndex = trackIndex, Loop = loop };
+            var entry = new TrackEntry { animation = Find(animationName), TrackIndex = trackIndex, Loop = loop };
             tracks[trackIndex] = entry;
             return entry;
         }
@@ -156,7 +179,7 @@ namespace Spine
         {
             TrackEntry last = queue.LastOrDefault(e => e.TrackIndex == trackIndex) ?? GetCurrent(trackIndex);
             if (last == null) return SetAnimation(trackIndex, animationName, loop);
-            var entry = new TrackEntry { animation = new Animation(animationName), TrackIndex = trackIndex, Loop = loop };
+            var entry = new TrackEntry { animation = Find(animationName), TrackIndex = trackIndex, Loop = loop };
             entry.delay = delay <= 0 ? Math.Max(0, last.animation.duration + delay) : delay;
             queue.Add(entry);
             return entry;
@@ -170,15 +193,21 @@ namespace Spine
             queue.RemoveAll(e => e.TrackIndex == trackIndex);
         }
 
-        /// <summary>Advances every track by delta seconds: raises Complete when an animation's duration has
-        /// passed (each loop for a looping one), then starts the track's queued animation when due.</summary>
+        /// <summary>Advances every track by delta seconds: raises the events that the track passes and Complete
+        /// when an animation's duration has passed (each loop for a looping one), then starts the track's queued
+        /// animation when due.</summary>
         public void Update(float delta)
         {
             foreach (int track in tracks.Keys.ToArray())
             {
                 TrackEntry entry = tracks[track];
+                float before = entry.trackTime;
                 entry.trackTime += delta;
                 float d = entry.animation.duration;
+                for (int loop = 0; d > 0 && loop * d <= entry.trackTime && (loop == 0 || entry.Loop); loop++)
+                    foreach (Spine.Event e in entry.animation.events)
+                        if (loop * d + e.Time > before && loop * d + e.Time <= entry.trackTime && GetCurrent(track) == entry)
+                            RaiseEvent(entry, e);
                 while (GetCurrent(track) == entry && entry.trackTime >= d * (entry.completed + 1)
                     && (entry.completed == 0 || entry.Loop && d > 0))
                 {
@@ -197,12 +226,15 @@ namespace Spine
             }
         }
 
-        /// <summary>Host's part: raises the Event event for the named animation event (it would come from the
-        /// skeleton data, which does not ship), with the current entry of the lowest playing track.</summary>
+        /// <summary>A test's part: raises the named event now, with the current entry of the lowest playing track.</summary>
         public void RaiseEvent(string eventName)
         {
             TrackEntry entry = tracks.Values.FirstOrDefault();
-            var e = new Spine.Event(entry?.trackTime ?? 0, new EventData(eventName));
+            RaiseEvent(entry, new Spine.Event(entry?.trackTime ?? 0, new EventData(eventName)));
+        }
+
+        void RaiseEvent(TrackEntry entry, Spine.Event e)
+        {
             if (Event != null)
                 foreach (TrackEntryEventDelegate h in Event.GetInvocationList())
                     Call(() => h(entry, e));

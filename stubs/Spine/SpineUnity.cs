@@ -1,6 +1,10 @@
 // Stand-in for spine-unity (Spine.Unity, its Modules and AttachmentTools): SkeletonRenderer/SkeletonAnimation
 // owning a Skeleton and an AnimationState advanced each frame, the data assets, ragdoll and ghost holders.
 using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 
 namespace Spine.Unity
@@ -47,6 +51,7 @@ namespace Spine.Unity
         {
             if (valid && !overwrite) return;
             if (valid) state = new AnimationState();
+            state.Data = skeletonDataAsset?.GetSkeletonData(true);
             base.Initialize(overwrite);
             if (!string.IsNullOrEmpty(_animationName)) state.SetAnimation(0, _animationName, loop);
         }
@@ -56,7 +61,38 @@ namespace Spine.Unity
 
     public class SkeletonDataAsset : ScriptableObject
     {
+        static Dictionary<string, SkeletonData> skeletons;
         public float scale = 0.01f;
+
+        /// <summary>The skeleton of this asset's name in src/Resources/SkeletonData.txt (a prefab or scene names it
+        /// with `skeletonDataAsset = @Skeleton/name`); a skeleton without events for any other.</summary>
+        public SkeletonData GetSkeletonData(bool quiet)
+        {
+            skeletons ??= Read(Path.Combine(UnityEngine.Resources.Folder, "SkeletonData.txt"));
+            return skeletons.TryGetValue(name, out var data) ? data : new SkeletonData();
+        }
+
+        // A line at the left names a skeleton ("Name: Base" starts from Base's animations); each line under it is an
+        // animation and its events, "event@part", part being where in the animation's length the event falls.
+        static Dictionary<string, SkeletonData> Read(string file)
+        {
+            var all = new Dictionary<string, SkeletonData>();
+            SkeletonData current = null;
+            foreach (string line in File.ReadAllLines(file).Where(l => l.Trim().Length > 0 && !l.StartsWith("#")))
+            {
+                string[] words = line.Trim().Split(new[] { ' ', ':' }, StringSplitOptions.RemoveEmptyEntries);
+                if (!char.IsWhiteSpace(line[0]))
+                {
+                    all[words[0]] = current = new SkeletonData();
+                    if (words.Length > 1)
+                        foreach (var row in all[words[1]].events) current.events[row.Key] = row.Value;
+                    continue;
+                }
+                current.events[words[0]] = words.Skip(1).Select(w => w.Split('@'))
+                    .Select(p => (p[0], float.Parse(p[1], CultureInfo.InvariantCulture))).ToList();
+            }
+            return all;
+        }
     }
 
     public class AtlasAsset : ScriptableObject

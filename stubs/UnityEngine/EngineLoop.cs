@@ -1,5 +1,5 @@
 // Stand-in for Unity's player loop. Not part of Unity's API: the host (or a test) drives it.
-// Each Step is one frame of a fixed 1/60 s: Start for new scripts, Update, due Invokes, coroutines,
+// Each Step is one frame of a fixed 1/60 s: Start for new scripts, the 2D physics step, Update, due Invokes, coroutines,
 // the frame hooks of the other stand-ins (tweens, animations), then destroys and a requested scene load.
 using System;
 using System.Collections;
@@ -62,6 +62,7 @@ namespace UnityEngine
                 if (startQueue.Count == 0) { startQueue.AddRange(waiting); break; }
                 startQueue.AddRange(waiting);
             }
+            Physics2D.Step(Time.deltaTime);
             foreach (var mb in behaviours.ToArray())
                 if (!mb.destroyed && mb.started && mb.isActiveAndEnabled) Messages.Call(mb, "Update", null);
             foreach (var inv in invokes.Where(i => i.at <= Time.timeExact).ToArray())
