@@ -111,7 +111,7 @@ public class ArenaTests : GameTest
     /// <summary>The arena player of a remote client, as its client creates and names it.</summary>
     static PlayerArena RemotePlayer(PhotonPlayer player, int team, float x)
     {
-        var copy = Object.Instantiate(Resources.Load<GameObject>("Arena/Player"), new Vector3(x, 0.2f, 0), Quaternion.identity);
+        var copy = Object.Instantiate(Resources.Load<GameObject>("Arena/Player"), new Vector3(x, -2.2f, 0), Quaternion.identity);
         var view = copy.GetComponent<PhotonView>();
         view.viewID = player.ID * 1000 + 1;
         view.RPC("SetName", PhotonTargets.All, player.NickName, team);
@@ -137,28 +137,28 @@ public class ArenaTests : GameTest
         PhotonNetwork.room.SetCustomProperties(new Hashtable { { "MoneyTeamA", (int)pot["MoneyTeamA"] + 10000 }, { "MoneyTeamB", (int)pot["MoneyTeamB"] + 10000 } });
         var bobPlayer = RemotePlayer(bob, other, 5);
 
-        // The clock runs, the team board fills, and at 9:55 a weapon box drops at each base.
+        // The clock runs, the team board fills, and at 9:55 a weapon box drops at each base; I take the one at mine.
         EngineLoop.RunSeconds(4.2f);
         Assert.Equal("9:55", arena.timeArenaTxt.text);
         Assert.Equal(3, arena.team1Players.Count(s => s.spriteName == "redTeam") + arena.team2Players.Count(s => s.spriteName == "blueTeam"));
-        var box = Object.FindObjectsOfType<BoxWeapon>().Single(b => b.transform.position.x < 0 == (mine == 0));
+        foreach (var mineBox in Object.FindObjectsOfType<BoxWeapon>().Where(b => b.transform.position.x < 0 == (mine == 0)))
+            me.transform.position = new Vector3(mineBox.transform.position.x, -2.2f, 0);
+        EngineLoop.RunSeconds(1);
+        var box = Object.FindObjectsOfType<BoxWeapon>().Single();
+        Assert.Equal(mine == 0, box.transform.position.x > 0);
         string weapon = box.indexWeapon.ToString();
-        Assert.False(arena.allSkill[2].activeSelf);
-        box.gameObject.SendMessage("OnTriggerEnter2D", me.GetComponent<Collider2D>());
-        EngineLoop.Step();
-        Assert.True(box == null);
         Assert.True(arena.allSkill[2].activeSelf);
         Assert.Contains(me.transform.Cast<Transform>(), c => c.name.StartsWith(weapon) && c.gameObject.activeSelf);
 
         // I take the flag alone: it turns to my team with 90 s on its clock.
-        me.transform.position = new Vector3(0, 0.2f, 0);
+        me.transform.position = new Vector3(0, -2.2f, 0);
         EngineLoop.Step();
         int flagTeam = mine == 1 ? 1 : 2;
         Assert.Equal(flagTeam, Find<TargetController>().isTeam);
         Assert.Equal(flagTeam, arena.isTeam);
 
         // My attack kills Bob, whose client reports the kill; he respawns at his base 12 s later.
-        me.transform.position = new Vector3(4, 0.2f, 0);
+        me.transform.position = new Vector3(4, -2.2f, 0);
         Game.Tap("OnPlayerClickAttack");
         EngineLoop.Step();
         me.skeletonAnimationHead.state.RaiseEvent("attack");
@@ -173,11 +173,11 @@ public class ArenaTests : GameTest
         Assert.Equal(other == 0, bobPlayer.transform.position.x < 0);
 
         // At my base Bob's hits do me no harm; away from it they do.
-        me.transform.position = new Vector3(mine == 0 ? -15 : 23, 0.2f, 0);
+        me.transform.position = new Vector3(mine == 0 ? -15 : 23, -2.2f, 0);
         EngineLoop.Step();
         me.get_HitPlayerPVP(1000, bobPlayer.gameObject);
         Assert.Equal(0, me.clipHealth.ClipRect.x);
-        me.transform.position = new Vector3(10, 0.2f, 0);
+        me.transform.position = new Vector3(10, -2.2f, 0);
         EngineLoop.Step();
         me.get_HitPlayerPVP(1000, bobPlayer.gameObject);
         Assert.True(me.clipHealth.ClipRect.x < 0);
@@ -210,23 +210,23 @@ public class ArenaTests : GameTest
         var arena = Find<ArenaController>();
         int mine = me.team, other = 1 - mine;
         var bobPlayer = RemotePlayer(PhotonServer.AddPlayer("Bob", new Hashtable { { "team", (byte)TeamOf(other) } }), other, 0);
-        me.transform.position = new Vector3(0, 0.2f, 0);
+        me.transform.position = new Vector3(0, -2.2f, 0);
         EngineLoop.Step();
         var flag = Find<TargetController>();
         Assert.Equal(0, flag.isTeam);
 
-        me.transform.position = new Vector3(10, 0.2f, 0);
+        me.transform.position = new Vector3(10, -2.2f, 0);
         EngineLoop.Step();
         Assert.Equal(other == 1 ? 1 : 2, flag.isTeam);
-        me.transform.position = new Vector3(0, 0.2f, 0);
-        bobPlayer.transform.position = new Vector3(10, 0.2f, 0);
+        me.transform.position = new Vector3(0, -2.2f, 0);
+        bobPlayer.transform.position = new Vector3(10, -2.2f, 0);
         EngineLoop.RunSeconds(4.9f);
         Assert.Equal(other == 1 ? 1 : 2, flag.isTeam);
         EngineLoop.RunSeconds(0.2f);
         Assert.Equal(mine == 1 ? 1 : 2, flag.isTeam);
 
-        me.transform.position = new Vector3(10, 0.2f, 0);
-        bobPlayer.transform.position = new Vector3(0, 0.2f, 0);
+        me.transform.position = new Vector3(10, -2.2f, 0);
+        bobPlayer.transform.position = new Vector3(0, -2.2f, 0);
         EngineLoop.RunSeconds(5.1f);
         Assert.Equal(other == 1 ? 1 : 2, flag.isTeam);
         EngineLoop.RunSeconds(90);
