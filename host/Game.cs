@@ -46,10 +46,13 @@ public static class Game
 
     public static string SceneFile(string name) => Path.Combine(AppContext.BaseDirectory, "Scenes", name + ".scene");
 
-    public static bool RunUntilScene(string name, float maxSeconds)
+    public static bool RunUntilScene(string name, float maxSeconds) => RunUntil(() => Scene == name, maxSeconds);
+
+    /// <summary>Runs frames until the game reaches the condition, at most the given seconds.</summary>
+    public static bool RunUntil(Func<bool> done, float maxSeconds)
     {
-        for (float t = 0; t < maxSeconds && Scene != name; t += EngineLoop.FrameTime) EngineLoop.Step();
-        return Scene == name;
+        for (float t = 0; t < maxSeconds && !done(); t += EngineLoop.FrameTime) EngineLoop.Step();
+        return done();
     }
 
     /// <summary>A tap: the tk2dUIItem whose click message has that name (the first, or the n-th given after the

@@ -87,10 +87,10 @@ public class DefenseTests : GameTest
         var banner = Find<NewWave>();
         EngineLoop.RunSeconds(1);
         Assert.Equal("1", banner.textMeshWave.text);
-        Assert.True(StageHost.RunUntil(() => GameManager.AllEnemy.Count == 2, 5));
+        Assert.True(Game.RunUntil(() => GameManager.AllEnemy.Count == 2, 5));
         Assert.Contains(GameManager.AllEnemy, e => e.transform.position.x < -9);
         Assert.Contains(GameManager.AllEnemy, e => e.transform.position.x > 15);
-        Assert.True(StageHost.RunUntil(() =>
+        Assert.True(Game.RunUntil(() =>
         {
             foreach (var e in StageHost.All<EnemyController>().Where(e => !e.isdeath)) StageHost.Kill(e);
             return Find<NewWave>() != null && Find<NewWave>() != banner;

@@ -52,13 +52,6 @@ static class StageHost
         return Object.FindObjectOfType<SystemWinController>();
     }
 
-    /// <summary>Runs frames until the game reaches the condition (an enemy's random choice of attack, say).</summary>
-    public static bool RunUntil(System.Func<bool> done, float maxSeconds)
-    {
-        for (float t = 0; t < maxSeconds && !done(); t += EngineLoop.FrameTime) EngineLoop.Step();
-        return done();
-    }
-
     public static bool Has(Component c, string child) => c.GetComponentsInChildren<Transform>().Any(t => t.name == child);
 }
 
@@ -70,7 +63,7 @@ public class StageTests : GameTest
         StageHost.Scene("GamePlay", 3, waves: true);
         EnemyController boss = null;
         var seen = new System.Collections.Generic.HashSet<EnemyController>();
-        Assert.True(StageHost.RunUntil(() =>
+        Assert.True(Game.RunUntil(() =>
         {
             foreach (var e in StageHost.All<EnemyController>().Where(e => !e.isdeath && e.typeOfEnemy < 31))
             {
@@ -301,7 +294,7 @@ public class StageTests : GameTest
         StageHost.Kill(twin);
         EngineLoop.RunSeconds(22.5f);
         Assert.False(twin.isdeath);
-        Assert.True(StageHost.RunUntil(() => Find<FireBurnBoss452>() != null, 20));
+        Assert.True(Game.RunUntil(() => Find<FireBurnBoss452>() != null, 20));
         float hp = StageHost.Health(player);
         EngineLoop.RunSeconds(1.1f);
         Assert.True(StageHost.Health(player) < hp);
@@ -322,7 +315,7 @@ public class StageTests : GameTest
         GameManager.levelPlayer = 300;
         var player = StageHost.Scene("GamePlay", 150);
         var totemBoss = StageHost.Enemy(41, 3);
-        Assert.True(StageHost.RunUntil(() => GameManager.AllColumn.Count > 0, 40));
+        Assert.True(Game.RunUntil(() => GameManager.AllColumn.Count > 0, 40));
         Object.Destroy(totemBoss.gameObject);
         EngineLoop.RunSeconds(0.6f);
         var totem = GameManager.AllColumn.First();
@@ -336,12 +329,12 @@ public class StageTests : GameTest
         Assert.True(totem == null);
 
         var eggBoss = StageHost.Enemy(43, player.transform.position.x + 1);
-        Assert.True(StageHost.RunUntil(() => Find<EggController>() != null, 30));
+        Assert.True(Game.RunUntil(() => Find<EggController>() != null, 30));
         Object.Destroy(eggBoss.gameObject);
         EngineLoop.RunSeconds(0.6f);
         var egg = Find<EggController>();
         egg.transform.position = player.transform.position + Vector3.right;
-        Assert.True(StageHost.RunUntil(() => StageHost.AnimName(egg) == "attack", 6));
+        Assert.True(Game.RunUntil(() => StageHost.AnimName(egg) == "attack", 6));
         float hp = StageHost.Health(player);
         EngineLoop.RunSeconds(0.55f);
         Assert.True(StageHost.Health(player) < hp);

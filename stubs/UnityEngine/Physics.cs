@@ -71,10 +71,10 @@ namespace UnityEngine
         /// <summary>One physics step of the frame loop: bodies move, falling bodies land, new contacts are reported.</summary>
         internal static void Step(float dt)
         {
-            var colliders = EngineLoop.LiveObjects().Where(g => g.activeInHierarchy)
-                .SelectMany(g => g.GetComponents<Collider2D>()).Where(c => c.enabled).ToArray();
+            var active = EngineLoop.LiveObjects().Where(g => g.activeInHierarchy).ToArray();
+            var colliders = active.SelectMany(g => g.GetComponents<Collider2D>()).Where(c => c.enabled).ToArray();
             var ground = colliders.Where(c => !c.isTrigger && c.GetComponent<Rigidbody2D>() == null).ToArray();
-            foreach (var body in EngineLoop.LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody2D>()))
+            foreach (var body in active.SelectMany(g => g.GetComponents<Rigidbody2D>()))
                 if (body.isKinematic) body.transform.position += (Vector3)(body.velocity * dt);
                 else if (dt > 0) Move(body, dt, ground);
             var now = new HashSet<(Collider2D, Collider2D)>();
