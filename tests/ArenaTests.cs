@@ -137,13 +137,17 @@ public class ArenaTests : GameTest
         PhotonNetwork.room.SetCustomProperties(new Hashtable { { "MoneyTeamA", (int)pot["MoneyTeamA"] + 10000 }, { "MoneyTeamB", (int)pot["MoneyTeamB"] + 10000 } });
         var bobPlayer = RemotePlayer(bob, other, 5);
 
-        // The clock runs, the team board fills, and at 9:55 a weapon box drops at each base; I take the one at mine.
+        // The clock runs, the team board fills, and at 9:55 a weapon box drops at each base; I walk onto the one at mine.
         EngineLoop.RunSeconds(4.2f);
         Assert.Equal("9:55", arena.timeArenaTxt.text);
         Assert.Equal(3, arena.team1Players.Count(s => s.spriteName == "redTeam") + arena.team2Players.Count(s => s.spriteName == "blueTeam"));
-        foreach (var mineBox in Object.FindObjectsOfType<BoxWeapon>().Where(b => b.transform.position.x < 0 == (mine == 0)))
-            me.transform.position = new Vector3(mineBox.transform.position.x, -2.2f, 0);
         EngineLoop.RunSeconds(1);
+        foreach (var mineBox in Object.FindObjectsOfType<BoxWeapon>().Where(b => b.transform.position.x < 0 == (mine == 0)))
+        {
+            Game.Tap(mineBox.transform.position.x > me.transform.position.x ? "MoveRight" : "MoveLeft");
+            Assert.True(Game.RunUntil(() => !mineBox.gameObject.activeSelf, 1));
+            Game.Tap("OnStopPlayer");
+        }
         var box = Object.FindObjectsOfType<BoxWeapon>().Single();
         Assert.Equal(mine == 0, box.transform.position.x > 0);
         string weapon = box.indexWeapon.ToString();
@@ -159,10 +163,10 @@ public class ArenaTests : GameTest
 
         // My attack kills Bob, whose client reports the kill; he respawns at his base 12 s later.
         me.transform.position = new Vector3(4, -2.2f, 0);
+        Game.Tap("MoveRight");
+        Game.Tap("OnStopPlayer");
         Game.Tap("OnPlayerClickAttack");
-        EngineLoop.Step();
-        me.skeletonAnimationHead.state.RaiseEvent("attack");
-        Assert.True(bobPlayer.isDeath);
+        Assert.True(Game.RunUntil(() => bobPlayer.isDeath, 1));
         PhotonServer.RaiseEvent(bob, 0, new[] { other.ToString(), "Bob", me.photonView.viewID.ToString() });
         EngineLoop.Step();
         var kill = Find<LayerKill>();
@@ -204,13 +208,26 @@ public class ArenaTests : GameTest
     }
 
     [Fact]
+    public void J32_RightAfterEnteringMyFirstBlowHitsWithMyWeapon()
+    {
+        var me = EnterArena();
+        int other = 1 - me.team;
+        var bobPlayer = RemotePlayer(PhotonServer.AddPlayer("Bob", new Hashtable { { "team", (byte)TeamOf(other) } }), other, 5);
+        EngineLoop.RunSeconds(1);
+        me.transform.position = new Vector3(4, -2.2f, 0);
+        Game.Tap("OnPlayerClickAttack");
+        Assert.True(Game.RunUntil(() => bobPlayer.clipHealth.ClipRect.x < 0, 1));
+    }
+
+    [Fact]
     public void J32_TheOtherTeamRetakesTheFlagInFiveSecondsAndHoldingItMakesMeLose()
     {
         var me = EnterArena();
         var arena = Find<ArenaController>();
         int mine = me.team, other = 1 - mine;
-        var bobPlayer = RemotePlayer(PhotonServer.AddPlayer("Bob", new Hashtable { { "team", (byte)TeamOf(other) } }), other, 0);
-        me.transform.position = new Vector3(0, -2.2f, 0);
+        // We stand beside the flag (within 2 of it), so the box that drops on it each time it turns stays there.
+        var bobPlayer = RemotePlayer(PhotonServer.AddPlayer("Bob", new Hashtable { { "team", (byte)TeamOf(other) } }), other, 1.5f);
+        me.transform.position = new Vector3(1.5f, -2.2f, 0);
         EngineLoop.Step();
         var flag = Find<TargetController>();
         Assert.Equal(0, flag.isTeam);
@@ -218,7 +235,7 @@ public class ArenaTests : GameTest
         me.transform.position = new Vector3(10, -2.2f, 0);
         EngineLoop.Step();
         Assert.Equal(other == 1 ? 1 : 2, flag.isTeam);
-        me.transform.position = new Vector3(0, -2.2f, 0);
+        me.transform.position = new Vector3(1.5f, -2.2f, 0);
         bobPlayer.transform.position = new Vector3(10, -2.2f, 0);
         EngineLoop.RunSeconds(4.9f);
         Assert.Equal(other == 1 ? 1 : 2, flag.isTeam);
@@ -226,10 +243,12 @@ public class ArenaTests : GameTest
         Assert.Equal(mine == 1 ? 1 : 2, flag.isTeam);
 
         me.transform.position = new Vector3(10, -2.2f, 0);
-        bobPlayer.transform.position = new Vector3(0, -2.2f, 0);
+        bobPlayer.transform.position = new Vector3(1.5f, -2.2f, 0);
         EngineLoop.RunSeconds(5.1f);
         Assert.Equal(other == 1 ? 1 : 2, flag.isTeam);
-        EngineLoop.RunSeconds(90);
+        EngineLoop.RunSeconds(1);
+        Assert.Equal(3, Object.FindObjectsOfType<BoxWeapon>().Count(b => b.transform.position.x == 0));
+        EngineLoop.RunSeconds(89);
         Assert.True(arena.isEnd);
         Assert.Equal(0, ArenaController.coinBonus);
         Assert.False(PhotonNetwork.room.IsOpen);

@@ -129,7 +129,7 @@ public static class TeamExtensions
     }
 }
 
-/// <summary>The game's copy of PUN's PickupItem: the first player object (one with a PhotonView) whose
+/// <summary>The game's copy of PUN's PickupItem: the first player object (tagged Player, with a PhotonView) whose
 /// collider enters its trigger picks it up; OnPickedUp(this) goes to this object's scripts, then it hides.</summary>
 public class PickupItem : Photon.MonoBehaviour
 {
@@ -140,7 +140,7 @@ public class PickupItem : Photon.MonoBehaviour
     void OnTriggerEnter2D(Collider2D other)
     {
         PhotonView picker = other.GetComponentInParent<PhotonView>();
-        if (picker == null || pickedUp) return;
+        if (picker == null || !picker.CompareTag("Player") || pickedUp) return;
         pickedUp = true;
         PickupIsMine = picker.isMine;
         _player = picker.gameObject;

@@ -57,7 +57,7 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
         {
-            var g = new GameObject(source.name) { tag = source.tag, layer = source.layer };
+            var g = new GameObject(source.name) { tag = source.tag, layer = source.layer, blank = source.blank };
             g.SetActive(source.activeSelf);
             map[source] = g;
             map[source.transform] = g.transform;

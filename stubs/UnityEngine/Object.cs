@@ -45,7 +45,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool isAsset, keepOnLoad;
+        internal bool isAsset, keepOnLoad, blank;
         bool active = true;
         public string tag = "Untagged";
         public int layer;
@@ -87,6 +87,7 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
             transform.SelfAndDescendants().Where(t => includeInactive || t.gameObject.activeInHierarchy || isAsset)
+                .Where(t => t == transform || !t.gameObject.blank)
                 .SelectMany(t => t.gameObject.components).OfType<T>().ToArray();
         public T GetComponentInParent<T>()
         {
