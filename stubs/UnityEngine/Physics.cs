@@ -115,8 +115,8 @@ namespace UnityEngine
             t.position += (Vector3)(body.velocity * dt);
             if (feet.Length == 0 || body.velocity.y > 0) return;
             float after = feet.Min(c => c.bounds.min.y);
-            var under = feet.SelectMany(f => ground.Where(g => Touching(f.bounds, g.bounds) && g.bounds.max.y <= before + 1e-3f));
-            if (!under.Any()) return;
+            var under = feet.SelectMany(f => ground.Where(g => Touching(f.bounds, g.bounds) && g.bounds.max.y <= before + 1e-3f)).ToArray();
+            if (under.Length == 0) return;
             t.position += new Vector3(0, under.Max(g => g.bounds.max.y) - after, 0);
             // resting on the ground, it slides to a stop (Unity's default friction, 0.4)
             float slide = Math.Max(0, Math.Abs(body.velocity.x) - 0.4f * -gravity.y * body.gravityScale * dt);
