@@ -83,7 +83,7 @@ public static class Program
                 break;
             default:
                 int index = 0;
-                if (rest != null && !int.TryParse(rest, out index)) return "a button number counts from 0: " + command + " 1";
+                if (rest != null && (!int.TryParse(rest, out index) || index < 0)) return "a button number counts from 0: " + command + " 1";
                 if (!Game.Tap(command, index)) return "nothing answers " + command + (rest == null ? "" : " " + rest);
                 break;
         }
