@@ -32,7 +32,7 @@ public class Boss41 : EnemyController
                 {
                     currentTimeA += Time.deltaTime;
                 }
-                if (!isdeath)
+                if (!isdeath && _target != null)
                 {
                     AnimBoss();
                 }

@@ -25,7 +25,7 @@ public class Boss42 : EnemyController
                 currentTime += Time.deltaTime;
 
 
-                if (!isdeath)
+                if (!isdeath && _target != null)
                 {
                     AnimBoss();
                 }

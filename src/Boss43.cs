@@ -23,7 +23,7 @@ public class Boss43 : EnemyController
                 currentTime += Time.deltaTime;
 
 
-                if (!isdeath)
+                if (!isdeath && _target != null)
                 {
                     AnimBoss();
                 }

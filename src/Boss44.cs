@@ -21,7 +21,7 @@ public class Boss44 : EnemyController
             if (!GameManager.isStop)
             {
                 currentTime += Time.deltaTime;
-                if (!isdeath)
+                if (!isdeath && _target != null)
                 {
                     AnimBoss();
                 }

@@ -29,7 +29,7 @@ public class Boss45 : EnemyController
             if (!GameManager.isStop)
             {
                 currentTime += Time.deltaTime;
-                if (!isdeath)
+                if (!isdeath && _target != null)
                 {
                     AnimBoss();
                 }
@@ -110,6 +110,8 @@ public class Boss45 : EnemyController
             else if (entry.animation.name == "repawn")
             {
                 isdeath = false;
+                GetComponent<Collider2D>().enabled = true;
+                rigi.isKinematic = false;
                 barHP.SetActive(true);
                 HealthMaxEnemy = (currentHealthMax / 2f);
                 ClipHealthEnemy.ClipRect = new Rect(0.5f, 0f, 1f, 1f);

@@ -120,9 +120,9 @@ public class CannonGun : MonoBehaviour {
 
     public void OnclickUpgrade()
     {
-        if (GameManager.totalDiamond >= (int)(1.4f * level))
+        if (GameManager.totalDiamond >= price)
         {
-            GameManager.totalDiamond -= (int)(1.4f * level);
+            GameManager.totalDiamond -= price;
             level = level + 1;
             SetDamageLevel();
         }

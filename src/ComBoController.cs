@@ -33,7 +33,11 @@ public class ComBoController : MonoBehaviour
 
 	private void SettextIncrease()
 	{
-		if (numberCombo >= 10 && numberCombo < 50)
+		if (numberCombo < 10)
+		{
+			GameManager.numberDmgCombo = 0;
+		}
+		else if (numberCombo < 50)
 		{
 			textMeshIncreaseDmg.text = "5%";
 			GameManager.numberDmgCombo = 1;

@@ -274,7 +274,7 @@ public class EnemyController : MonoBehaviour
         float af = Random.Range(-0.1f, 0.2f);
         distanceAttack += af;
         distanceAttackNone += af;
-
+        HP = (int)(HealthMaxEnemy / 10f);
         speed += Random.Range(0f, 0.4f);
         crrSpeed = speed;
         currentHealthMax = HealthMaxEnemy;
@@ -301,7 +301,7 @@ public class EnemyController : MonoBehaviour
         float af = Random.Range(-0.1f, 0.2f);
         distanceAttack += af;
         distanceAttackNone += af;
-
+        HP = (int)(HealthMaxEnemy / 10f);
         speed += Random.Range(0f, 0.4f);
         crrSpeed = speed;
         cWave = countwave;
@@ -332,7 +332,7 @@ public class EnemyController : MonoBehaviour
           
            
         }
-        if (!isdeath && !isKillyourself)
+        if (!isdeath && !isKillyourself && _target != null)
         {
             if (!GameManager.isStop)
             {
@@ -1119,7 +1119,7 @@ public class EnemyController : MonoBehaviour
         blc.GetComponent<EnemyController>().idColor = idColor;
         if (GameManager.isDefense)
         {
-            blc.GetComponent<EnemyController>().SetDataDefense(crrhpB, crrdmgB, coinDrop);
+            blc.GetComponent<EnemyController>().SetDataDefense(crrhpB, crrdmgB, cWave);
         }else if(crrStage == 165)
         {
             blc.GetComponent<EnemyController>().SetDataEndless(crrhpB, crrdmgB, coinDrop);
@@ -1146,7 +1146,7 @@ public class EnemyController : MonoBehaviour
             blc.GetComponent<EnemyController>().idColor = idColor;
             if (GameManager.isDefense)
             {
-                blc.GetComponent<EnemyController>().SetDataDefense(crrhpB, crrdmgB, coinDrop);
+                blc.GetComponent<EnemyController>().SetDataDefense(crrhpB, crrdmgB, cWave);
             }
             else if (crrStage == 165)
             {
@@ -1174,7 +1174,7 @@ public class EnemyController : MonoBehaviour
             blc.GetComponent<EnemyController>().idColor = idColor;
             if (GameManager.isDefense)
             {
-                blc.GetComponent<EnemyController>().SetDataDefense(crrhpB, crrdmgB, coinDrop);
+                blc.GetComponent<EnemyController>().SetDataDefense(crrhpB, crrdmgB, cWave);
             }
             else if (crrStage == 165)
             {
@@ -1846,7 +1846,7 @@ public class EnemyController : MonoBehaviour
             {
                 dmg = (dmg * 3) / 2;
             }
-            if (GameManager.levelTalentWp[7] > 0)
+            if (havecrit && GameManager.levelTalentWp[7] > 0)
             {
                 player.GetComponent<PlayerController>().DmgAfterCrit();
             }
@@ -2320,7 +2320,7 @@ public class EnemyController : MonoBehaviour
             }
             else if (random > 308)
             {
-                InstanceDefDrop();
+                InstanceDmgDrop();
             }
             else if (random > 290)
             {

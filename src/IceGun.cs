@@ -60,9 +60,9 @@ public class IceGun : MonoBehaviour
 
     private void OnclickUpgrade()
     {
-        if (GameManager.totalDiamond >= (int)(1.8f * level))
+        if (GameManager.totalDiamond >= price)
         {
-            GameManager.totalDiamond -= (int)(1.8f * level);
+            GameManager.totalDiamond -= price;
             level = level + 1;
             checkDistanceFollowLevel();
         }

@@ -135,9 +135,9 @@ public class LazeGun : MonoBehaviour
 
     public void OnclickUpgrade()
     {
-        if (GameManager.totalDiamond >= (int)(2f * level))
+        if (GameManager.totalDiamond >= price)
         {
-            GameManager.totalDiamond -= (int)(2f * level);
+            GameManager.totalDiamond -= price;
             level = level + 1;
             SetLine();
             SetDamageLevel();

@@ -103,12 +103,13 @@ public class LoginSocial : MonoBehaviour
 	public IEnumerator CheckIntData(System.Action<int> callback, string tag)
 	{
 		string myURL = "https://saves.example/StickmanGhost2/ES2Fixed.php";
-		myURL = myURL + "?webfilename=" + _myFile + "&webusername=" + "YOUR_WEB_USERNAME" + "&webpassword=" + "YOUR_WEB_PASSWORD";
+		myURL = myURL + "?webfilename=" + System.Uri.EscapeDataString(_myFile) + "&webusername=" + "YOUR_WEB_USERNAME" + "&webpassword=" + "YOUR_WEB_PASSWORD";
 		ES2Web web = new ES2Web(myURL + "&tag=" + tag);
 		yield return StartCoroutine(web.Download());
 		if (web.isError)
 		{
-			callback(100);
+			// 05: no save of this user on the server, a new user
+			callback(web.errorCode == "05" ? 100 : 0);
 			Debug.Log(web.error + "aaa");
 		}
 		else
@@ -132,6 +133,16 @@ public class LoginSocial : MonoBehaviour
 
                 _loadingLogin.SetActive(false);
 				gameObject.SetActive(false);
+			}
+			else if (a == 0)
+			{
+				StopAllCoroutines();
+				var _popup = new MNPopup("Login Failed", "Please check your connection and try again!");
+				_popup.AddAction("Ok", () => { });
+				_popup.AddDismissListener(() => { });
+				_popup.Show();
+				GameManager.isLogin = 0;
+				_loadingLogin.SetActive(false);
 			}
 			else
 			{
@@ -434,7 +445,7 @@ public class LoginSocial : MonoBehaviour
 	public IEnumerator DownloadIntData(System.Action<int> callback, string tag)
 	{
 		string myURL = "https://saves.example/StickmanGhost2/ES2Fixed.php";
-		myURL = myURL + "?webfilename=" + _myFile + "&webusername=" + "YOUR_WEB_USERNAME" + "&webpassword=" + "YOUR_WEB_PASSWORD";
+		myURL = myURL + "?webfilename=" + System.Uri.EscapeDataString(_myFile) + "&webusername=" + "YOUR_WEB_USERNAME" + "&webpassword=" + "YOUR_WEB_PASSWORD";
 		ES2Web web = new ES2Web(myURL + "&tag=" + tag);
 		yield return StartCoroutine(web.Download());
 		if (web.isError)
@@ -450,7 +461,7 @@ public class LoginSocial : MonoBehaviour
 	public IEnumerator DownloadStringData(System.Action<string> callback, string tag)
 	{
 		string myURL = "https://saves.example/StickmanGhost2/ES2Fixed.php";
-		myURL = myURL + "?webfilename=" + _myFile + "&webusername=" + "YOUR_WEB_USERNAME" + "&webpassword=" + "YOUR_WEB_PASSWORD";
+		myURL = myURL + "?webfilename=" + System.Uri.EscapeDataString(_myFile) + "&webusername=" + "YOUR_WEB_USERNAME" + "&webpassword=" + "YOUR_WEB_PASSWORD";
 		ES2Web web = new ES2Web(myURL + "&tag=" + tag);
 		yield return StartCoroutine(web.Download());
 		if (web.isError)
@@ -466,7 +477,7 @@ public class LoginSocial : MonoBehaviour
 	public IEnumerator DownloadArayIntData(System.Action<int[]> callback, string tag)
 	{
 		string myURL = "https://saves.example/StickmanGhost2/ES2Fixed.php";
-		myURL = myURL + "?webfilename=" + _myFile + "&webusername=" + "YOUR_WEB_USERNAME" + "&webpassword=" + "YOUR_WEB_PASSWORD";
+		myURL = myURL + "?webfilename=" + System.Uri.EscapeDataString(_myFile) + "&webusername=" + "YOUR_WEB_USERNAME" + "&webpassword=" + "YOUR_WEB_PASSWORD";
 		ES2Web web = new ES2Web(myURL + "&tag=" + tag);
 		yield return StartCoroutine(web.Download());
 		if (web.isError)

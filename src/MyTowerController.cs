@@ -97,8 +97,9 @@ public class MyTowerController : MonoBehaviour {
         textMeshPrice.text = level.ToString();
         textMeshPrice.Commit();
         textMeshLevelTowerBtn.text = "Lv " + level.ToString();
+        textMeshLevelTowerBtn.Commit();
         textMeshLevelTower.text = "Tower level " + level.ToString();
-        textMeshLevelTower.ToString();
+        textMeshLevelTower.Commit();
         int i = level / 5;
         if (i > 6)
         {

@@ -103,9 +103,9 @@ public class NormalGun : MonoBehaviour
 
     public void OnclickUpgrade()
     {
-        if (GameManager.totalDiamond >= (int)(1.1f * level))
+        if (GameManager.totalDiamond >= price)
         {
-            GameManager.totalDiamond -= (int)(1.1f * level);
+            GameManager.totalDiamond -= price;
             level = level + 1;
             SetDamageLevel();
         }

@@ -581,6 +581,7 @@ public class PlayerController : MonoBehaviour
     {
         if (!isDeath && !isSock)
         {
+            CancelInvoke("EndSlow");
             EndSlow();
             isSock = true;
             effSock = Instantiate(Resources.Load("Eff/EffSock")) as GameObject;

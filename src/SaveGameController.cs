@@ -431,7 +431,7 @@ public class SaveGameController : MonoBehaviour {
     public IEnumerator UploadIntData(int data, string tag)
     {
         string myURL = "https://saves.example/StickmanGhost2/ES2Fixed.php";
-        myURL += "?webfilename=" + GameManager.userID + "&webusername=YOUR_WEB_USERNAME&webpassword=YOUR_WEB_PASSWORD";
+        myURL += "?webfilename=" + System.Uri.EscapeDataString(GameManager.userID) + "&webusername=YOUR_WEB_USERNAME&webpassword=YOUR_WEB_PASSWORD";
         ES2Web web = new ES2Web(myURL + "&tag=" + tag);
         yield return StartCoroutine(web.Upload(data));
 
@@ -447,7 +447,7 @@ public class SaveGameController : MonoBehaviour {
     public IEnumerator UploadStringData(string data, string tag)
     {
         string myURL = "https://saves.example/StickmanGhost2/ES2Fixed.php";
-        myURL += "?webfilename=" + GameManager.userID + "&webusername=YOUR_WEB_USERNAME&webpassword=YOUR_WEB_PASSWORD";
+        myURL += "?webfilename=" + System.Uri.EscapeDataString(GameManager.userID) + "&webusername=YOUR_WEB_USERNAME&webpassword=YOUR_WEB_PASSWORD";
         ES2Web web = new ES2Web(myURL + "&tag=" + tag);
         yield return StartCoroutine(web.Upload(data));
 
@@ -459,7 +459,7 @@ public class SaveGameController : MonoBehaviour {
     public IEnumerator UploadArrayIntData(int[] data, string tag)
     {
         string myURL = "https://saves.example/StickmanGhost2/ES2Fixed.php";
-        myURL += "?webfilename=" + GameManager.userID + "&webusername=YOUR_WEB_USERNAME&webpassword=YOUR_WEB_PASSWORD";
+        myURL += "?webfilename=" + System.Uri.EscapeDataString(GameManager.userID) + "&webusername=YOUR_WEB_USERNAME&webpassword=YOUR_WEB_PASSWORD";
         ES2Web web = new ES2Web(myURL + "&tag=" + tag);
         yield return StartCoroutine(web.Upload<int>(data));
 

@@ -97,9 +97,10 @@ public class SelectMapController : MonoBehaviour
         }
 
         System.DateTime d = System.DateTime.Now;
-        if (GameManager.saveYear <= d.Year)
+        if (GameManager.saveYear < d.Year)
         {
             GameManager.saveYear = d.Year;
+            GameManager.saveDay = 0;
         }
         if (GameManager.saveDay != d.DayOfYear)
         {
@@ -809,7 +810,7 @@ public class SelectMapController : MonoBehaviour
     public IEnumerator UploadIntData(int data, string tag)
     {
         string myURL = "https://games.example/StickmanGhost2/ES2.php";
-        myURL = myURL + "?webfilename=" + GameManager.userID + "&webusername=YOUR_ES2_USERNAME&webpassword=YOUR_ES2_PASSWORD";
+        myURL = myURL + "?webfilename=" + System.Uri.EscapeDataString(GameManager.userID) + "&webusername=YOUR_ES2_USERNAME&webpassword=YOUR_ES2_PASSWORD";
 
         ES2Web web = new ES2Web(myURL + "&tag=" + tag);
         yield return StartCoroutine(web.Upload<int>(data));
@@ -826,7 +827,7 @@ public class SelectMapController : MonoBehaviour
     public IEnumerator UploadStringData(string data, string tag)
     {
         string myURL = "https://games.example/StickmanGhost2/ES2.php";
-        myURL = myURL + "?webfilename=" + GameManager.userID + "&webusername=YOUR_ES2_USERNAME&webpassword=YOUR_ES2_PASSWORD";
+        myURL = myURL + "?webfilename=" + System.Uri.EscapeDataString(GameManager.userID) + "&webusername=YOUR_ES2_USERNAME&webpassword=YOUR_ES2_PASSWORD";
 
         ES2Web web = new ES2Web(myURL + "&tag=" + tag);
         yield return StartCoroutine(web.Upload<string>(data));
@@ -842,7 +843,7 @@ public class SelectMapController : MonoBehaviour
     public IEnumerator UploadArrayIntData(int[] data, string tag)
     {
         string myURL = "https://games.example/StickmanGhost2/ES2.php";
-        myURL = myURL + "?webfilename=" + GameManager.userID + "&webusername=YOUR_ES2_USERNAME&webpassword=YOUR_ES2_PASSWORD";
+        myURL = myURL + "?webfilename=" + System.Uri.EscapeDataString(GameManager.userID) + "&webusername=YOUR_ES2_USERNAME&webpassword=YOUR_ES2_PASSWORD";
 
         ES2Web web = new ES2Web(myURL + "&tag=" + tag);
         yield return StartCoroutine(web.Upload<int>(data));

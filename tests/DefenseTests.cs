@@ -41,9 +41,10 @@ public class DefenseTests : GameTest
         for (int i = 0; i < 29; i++) Game.Tap("OnclickUpgradeTower");
         Assert.Equal(("Lv 30", 0), (tower.textMeshLevelTowerBtn.text, GameManager.totalDiamond));
         Assert.All(tower.systemGun, g => Assert.True(g.activeSelf));
-        GameManager.totalDiamond = 1;
-        tower.systemGun[0].SendMessage("OnclickUpgrade");
-        Assert.Equal("Lv 2", tower.systemGun[0].GetComponent<NormalGun>().textMeshLevel.text);
+        EngineLoop.Step();
+        GameManager.totalDiamond = 16;
+        for (int i = 0; i < 5; i++) tower.systemGun[0].SendMessage("OnclickUpgrade");
+        Assert.Equal(("Lv 6", 0), (tower.systemGun[0].GetComponent<NormalGun>().textMeshLevel.text, GameManager.totalDiamond));
 
         var tough = Enemy(1.5f, 1000);
         float full = tough.HealthMaxEnemy, speed = tough.speed;

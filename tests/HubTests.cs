@@ -103,6 +103,12 @@ public class HubTests : GameTest
         GameManager.receive[0] = 1;
         EngineLoop.Step();
         Assert.False(hub.pointRed.activeSelf);
+
+        GameManager.saveYear--;
+        GameManager.progressMissionDaily[1] = 7;
+        SceneManager.LoadScene("Shop");
+        EngineLoop.RunFrames(2);
+        Assert.Equal((0, System.DateTime.Now.Year), (GameManager.progressMissionDaily[1], GameManager.saveYear));
     }
 
     [Fact]
@@ -159,7 +165,7 @@ public class HubTests : GameTest
     [Fact]
     public void J17_MissionsPayReachedTiersOnce()
     {
-        GameManager.saveDay = System.DateTime.Now.DayOfYear;
+        (GameManager.saveDay, GameManager.saveYear) = (System.DateTime.Now.DayOfYear, System.DateTime.Now.Year);
         GameManager.progressMission[0] = 150;
         GameManager.progressMission[7] = 60;
         GameManager.receive[7] = 1;

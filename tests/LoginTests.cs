@@ -64,7 +64,11 @@ public class LoginTests : GameTest
         Game.Start();
         Game.Tap("LoginWithGG");
         Game.Tap("LoginWithFB");
-        Assert.Equal(new[] { "Login Failed", "Login Failed" }, MNPopup.Shown.Select(p => p.title));
+        Environment.SetEnvironmentVariable("STICKMAN_USER_ID", "u7");
+        Environment.SetEnvironmentVariable("STICKMAN_SERVER_DIR", null);
+        Game.Tap("LoginWithGG");
+        EngineLoop.RunFrames(3);
+        Assert.Equal(new[] { "Login Failed", "Login Failed", "Login Failed" }, MNPopup.Shown.Select(p => p.title));
         Assert.Equal(0, GameManager.isLogin);
         Assert.NotNull(Find<LoginSocial>());
     }

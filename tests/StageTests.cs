@@ -89,6 +89,7 @@ public class StageTests : GameTest
     public void J21_ThePlayerHitsWhatIsAheadWithTheComboAndTheGun()
     {
         GameManager.levelTalentWp[7] = 1;
+        Random.InitState(4); // the first blow is no crit, the second is
         var player = StageHost.Scene("GamePlay", 10);
         player.transform.position = new Vector3(5, -2.2f, 0);
         var near = StageHost.Enemy(0, 6);
@@ -103,12 +104,13 @@ public class StageTests : GameTest
         EngineLoop.RunSeconds(0.55f);
         Assert.True(near.HealthMaxEnemy < hp);
         Assert.Equal((hp, hp), (far.HealthMaxEnemy, behind.HealthMaxEnemy));
-        Assert.True(GameManager.isCR);
-        Assert.Equal("1", player.combo.textMeshNumberCombo.text);
+        Assert.False(GameManager.isCR);
+        Assert.Equal(("1", 0), (player.combo.textMeshNumberCombo.text, GameManager.numberDmgCombo));
         EngineLoop.RunSeconds(0.25f);
         StageHost.Touch(0);
         Assert.Equal("attack2", StageHost.AnimName(player));
         EngineLoop.RunSeconds(0.8f);
+        Assert.True(GameManager.isCR);
         StageHost.Touch(0);
         EngineLoop.RunSeconds(0.55f);
         Assert.Equal("hit2", StageHost.AnimName(near));
@@ -231,6 +233,19 @@ public class StageTests : GameTest
     }
 
     [Fact]
+    public void J22_AStunAfterASlowHoldsThePlayerUntilTheStunEnds()
+    {
+        var player = StageHost.Scene("GamePlay", 5);
+        player.Slow();
+        EngineLoop.RunSeconds(1.5f);
+        player.Sock();
+        EngineLoop.RunSeconds(1.7f);
+        Assert.Equal(0, player.GetComponentInChildren<SkeletonAnimation>().timeScale);
+        EngineLoop.RunSeconds(0.5f);
+        Assert.NotEqual(0, player.GetComponentInChildren<SkeletonAnimation>().timeScale);
+    }
+
+    [Fact]
     public void J23_KillsCountGiveExpAndDropLootThatFliesToThePlayerAndIsPickedUp()
     {
         GameManager.Exp = 9;
@@ -294,6 +309,7 @@ public class StageTests : GameTest
         StageHost.Kill(twin);
         EngineLoop.RunSeconds(22.5f);
         Assert.False(twin.isdeath);
+        Assert.Equal((true, false), (twin.GetComponent<Collider2D>().enabled, twin.rigi.isKinematic));
         Assert.True(Game.RunUntil(() => Find<FireBurnBoss452>() != null, 20));
         float hp = StageHost.Health(player);
         EngineLoop.RunSeconds(1.1f);

@@ -164,6 +164,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => EngineLoop.StartCoroutine(this, routine);
         public void StopCoroutine(IEnumerator routine) => EngineLoop.StopCoroutine(this, routine);
+        public void StopAllCoroutines() => EngineLoop.StopCoroutine(this, null);
         public void Invoke(string methodName, float time) => EngineLoop.Invoke(this, methodName, time);
         public void CancelInvoke(string methodName) => EngineLoop.CancelInvoke(this, methodName);
         public static void print(object message) => Debug.Log(message);
