@@ -147,7 +147,10 @@ public class ArenaController : PunBehaviour
         _playerController._arenaController = this;
         _playerController.playerPhoton = PhotonNetwork.player;
         btnAtk.GetComponent<BtnAttackController>().playerArena = _playerController;
-        btnGun.GetComponent<BtnAttackController>().playerArena = _playerController;
+        if (btnGun != null)
+        {
+            btnGun.GetComponent<BtnAttackController>().playerArena = _playerController;
+        }
         foreach (CameraFollow item in cameraFL)
         {
             item.Player = _playerIns;
@@ -459,9 +462,9 @@ public class ArenaController : PunBehaviour
 
     public override void OnPhotonPlayerDisconnected(PhotonPlayer otherPlayer)
     {
-        for (int i = 0; i < listPlayerArena.Count; i++)
+        for (int i = listPlayerArena.Count - 1; i >= 0; i--)
         {
-            if (listPlayerArena[i] == null || listPlayerArena[i].playerPhoton == null)
+            if (listPlayerArena[i] == null || listPlayerArena[i].photonView.owner == null)
             {
                 listPlayerArena.Remove(listPlayerArena[i]);
             }

@@ -174,6 +174,7 @@ idWp = 0;
 
             SetDataPlayer();
             SetskeletonData();
+            DisPlayer();
             OnPlayer();
             if (!GameManager.isArena || photonView.isMine)
             {

@@ -98,12 +98,15 @@ public class ArenaTests : GameTest
 
     static PunTeams.Team TeamOf(int team) => team == 0 ? PunTeams.Team.blue : PunTeams.Team.red;
 
-    /// <summary>"Tester" enters scene GamePlayArena (sounds on) and is in a room half a second later.</summary>
-    PlayerArena EnterArena()
+    /// <summary>"Tester" enters scene GamePlayArena (sounds on; without its gun button if asked) and is in a room half a
+    /// second later.</summary>
+    PlayerArena EnterArena(bool gunButton = true)
     {
         Scene("S\n  Audio\n    +AudioController");
         GameManager.userName = "Tester";
         SceneManager.LoadScene("GamePlayArena");
+        EngineLoop.Step();
+        if (!gunButton) Find<ArenaController>().btnGun = null;
         EngineLoop.RunSeconds(0.5f);
         return Find<PlayerArena>();
     }
@@ -217,6 +220,33 @@ public class ArenaTests : GameTest
         me.transform.position = new Vector3(4, -2.2f, 0);
         Game.Tap("OnPlayerClickAttack");
         Assert.True(Game.RunUntil(() => bobPlayer.clipHealth.ClipRect.x < 0, 1));
+        // The attack event is handled once: one swing is heard (a second would be a second hit).
+        Assert.Single(Object.FindObjectsOfType<AudioSource>(), s => s.played.Contains(AudioController.Instance.NoneAtk));
+    }
+
+    [Fact]
+    public void J32_AnArenaWithoutAGunButtonStillSetsMeUpAndTakesMyFee()
+    {
+        var me = EnterArena(gunButton: false);
+        Assert.Equal(TeamOf(me.team), PhotonNetwork.player.GetTeam());
+        Assert.Same(me.gameObject, Find<CameraFollow>().Player);
+        var pot = PhotonNetwork.room.CustomProperties;
+        Assert.Equal(10000, (int)pot["MoneyTeamA"] + (int)pot["MoneyTeamB"]);
+    }
+
+    [Fact]
+    public void J32_WhenAPlayerLeavesTheOthersStillCountAtTheFlag()
+    {
+        var me = EnterArena();
+        int other = 1 - me.team;
+        var ann = PhotonServer.AddPlayer("Ann", new Hashtable { { "team", (byte)TeamOf(me.team) } });
+        var bobPlayer = RemotePlayer(PhotonServer.AddPlayer("Bob", new Hashtable { { "team", (byte)TeamOf(other) } }), other, 10);
+        EngineLoop.RunSeconds(1);
+        PhotonServer.RemovePlayer(ann);
+        EngineLoop.RunFrames(2);
+        bobPlayer.transform.position = new Vector3(1.5f, -2.2f, 0);
+        EngineLoop.Step();
+        Assert.Equal(other == 1 ? 1 : 2, Find<TargetController>().isTeam);
     }
 
     [Fact]
