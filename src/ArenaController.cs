@@ -530,7 +530,7 @@ public class ArenaController : PunBehaviour
     {
         if (pause && PhotonNetwork.isMasterClient)
         {
-            if (PhotonNetwork.countOfPlayersInRooms != 1)
+            if (PhotonNetwork.room.PlayerCount != 1)
             {
                 if (PhotonNetwork.masterClient.GetNext() != null)
                 {

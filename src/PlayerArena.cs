@@ -2111,7 +2111,7 @@ idWp = 0;
                     {
                         if (idGun == 3)
                         {
-                            a = PhotonNetwork.Instantiate("Arena/BulletPlayer/bullet1",
+                            a = PhotonNetwork.Instantiate("Arena/BulletPlayer/bullet2",
                                 transform.position + new Vector3(-pos.x, pos.y, pos.z), Quaternion.identity, 0);
                         }
                         else
@@ -3193,10 +3193,10 @@ idWp = 0;
                 HealthMaxPlayer = HealthMaxPlayer + HP;
                 if (HealthMaxPlayer < currentHealth)
                 {
-                    clipHealth.ClipRect = new Rect(clipHealth.ClipRect.x + cdHP / (currentHealth), 0, 1, 1);
+                    clipHealth.ClipRect = new Rect(clipHealth.ClipRect.x + HP / (currentHealth), 0, 1, 1);
                     if (clipHealth2 != null)
                     {
-                        clipHealth2.ClipRect = new Rect(clipHealth2.ClipRect.x + cdHP / (currentHealth), 0, 1, 1);
+                        clipHealth2.ClipRect = new Rect(clipHealth2.ClipRect.x + HP / (currentHealth), 0, 1, 1);
                     }
                 }
                 else
@@ -3270,7 +3270,7 @@ idWp = 0;
         {
             atkSpeedWp = crrAtkSpeedWp +
                          (crrAtkSpeedWp * (Data.Constellation[0][GameManager.levelZodiac[0]]) / 100);
-            atkSpeedGun = crrAtkSpeedGun + (crrAtkSpeedWp *
+            atkSpeedGun = crrAtkSpeedGun + (crrAtkSpeedGun *
                                             (Data.Constellation[0][GameManager.levelZodiac[0]]) / 100);
             playerchild[0].GetComponent<Spine.Unity.SkeletonAnimation>().timeScale = atkSpeedWp;
             if (playerchild[1] != null)
