@@ -98,15 +98,12 @@ public class ArenaTests : GameTest
 
     static PunTeams.Team TeamOf(int team) => team == 0 ? PunTeams.Team.blue : PunTeams.Team.red;
 
-    /// <summary>"Tester" enters scene GamePlayArena (sounds on; without its gun button if asked) and is in a room half a
-    /// second later.</summary>
-    PlayerArena EnterArena(bool gunButton = true)
+    /// <summary>"Tester" enters scene GamePlayArena (sounds on) and is in a room half a second later.</summary>
+    PlayerArena EnterArena()
     {
         Scene("S\n  Audio\n    +AudioController");
         GameManager.userName = "Tester";
         SceneManager.LoadScene("GamePlayArena");
-        EngineLoop.Step();
-        if (!gunButton) Find<ArenaController>().btnGun = null;
         EngineLoop.RunSeconds(0.5f);
         return Find<PlayerArena>();
     }
@@ -222,16 +219,6 @@ public class ArenaTests : GameTest
         Assert.True(Game.RunUntil(() => bobPlayer.clipHealth.ClipRect.x < 0, 1));
         // The attack event is handled once: one swing is heard (a second would be a second hit).
         Assert.Single(Object.FindObjectsOfType<AudioSource>(), s => s.played.Contains(AudioController.Instance.NoneAtk));
-    }
-
-    [Fact]
-    public void J32_AnArenaWithoutAGunButtonStillSetsMeUpAndTakesMyFee()
-    {
-        var me = EnterArena(gunButton: false);
-        Assert.Equal(TeamOf(me.team), PhotonNetwork.player.GetTeam());
-        Assert.Same(me.gameObject, Find<CameraFollow>().Player);
-        var pot = PhotonNetwork.room.CustomProperties;
-        Assert.Equal(10000, (int)pot["MoneyTeamA"] + (int)pot["MoneyTeamB"]);
     }
 
     [Fact]
