@@ -373,7 +373,11 @@ public class SystemDefenseOnline : Photon.PunBehaviour
     {
         txtConnection.gameObject.SetActive(true);
 
-        int roomNumber = PhotonNetwork.GetRoomList().Length + 1;
+        int roomNumber = 1;
+        foreach (RoomInfo info in PhotonNetwork.GetRoomList())
+        {
+            roomNumber = Mathf.Max(roomNumber, (int)info.CustomProperties[ROOM_NUMBER_PROPERTY] + 1);
+        }
         Hashtable customProps = new Hashtable()
         {
             {ROOM_NUMBER_PROPERTY, roomNumber},
@@ -446,7 +450,15 @@ public class SystemDefenseOnline : Photon.PunBehaviour
 
     public override void OnJoinedRoom()
     {
-        SetIndexProperty(PhotonNetwork.player, PhotonNetwork.playerList.Length - 1);
+        int index = PhotonNetwork.playerList.Length - 1;
+        foreach (PhotonPlayer player in PhotonNetwork.playerList)
+        {
+            if (player != PhotonNetwork.player && index.Equals(player.CustomProperties[PLAYER_INDEX_PROPERTY]))
+            {
+                index = 0;
+            }
+        }
+        SetIndexProperty(PhotonNetwork.player, index);
         SetReadyProperty(PhotonNetwork.player, false);
         SetButton(ButtonType.Ready);
         UpdateRoomUI(true);

@@ -93,6 +93,19 @@ public class CoopTests : GameTest
     }
 
     [Fact]
+    public void J29_ANewRoomTakesTheNumberAfterTheHighestListedOne()
+    {
+        PhotonServer.AddRoom("Room 001", new Hashtable { { "RoomNumber", 1 }, { "RoomOwner", "Ann" } }, 1, 2);
+        PhotonServer.AddRoom("Room 003", new Hashtable { { "RoomNumber", 3 }, { "RoomOwner", "Bob" } }, 1, 2);
+        Object.Instantiate(Resources.Load<GameObject>("SelectMap/SystemDefense"));
+        EngineLoop.RunFrames(3);
+        Game.Tap("OnClickCreateRoom");
+        EngineLoop.RunFrames(3);
+        Assert.Equal("Room 004", PhotonNetwork.room?.Name);
+        Assert.Equal(4, PhotonNetwork.room.CustomProperties["RoomNumber"]);
+    }
+
+    [Fact]
     public void J30_CoopPlayerFightsAWaveDrinksAPotionLosesTheCastleAndGoesHome()
     {
         Directory.CreateDirectory(Path.Combine(ServerDir, "freegeoip.net"));
