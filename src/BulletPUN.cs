@@ -32,6 +32,7 @@ public class BulletPUN : Photon.MonoBehaviour {
                         photonView.RPC("CannonRpc", PhotonTargets.All, GameManager.AllEnemy[i].GetPhotonView().viewID);
                     }
                 }
+                Destroy(gameObject);
             } else if (type == 2) {
                 photonView.RPC("BuffaloRpc", PhotonTargets.All, target.gameObject.GetPhotonView().viewID);
 
@@ -46,6 +47,7 @@ public class BulletPUN : Photon.MonoBehaviour {
                         photonView.RPC("CannonRpc", PhotonTargets.All, GameManager.AllEnemy[i].GetPhotonView().viewID);
                     }
                 }
+                Destroy(gameObject);
             }
         }
     }

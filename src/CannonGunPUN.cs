@@ -107,8 +107,8 @@ public class CannonGunPUN : Photon.MonoBehaviour {
     }
 
     public void OnclickUpgrade() {
-        if (GameManager.totalDiamond >= (int)(1.4f * level)) {
-            GameManager.totalDiamond -= (int)(1.4f * level);
+        if (GameManager.totalDiamond >= price) {
+            GameManager.totalDiamond -= price;
             level++;
             photonView.RPC("UpgradeSuccessful", PhotonTargets.All, level);
             DefensePUN.instance.SetDiamond(GameManager.totalDiamond);

@@ -70,7 +70,7 @@ public class CastlePUN : Photon.MonoBehaviour {
         textMeshPrice.Commit();
         textMeshLevelTowerBtn.text = "Lv " + level.ToString();
         textMeshLevelTower.text = "Tower level " + level.ToString();
-        textMeshLevelTower.ToString();
+        textMeshLevelTower.Commit();
         int thisEnemy = level / 5;
         if (thisEnemy > 6)
             thisEnemy = 6;

@@ -304,7 +304,7 @@ public class DefensePUN : Photon.PunBehaviour
     public void OnClickHealth()
     {
 
-        if (!photonView.isMine)
+        if (playerPUN == null)
         {
             return;
         }

@@ -58,7 +58,7 @@ public class DiamondPUN : Photon.MonoBehaviour
                 }
 
 
-                photonView.RPC("DiamondRpc", PhotonTargets.All, GameManager.totalDiamond);
+                DefensePUN.instance.SetDiamond(GameManager.totalDiamond);
             }
 
             Destroy(this.gameObject);

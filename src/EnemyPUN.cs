@@ -377,6 +377,7 @@ public class EnemyPUN : Photon.PunBehaviour
         float dodge = Random.Range(-0.1f, 0.2f);
         distanceAttack += dodge;
         distanceAttackNone += dodge;
+        HP = (int)(HealthMaxEnemy / 10);
         speed += Random.Range(0f, 0.4f);
         crrSpeed = speed;
         currentHealthMax = HealthMaxEnemy;
@@ -403,6 +404,7 @@ public class EnemyPUN : Photon.PunBehaviour
         float dodge = Random.Range(-0.1f, 0.2f);
         distanceAttack += dodge;
         distanceAttackNone += dodge;
+        HP = (int)(HealthMaxEnemy / 10);
         speed += Random.Range(0f, 0.4f);
         crrSpeed = speed;
         cWave = countwave;
@@ -501,7 +503,7 @@ public class EnemyPUN : Photon.PunBehaviour
         //choose target
         if (player != null)
         {
-            if (distPlayer >= distTower)
+            if (distPlayer >= distTower && _tower != null)
             {
                 _target = _tower;
             }
@@ -1993,7 +1995,7 @@ public class EnemyPUN : Photon.PunBehaviour
             {
                 dmg = dmg * 3 / 2;
             }
-            if (GameManager.levelTalentWp[7] > 0)
+            if (havecrit && GameManager.levelTalentWp[7] > 0)
             {
                 player.GetComponent<PlayerPUN>().DmgAfterCrit();
             }

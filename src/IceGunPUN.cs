@@ -81,9 +81,9 @@ public class IceGunPUN : Photon.MonoBehaviour
 
     void OnclickUpgrade()
     {
-        if (GameManager.totalDiamond >= (int)(1.8f * level))
+        if (GameManager.totalDiamond >= price)
         {
-            GameManager.totalDiamond -= (int)(1.8f * level);
+            GameManager.totalDiamond -= price;
             level++;
            
             photonView.RPC("UpgradeSuccessful",PhotonTargets.All,level);

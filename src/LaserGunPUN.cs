@@ -81,7 +81,7 @@ public class LaserGunPUN : Photon.MonoBehaviour
                 }
             }
         }
-        else
+        else if (PhotonNetwork.isMasterClient)
         {
             photonView.RPC("Attack", PhotonTargets.All, _target.GetPhotonView().viewID);
         }
@@ -157,9 +157,9 @@ public class LaserGunPUN : Photon.MonoBehaviour
 
     public void OnclickUpgrade()
     {
-        if(GameManager.totalDiamond >= 2 * level)
+        if(GameManager.totalDiamond >= price)
         {
-            GameManager.totalDiamond -= (int)(2 * level);
+            GameManager.totalDiamond -= price;
 
             level++;          
             photonView.RPC("UpgradeSuccessful", PhotonTargets.All, level);

@@ -128,9 +128,9 @@ public class NormalGunPUN : Photon.MonoBehaviour
 
     public void OnclickUpgrade()
     {
-        if (GameManager.totalDiamond >= (int)(1.1f * level))
+        if (GameManager.totalDiamond >= price)
         {
-            GameManager.totalDiamond -= (int)(1.1f * level);
+            GameManager.totalDiamond -= price;
 
             level++;
            

@@ -201,6 +201,22 @@ public class CoopTests : GameTest
     }
 
     [Fact]
+    public void J30_ATurretUpgradeCostsThePriceOnItsLabel()
+    {
+        GameManager.totalDiamond = 26;
+        StartGame();
+        Game.Tap("OnClickOpen");
+        for (int i = 0; i < 4; i++) Game.Tap("OnClickUpgradeCastle");
+        EngineLoop.RunFrames(1);
+        for (int i = 0; i < 4; i++) Game.Tap("OnclickUpgrade");
+        Assert.Equal("Lv 5", Text("textMeshLevel"));
+        Assert.Equal("6", Text("textMeshprice"));
+        Game.Tap("OnclickUpgrade");
+        Assert.Equal("Lv 6", Text("textMeshLevel"));
+        Assert.Equal("0", Text("txtDiamond"));
+    }
+
+    [Fact]
     public void J30_TurretsOfAFullTowerShootByThemselves()
     {
         GameManager.totalDiamond = 435;
@@ -217,8 +233,42 @@ public class CoopTests : GameTest
         EngineLoop.RunFrames(2);
         Assert.True(enemyPUN.speed < speed);
         Assert.True(Hurt(enemy) > 0);
+        // a cannon shell bursts at its first hit and is gone
+        int shellId = PhotonNetwork.AllocateViewID();
+        GameObject.Find("Gun5").GetPhotonView().RPC("SetWayBullet", PhotonTargets.All, enemy.transform.position, shellId);
+        GameObject shell = PhotonView.Find(shellId).gameObject;
+        shell.SendMessage("OnTriggerEnter2D", enemy.GetComponent<Collider2D>());
+        EngineLoop.RunFrames(1);
+        Assert.True(shell == null);
         EngineLoop.RunSeconds(6f);
         Assert.True(enemyPUN.isdeath);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void J30_TheFriendWhoIsNotTheMasterDrinksAPotionAndLeavesTheLaserToTheMaster()
+    {
+        GameManager.totalDiamond = 190;
+        GameManager.totalHP = 1;
+        StartGame();
+        Game.Tap("OnClickOpen");
+        for (int i = 0; i < 19; i++) Game.Tap("OnClickUpgradeCastle");
+        foreach (var e in GameManager.AllEnemy) Place(e, 18);
+        PhotonNetwork.SetMasterClient(PhotonNetwork.playerList[1]);
+        EngineLoop.RunFrames(1);
+        Assert.False(PhotonNetwork.isMasterClient);
+
+        Game.Tap("OnClickHealth");
+        Assert.Equal(0, GameManager.totalHP);
+
+        // the master's laser shot reaches this client, which sends none of its own
+        GameObject enemy = GameManager.AllEnemy[0];
+        Place(enemy, 8);
+        GameObject.Find("Gun3").GetPhotonView().RPC("Attack", PhotonTargets.All, enemy.GetPhotonView().viewID);
+        float hurt = Hurt(enemy);
+        Assert.True(hurt > 0);
+        EngineLoop.RunFrames(3);
+        Assert.Equal(hurt, Hurt(enemy));
         Assert.Empty(EngineLoop.Exceptions);
     }
 
