@@ -254,8 +254,8 @@ public class PlayerPUN : Photon.PunBehaviour
             var b = SimpleJSON.JSON.Parse(w.text);
             GameManager.countryCode = b["country_code"];
             photonView.RPC("SetCountry", PhotonTargets.AllBuffered, GameManager.countryCode);
-            photonView.RPC("SetName", PhotonTargets.AllBuffered, GameManager.userName);
             }
+            photonView.RPC("SetName", PhotonTargets.AllBuffered, GameManager.userName);
 	}
 
 
@@ -263,7 +263,10 @@ public class PlayerPUN : Photon.PunBehaviour
     public void SetCountry(string country)
     {
         flagController.GetFlag(country, "Default", 21, new Vector3(0.3f, 0.3f, 0.3f));
-        GameManager.countryCode = country;
+        if (photonView.isMine)
+        {
+            GameManager.countryCode = country;
+        }
     }
 
     [PunRPC]
@@ -1716,7 +1719,10 @@ public class PlayerPUN : Photon.PunBehaviour
                                 ShowBulletMusic2();
                                 count++;
                             }
-                            countBullet--;
+                            if (!isPower)
+                            {
+                                countBullet--;
+                            }
                         }
                         else
                         {
@@ -1738,7 +1744,10 @@ public class PlayerPUN : Photon.PunBehaviour
                             ShowBulletElectric();
                             count++;
                         }
-                        countBullet--;
+                        if (!isPower)
+                        {
+                            countBullet--;
+                        }
                     }
                     else
                     {
@@ -1753,7 +1762,10 @@ public class PlayerPUN : Photon.PunBehaviour
                         {
                             AudioController.Instance.SoundAtkBall1();
                             HitEnemyGun(6.8f, damagePlayerGun);
-                            countBullet--;
+                            if (!isPower)
+                            {
+                                countBullet--;
+                            }
                         }
                     }
                     else
@@ -1763,7 +1775,10 @@ public class PlayerPUN : Photon.PunBehaviour
                             AudioController.Instance.SoundAtkBall2();
                             HitEnemyGun(6.8f, (damagePlayerGun * 3) / 2);
                             DayEnemy(6.8f, 1);
-                            countBullet--;
+                            if (!isPower)
+                            {
+                                countBullet--;
+                            }
                         }
                     }
                 }
@@ -2692,6 +2707,10 @@ public class PlayerPUN : Photon.PunBehaviour
     {
         for (int i = 0; i < GameManager.AllEnemy.Count; i++)
         {
+            if (!GameManager.AllEnemy[i])
+            {
+                continue;
+            }
             distance = Mathf.Abs(transform.position.x - GameManager.AllEnemy[i].transform.position.x);
             if (distance < distanceCanAttack)
             {
@@ -3295,7 +3314,12 @@ public class PlayerPUN : Photon.PunBehaviour
         GameObject levelEff = (GameObject)Instantiate(Resources.Load("Eff/EffLevelUp"), transform.position + new Vector3(0, -0.4f, 0), Quaternion.identity);
         levelEff.transform.parent = transform;
         Destroy(levelEff, 0.8f);
-        HealthMaxPlayer = 500 * GameManager.levelPlayer + healthSkin;
+        HealthMaxPlayer = 2000 + (int)(500 * Mathf.Pow(GameManager.levelPlayer, 1.4f)) + healthSkin;
+        HealthMaxPlayer = HealthMaxPlayer + (int)((HealthMaxPlayer * percentHp) / 100);
+        if (GameManager.levelTalentDef[3] > 0)
+        {
+            HealthMaxPlayer = HealthMaxPlayer + (int)((HealthMaxPlayer * Data.TalentDef[3][GameManager.levelTalentDef[3]]) / 100);
+        }
         GameManager.isCrazy = false;
         currentHealth = HealthMaxPlayer;
         clipHealth.ClipRect = new Rect(0, 0, 1, 1);
@@ -3362,6 +3386,7 @@ public class PlayerPUN : Photon.PunBehaviour
     public void FireBurn()
     {
         CancelInvoke("FireBurnRun");
+        countF = 0;
         FireBurnRun();
         if (effFire == null)
         {
@@ -3416,7 +3441,7 @@ public class PlayerPUN : Photon.PunBehaviour
             float timeSock = 2f;
             if (GameManager.levelTalentDef[5] > 0)
             {
-                timeSock -= (int)((timeSock * Data.TalentDef[5][GameManager.levelTalentDef[5]]) / 100);
+                timeSock -= (timeSock * Data.TalentDef[5][GameManager.levelTalentDef[5]]) / 100;
             }
             EndSlow();
             isSock = true;
@@ -3454,7 +3479,7 @@ public class PlayerPUN : Photon.PunBehaviour
             float timeSlow = 3f;
             if (GameManager.levelTalentDef[5] > 0)
             {
-                timeSlow -= (int)((timeSlow * Data.TalentDef[5][GameManager.levelTalentDef[5]]) / 100);
+                timeSlow -= (timeSlow * Data.TalentDef[5][GameManager.levelTalentDef[5]]) / 100;
             }
             isSlow = true;
             effSlow = Instantiate(Resources.Load("Eff/EffSlow")) as GameObject;
@@ -3609,7 +3634,7 @@ public class PlayerPUN : Photon.PunBehaviour
     void SetCrrAtkSpeedWhenLion()
     {
         atkSpeedWp = crrAtkSpeedWp + (crrAtkSpeedWp * Data.Constellation[0][GameManager.levelZodiac[0]]) / 100;
-        atkSpeedGun = crrAtkSpeedGun + (crrAtkSpeedWp * Data.Constellation[0][GameManager.levelZodiac[0]]) / 100;
+        atkSpeedGun = crrAtkSpeedGun + (crrAtkSpeedGun * Data.Constellation[0][GameManager.levelZodiac[0]]) / 100;
         playerchild[0].GetComponent<SkeletonAnimation>().timeScale = atkSpeedWp;
         playerchild[1].GetComponent<SkeletonAnimation>().timeScale = atkSpeedGun;
     }

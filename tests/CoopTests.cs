@@ -264,4 +264,32 @@ public class CoopTests : GameTest
             Assert.Empty(EngineLoop.Exceptions);
         }
     }
+
+    [Fact]
+    public void J30_ALevelUpFillsTheFullHealthAndASecondBurnBurnsAgain()
+    {
+        PlayerPUN player = StartGame();
+        foreach (var e in GameManager.AllEnemy) Place(e, -18);
+        GameManager.levelPlayer++;
+        player.LevelUp();
+        player.getHit_Enemy(20000, null);
+        Assert.True(player.clipHealth.ClipRect.x > -0.5f);
+
+        player.FireBurn();
+        EngineLoop.RunSeconds(10f);
+        float health = player.clipHealth.ClipRect.x;
+        player.FireBurn();
+        EngineLoop.RunSeconds(3.5f);
+        Assert.True(player.clipHealth.ClipRect.x < health - 0.05f);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void J30_WithoutItsLocationThePlayerIsStillNamed()
+    {
+        GameManager.userName = "Me";
+        PlayerPUN player = StartGame();
+        Assert.Equal("Me", player.txtPlayerName.text);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
 }
