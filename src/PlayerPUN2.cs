@@ -387,6 +387,8 @@ public class PlayerPUN2 : Photon.PunBehaviour , IPunObservable {
 
        SetskeletonData();
 
+       DisPlayer();
+
        OnPlayer();
 
         if (!GameManager.isArena || photonView.isMine) {
@@ -1425,9 +1427,9 @@ public class PlayerPUN2 : Photon.PunBehaviour , IPunObservable {
 
                 }
 
-                if (idWp == 5 && !isJump) {
+                if (idWp == 5) {
 
-                    if (special != null) {
+                    if (!isJump && special != null) {
 
                         special.SetActive (true);
 
@@ -1501,15 +1503,15 @@ public class PlayerPUN2 : Photon.PunBehaviour , IPunObservable {
 
                             special.SetActive (true);
 
-                        } else if (idWp == 5) {
+                        }
 
-                            if (special != null) {
+                    } else if (idWp == 5) {
 
-                                special.SetActive (false);
+                        if (special != null) {
+
+                            special.SetActive (false);
 
 
-
-                            }
 
                         }
 
@@ -2566,7 +2568,11 @@ public class PlayerPUN2 : Photon.PunBehaviour , IPunObservable {
 
                             }
 
-                            countBullet--;
+                            if (!isPower) {
+
+                                countBullet--;
+
+                            }
 
                         } else {
 
@@ -3054,7 +3060,7 @@ public class PlayerPUN2 : Photon.PunBehaviour , IPunObservable {
 
                     if (idGun == 3) {
 
-                        Bullet1 = PhotonNetwork.Instantiate ("Arena/BulletPlayer/bullet1", transform.position + new Vector3 (-pos.x, pos.y, pos.z), Quaternion.identity, 0);
+                        Bullet1 = PhotonNetwork.Instantiate ("Arena/BulletPlayer/bullet2", transform.position + new Vector3 (-pos.x, pos.y, pos.z), Quaternion.identity, 0);
 
                     } else {
 
@@ -4284,7 +4290,9 @@ public class PlayerPUN2 : Photon.PunBehaviour , IPunObservable {
 
 
 
-        HealthMaxPlayer = 500 + healthSkin;
+        HealthMaxPlayer = 2000 + (int)(500f * Mathf.Pow(1f, 1.4f)) + healthSkin;
+
+        HealthMaxPlayer = HealthMaxPlayer + (int)((HealthMaxPlayer * percentHp) / 100f);
 
         GameManager.isCrazy = false;
 
@@ -4706,7 +4714,7 @@ public class PlayerPUN2 : Photon.PunBehaviour , IPunObservable {
 
         atkSpeedWp = crrAtkSpeedWp + (crrAtkSpeedWp * Data.Constellation [0] [GameManager.levelZodiac [0]] / 100);
 
-        atkSpeedGun = crrAtkSpeedGun + (crrAtkSpeedWp * Data.Constellation [0] [GameManager.levelZodiac [0]] / 100);
+        atkSpeedGun = crrAtkSpeedGun + (crrAtkSpeedGun * Data.Constellation [0] [GameManager.levelZodiac [0]] / 100);
 
         playerchild[0].GetComponent<Spine.Unity.SkeletonAnimation>().timeScale = atkSpeedWp;
 
