@@ -163,6 +163,7 @@ public class ArenaTests : GameTest
 
         // My attack kills Bob, whose client reports the kill; he respawns at his base 12 s later.
         me.transform.position = new Vector3(4, -2.2f, 0);
+        bobPlayer.transform.position = new Vector3(5, -2.2f, 0);
         Game.Tap("MoveRight");
         Game.Tap("OnStopPlayer");
         Game.Tap("OnPlayerClickAttack");

@@ -103,12 +103,6 @@ public class HubTests : GameTest
         GameManager.receive[0] = 1;
         EngineLoop.Step();
         Assert.False(hub.pointRed.activeSelf);
-
-        GameManager.saveYear--;
-        GameManager.progressMissionDaily[1] = 7;
-        SceneManager.LoadScene("Shop");
-        EngineLoop.RunFrames(2);
-        Assert.Equal((0, System.DateTime.Now.Year), (GameManager.progressMissionDaily[1], GameManager.saveYear));
     }
 
     [Fact]

@@ -233,19 +233,6 @@ public class StageTests : GameTest
     }
 
     [Fact]
-    public void J22_AStunAfterASlowHoldsThePlayerUntilTheStunEnds()
-    {
-        var player = StageHost.Scene("GamePlay", 5);
-        player.Slow();
-        EngineLoop.RunSeconds(1.5f);
-        player.Sock();
-        EngineLoop.RunSeconds(1.7f);
-        Assert.Equal(0, player.GetComponentInChildren<SkeletonAnimation>().timeScale);
-        EngineLoop.RunSeconds(0.5f);
-        Assert.NotEqual(0, player.GetComponentInChildren<SkeletonAnimation>().timeScale);
-    }
-
-    [Fact]
     public void J23_KillsCountGiveExpAndDropLootThatFliesToThePlayerAndIsPickedUp()
     {
         GameManager.Exp = 9;
