@@ -78,14 +78,14 @@ namespace UnityEngine
                 if (body.isKinematic) body.transform.position += (Vector3)(body.velocity * dt);
                 else if (dt > 0) Move(body, dt, ground);
             var now = new HashSet<(Collider2D, Collider2D)>();
-            var boxes = colliders.Select((c, n) => (c, n, b: c.bounds, body: c.GetComponent<Rigidbody2D>() != null)).OrderBy(x => x.b.min.x).ToArray();
+            var boxes = colliders.Select((c, n) => (c, n, bounds: c.bounds, body: c.GetComponent<Rigidbody2D>() != null)).OrderBy(x => x.bounds.min.x).ToArray();
             for (int i = 0; i < boxes.Length; i++)
-                for (int j = i + 1; j < boxes.Length && boxes[j].b.min.x <= boxes[i].b.max.x + 1e-3f; j++)
+                for (int j = i + 1; j < boxes.Length && boxes[j].bounds.min.x <= boxes[i].bounds.max.x + 1e-3f; j++)
                 {
                     var (a, b) = (boxes[i], boxes[j]);
                     // two solid bodies would push each other apart in Unity: here they pass through, unreported
                     bool solidBodies = a.body && b.body && !a.c.isTrigger && !b.c.isTrigger;
-                    if (a.c.gameObject != b.c.gameObject && (a.body || b.body) && !solidBodies && Touching(a.b, b.b))
+                    if (a.c.gameObject != b.c.gameObject && (a.body || b.body) && !solidBodies && Touching(a.bounds, b.bounds))
                         now.Add(a.n < b.n ? (a.c, b.c) : (b.c, a.c));
                 }
             var begun = now.Where(p => !contacts.Contains(p)).ToArray();
