@@ -329,8 +329,8 @@ namespace UnityEngine
             if (m == null) return false;
             try
             {
-                object r = m.Invoke(mb, m.GetParameters().Length == 1 ? new[] { arg } : null);
-                if (r is IEnumerator routine && !mb.destroyed) mb.StartCoroutine(routine);
+                if (m.Invoke(mb, m.GetParameters().Length == 1 ? new[] { arg } : null) is IEnumerator routine && !mb.destroyed)
+                    mb.StartCoroutine(routine);
             }
             catch (Exception e) { EngineLoop.Report(e); }
             return true;
