@@ -281,164 +281,149 @@ public class LoginSocial : MonoBehaviour
 		gameObject.SetActive(false);
 		if (GameManager.bonusStage.Length == 110)
 		{
-			List<int> list = new List<int>();
+			List<int> bonusStages = new List<int>();
 			for (int j = 0; j < GameManager.bonusStage.Length; j++)
 			{
-				list.Add(GameManager.bonusStage[j]);
+				bonusStages.Add(GameManager.bonusStage[j]);
 				if (j == 99)
 				{
 					for (int k = 0; k < 20; k++)
 					{
-						list.Add(0);
+						bonusStages.Add(0);
 					}
 				}
 			}
 			for (int l = 0; l < 2; l++)
 			{
-				list.Add(0);
+				bonusStages.Add(0);
 			}
-			GameManager.bonusStage = list.ToArray();
+			GameManager.bonusStage = bonusStages.ToArray();
 		}
 		if (GameManager.bonusStage.Length == 132)
 		{
-			List<int> list2 = new List<int>();
-			for (int m = 0; m < GameManager.bonusStage.Length; m++)
+			List<int> bonusStages = new List<int>();
+			for (int j = 0; j < GameManager.bonusStage.Length; j++)
 			{
-				list2.Add(GameManager.bonusStage[m]);
-				if (m == 119)
+				bonusStages.Add(GameManager.bonusStage[j]);
+				if (j == 119)
 				{
-					for (int n = 0; n < 10; n++)
+					for (int k = 0; k < 10; k++)
 					{
-						list2.Add(0);
+						bonusStages.Add(0);
 					}
 				}
 			}
-			list2.Add(0);
-			GameManager.bonusStage = list2.ToArray();
+			bonusStages.Add(0);
+			GameManager.bonusStage = bonusStages.ToArray();
 		}
 		if (GameManager.bonusStage.Length == 143)
 		{
-			List<int> list3 = new List<int>();
-			for (int num = 0; num < GameManager.bonusStage.Length; num++)
+			List<int> bonusStages = new List<int>();
+			for (int j = 0; j < GameManager.bonusStage.Length; j++)
 			{
-				list3.Add(GameManager.bonusStage[num]);
-				if (num == 129)
+				bonusStages.Add(GameManager.bonusStage[j]);
+				if (j == 129)
 				{
-					for (int num2 = 0; num2 < 20; num2++)
+					for (int k = 0; k < 20; k++)
 					{
-						list3.Add(0);
+						bonusStages.Add(0);
 					}
 				}
 			}
-			list3.Add(0);
-			list3.Add(0);
-			GameManager.bonusStage = list3.ToArray();
+			bonusStages.Add(0);
+			bonusStages.Add(0);
+			GameManager.bonusStage = bonusStages.ToArray();
 		}
 		if (GameManager.levelWeapon.Length == 6)
 		{
-			List<int> list4 = new List<int>();
-			list4 = GameManager.levelWeapon.ToList();
-			list4.Add(0);
-			GameManager.levelWeapon = list4.ToArray();
+			List<int> weaponLevels = GameManager.levelWeapon.ToList();
+			weaponLevels.Add(0);
+			GameManager.levelWeapon = weaponLevels.ToArray();
 		}
 		if (GameManager.levelWeapon.Length == 7)
 		{
-			List<int> list5 = new List<int>();
-			list5 = GameManager.levelWeapon.ToList();
-			list5.Add(0);
-			GameManager.levelWeapon = list5.ToArray();
+			List<int> weaponLevels = GameManager.levelWeapon.ToList();
+			weaponLevels.Add(0);
+			GameManager.levelWeapon = weaponLevels.ToArray();
 		}
 		if (GameManager.levelWeapon.Length == 8)
 		{
-			List<int> list6 = new List<int>();
-			list6 = GameManager.levelWeapon.ToList();
-			list6.Add(0);
-			GameManager.levelWeapon = list6.ToArray();
+			List<int> weaponLevels = GameManager.levelWeapon.ToList();
+			weaponLevels.Add(0);
+			GameManager.levelWeapon = weaponLevels.ToArray();
 		}
 		if (GameManager.levelWeapon.Length == 9)
 		{
-			List<int> list7 = new List<int>();
-			list7 = GameManager.levelWeapon.ToList();
-			list7.Add(0);
-			GameManager.levelWeapon = list7.ToArray();
+			List<int> weaponLevels = GameManager.levelWeapon.ToList();
+			weaponLevels.Add(0);
+			GameManager.levelWeapon = weaponLevels.ToArray();
 		}
 		if (GameManager.levelWeapon.Length == 10)
 		{
-			List<int> list8 = new List<int>();
-			list8 = GameManager.levelWeapon.ToList();
-			list8.Add(0);
-			GameManager.levelWeapon = list8.ToArray();
+			List<int> weaponLevels = GameManager.levelWeapon.ToList();
+			weaponLevels.Add(0);
+			GameManager.levelWeapon = weaponLevels.ToArray();
 		}
 		if (GameManager.levelGun.Length == 6)
 		{
-			List<int> list9 = new List<int>();
-			list9 = GameManager.levelGun.ToList();
-			list9.Add(0);
-			GameManager.levelGun = list9.ToArray();
+			List<int> gunLevels = GameManager.levelGun.ToList();
+			gunLevels.Add(0);
+			GameManager.levelGun = gunLevels.ToArray();
 		}
 		if (GameManager.levelGun.Length == 7)
 		{
-			List<int> list10 = new List<int>();
-			list10 = GameManager.levelGun.ToList();
-			list10.Add(0);
-			GameManager.levelGun = list10.ToArray();
+			List<int> gunLevels = GameManager.levelGun.ToList();
+			gunLevels.Add(0);
+			GameManager.levelGun = gunLevels.ToArray();
 		}
 		if (GameManager.levelGun.Length == 8)
 		{
-			List<int> list11 = new List<int>();
-			list11 = GameManager.levelGun.ToList();
-			list11.Add(0);
-			GameManager.levelGun = list11.ToArray();
+			List<int> gunLevels = GameManager.levelGun.ToList();
+			gunLevels.Add(0);
+			GameManager.levelGun = gunLevels.ToArray();
 		}
 		if (GameManager.levelGun.Length == 9)
 		{
-			List<int> list12 = new List<int>();
-			list12 = GameManager.levelGun.ToList();
-			list12.Add(0);
-			GameManager.levelGun = list12.ToArray();
+			List<int> gunLevels = GameManager.levelGun.ToList();
+			gunLevels.Add(0);
+			GameManager.levelGun = gunLevels.ToArray();
 		}
 		if (GameManager.levelSkin.Length == 8)
 		{
-			List<int> list13 = new List<int>();
-			list13 = GameManager.levelSkin.ToList();
-			list13.Add(0);
-			GameManager.levelSkin = list13.ToArray();
+			List<int> skinLevels = GameManager.levelSkin.ToList();
+			skinLevels.Add(0);
+			GameManager.levelSkin = skinLevels.ToArray();
 		}
 		if (GameManager.levelSkin.Length == 9)
 		{
-			List<int> list14 = new List<int>();
-			list14 = GameManager.levelSkin.ToList();
-			list14.Add(0);
-			GameManager.levelSkin = list14.ToArray();
+			List<int> skinLevels = GameManager.levelSkin.ToList();
+			skinLevels.Add(0);
+			GameManager.levelSkin = skinLevels.ToArray();
 		}
 		if (GameManager.levelSkin.Length == 10)
 		{
-			List<int> list15 = new List<int>();
-			list15 = GameManager.levelSkin.ToList();
-			list15.Add(0);
-			GameManager.levelSkin = list15.ToArray();
+			List<int> skinLevels = GameManager.levelSkin.ToList();
+			skinLevels.Add(0);
+			GameManager.levelSkin = skinLevels.ToArray();
 		}
 		if (GameManager.levelSkin.Length == 11)
 		{
-			List<int> list16 = new List<int>();
-			list16 = GameManager.levelSkin.ToList();
-			list16.Add(0);
-			list16.Add(0);
-			GameManager.levelSkin = list16.ToArray();
+			List<int> skinLevels = GameManager.levelSkin.ToList();
+			skinLevels.Add(0);
+			skinLevels.Add(0);
+			GameManager.levelSkin = skinLevels.ToArray();
 		}
 		if (GameManager.levelSkin.Length == 13)
 		{
-			List<int> list17 = new List<int>();
-			list17 = GameManager.levelSkin.ToList();
-			list17.Add(0);
-			GameManager.levelSkin = list17.ToArray();
+			List<int> skinLevels = GameManager.levelSkin.ToList();
+			skinLevels.Add(0);
+			GameManager.levelSkin = skinLevels.ToArray();
 		}
 		if (GameManager.levelPet.Length == 3)
 		{
-			List<int> list18 = new List<int>();
-			list18 = GameManager.levelPet.ToList();
-			list18.Add(0);
-			GameManager.levelPet = list18.ToArray();
+			List<int> petLevels = GameManager.levelPet.ToList();
+			petLevels.Add(0);
+			GameManager.levelPet = petLevels.ToArray();
 		}
 	}
 
