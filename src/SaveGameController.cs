@@ -309,8 +309,7 @@ public class SaveGameController : MonoBehaviour {
 
         if (GameManager.levelWeapon.Length == 9)
         {
-            List<int> listLevelWeaponS = new List<int>();
-            listLevelWeaponS = GameManager.levelWeapon.ToList();
+            List<int> listLevelWeaponS = GameManager.levelWeapon.ToList();
            
             listLevelWeaponS.Add(0);
 
@@ -319,8 +318,7 @@ public class SaveGameController : MonoBehaviour {
         //check version
         if (GameManager.levelWeapon.Length == 10)
         {
-            List<int> listLevelWeaponS1 = new List<int>();
-            listLevelWeaponS1 = GameManager.levelWeapon.ToList();
+            List<int> listLevelWeaponS1 = GameManager.levelWeapon.ToList();
 
             listLevelWeaponS1.Add(0);
 
@@ -328,8 +326,7 @@ public class SaveGameController : MonoBehaviour {
         }
         if (GameManager.levelGun.Length == 9)
         {
-            List<int> listLevelGunS = new List<int>();
-            listLevelGunS = GameManager.levelGun.ToList();
+            List<int> listLevelGunS = GameManager.levelGun.ToList();
      
             
             listLevelGunS.Add(0);
@@ -339,8 +336,7 @@ public class SaveGameController : MonoBehaviour {
         }
         if (GameManager.levelSkin.Length == 11)
         {
-            List<int> listLevelSkinS = new List<int>();
-            listLevelSkinS = GameManager.levelSkin.ToList();
+            List<int> listLevelSkinS = GameManager.levelSkin.ToList();
          
             listLevelSkinS.Add(0);
             listLevelSkinS.Add(0);
@@ -349,8 +345,7 @@ public class SaveGameController : MonoBehaviour {
         }
         if (GameManager.levelSkin.Length == 13)
         {
-            List<int> listLevelSkinS = new List<int>();
-            listLevelSkinS = GameManager.levelSkin.ToList();
+            List<int> listLevelSkinS = GameManager.levelSkin.ToList();
 
             listLevelSkinS.Add(0);
 
@@ -358,8 +353,7 @@ public class SaveGameController : MonoBehaviour {
         }
         if (GameManager.levelPet.Length == 3)
         {
-            List<int> listLevelPetS = new List<int>();
-            listLevelPetS = GameManager.levelPet.ToList();
+            List<int> listLevelPetS = GameManager.levelPet.ToList();
           
             listLevelPetS.Add(0);
 
