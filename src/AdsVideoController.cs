@@ -122,8 +122,7 @@ public class AdsVideoController : MonoBehaviour
              }
             else if (Monetization.IsReady("rewardedVideo"))
             {
-                ShowAdPlacementContent ad = null;
-                ad = Monetization.GetPlacementContent("rewardedVideo") as ShowAdPlacementContent;
+                ShowAdPlacementContent ad = Monetization.GetPlacementContent("rewardedVideo") as ShowAdPlacementContent;
 
                 if (ad != null)
                 {
@@ -145,8 +144,7 @@ public class AdsVideoController : MonoBehaviour
         }
         else if (Monetization.IsReady("rewardedVideo"))
         {
-            ShowAdPlacementContent ad = null;
-            ad = Monetization.GetPlacementContent("rewardedVideo") as ShowAdPlacementContent;
+            ShowAdPlacementContent ad = Monetization.GetPlacementContent("rewardedVideo") as ShowAdPlacementContent;
 
             if (ad != null)
             {
@@ -312,8 +310,7 @@ public class AdsVideoController : MonoBehaviour
             }
             else if (Monetization.IsReady("video"))
             {
-                ShowAdPlacementContent ad = null;
-                ad = Monetization.GetPlacementContent("video") as ShowAdPlacementContent;
+                ShowAdPlacementContent ad = Monetization.GetPlacementContent("video") as ShowAdPlacementContent;
 
                 if (ad != null)
                 {
