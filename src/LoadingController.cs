@@ -4,14 +4,14 @@ using UnityEngine;
 
 public class LoadingController : MonoBehaviour {
     public tk2dClippedSprite clipBar;
-    float a;
+    float stepPercent;
     public int typeOfLoading;
     public Transform Player;
     // Use this for initialization
     void Start () {
         GameManager.isMSGamePlay = false;
         Time.timeScale = 1f;
-        a = 1.665f;
+        stepPercent = 1.665f;
         StartCoroutine(EndLoading());
     }
 
@@ -20,8 +20,8 @@ public class LoadingController : MonoBehaviour {
         for (int i = 0; i < 60; i++)
         {
             yield return new WaitForSeconds(0.02f);
-            clipBar.ClipRect = new Rect(clipBar.ClipRect.x + a / 100, 0f, 1f, 1f);
-            Player.position = new Vector3(-4.1f + a * i * 8.3f / 100, Player.position.y, 0f);
+            clipBar.ClipRect = new Rect(clipBar.ClipRect.x + stepPercent / 100, 0f, 1f, 1f);
+            Player.position = new Vector3(-4.1f + stepPercent * i * 8.3f / 100, Player.position.y, 0f);
         }
         yield return new WaitForSeconds(0.5f);
         if (typeOfLoading == 0)

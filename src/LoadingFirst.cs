@@ -7,7 +7,7 @@ public class LoadingFirst : MonoBehaviour
 {
 	public tk2dClippedSprite clipBar;
 
-	private float a;
+	private float stepPercent;
 
 	public Transform Player;
 
@@ -15,7 +15,7 @@ public class LoadingFirst : MonoBehaviour
 	{
 		GameManager.isMSGamePlay = false;
 		Time.timeScale = 1f;
-		a = 1.665f;
+		stepPercent = 1.665f;
 		StartCoroutine(EndLoading());
 	}
 
@@ -24,8 +24,8 @@ public class LoadingFirst : MonoBehaviour
 		for (int i = 0; i < 60; i++)
 		{
 			yield return new WaitForSeconds(0.02f);
-			clipBar.ClipRect = new Rect(clipBar.ClipRect.x + a / 100f, 0f, 1f, 1f);
-			Player.position = new Vector3(-4.1f + a * (float)i * 8.3f / 100f, Player.position.y, 0f);
+			clipBar.ClipRect = new Rect(clipBar.ClipRect.x + stepPercent / 100f, 0f, 1f, 1f);
+			Player.position = new Vector3(-4.1f + stepPercent * i * 8.3f / 100f, Player.position.y, 0f);
 		}
 		SceneManager.LoadScene("Menu");
 	}
