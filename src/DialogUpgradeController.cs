@@ -688,11 +688,11 @@ public class DialogUpgradeController : MonoBehaviour {
             SetTextInfoGun();
             SpriteItemNow.SetSprite(nameSpriteGun[idWp]);
             SpriteItemAfter.SetSprite(nameSpriteGun[idWp]);
-            int a,b;
-            a=GameManager.levelGun[idWp]/5;
-            b=(GameManager.levelGun[idWp]+1)/5;
-            FrameItemNow.SetSprite(nameFrame[a]);
-            FrameItemAfter.SetSprite(nameFrame[b]);
+            int now,af;
+            now=GameManager.levelGun[idWp]/5;
+            af=(GameManager.levelGun[idWp]+1)/5;
+            FrameItemNow.SetSprite(nameFrame[now]);
+            FrameItemAfter.SetSprite(nameFrame[af]);
             btnUpgrade.SetSprite("Btn_blue");
             if((GameManager.levelGun[idWp]+1)%5==0)
             {

@@ -66,11 +66,11 @@ public class ShopSkinController : MonoBehaviour
 	{
 		if (ShopCon.isWp)
 		{
-			LoadCharacter(GameManager.idWp, isA: true);
+			LoadCharacter(GameManager.idWp, isWp: true);
 		}
 		else
 		{
-			LoadCharacter(GameManager.idGun, isA: false);
+			LoadCharacter(GameManager.idGun, isWp: false);
 		}
 		idSkinNow = GameManager.idSkin;
 		SetLevel();
@@ -86,9 +86,9 @@ public class ShopSkinController : MonoBehaviour
 		SettextMeshInfo();
 	}
 
-	private void LoadCharacter(int id, bool isA)
+	private void LoadCharacter(int id, bool isWp)
 	{
-		if (isA)
+		if (isWp)
 		{
 			for (int i = 0; i < playerWp.Length; i++)
 			{
@@ -201,10 +201,10 @@ public class ShopSkinController : MonoBehaviour
 	{
 		AudioController.Instance.SoundButtonAll();
 		int index = uiitem.gameObject.GetComponent<IndexController>().index;
-		GameObject obj = Instantiate(Resources.Load("SelectMap/DialogUpgrade")) as GameObject;
-		obj.GetComponent<DialogUpgradeController>().Upgrade = base.gameObject;
-		obj.GetComponent<DialogUpgradeController>().idWp = index;
-		obj.GetComponent<DialogUpgradeController>().type = 2;
+		GameObject dialogUpgrade = Instantiate(Resources.Load("SelectMap/DialogUpgrade")) as GameObject;
+		dialogUpgrade.GetComponent<DialogUpgradeController>().Upgrade = base.gameObject;
+		dialogUpgrade.GetComponent<DialogUpgradeController>().idWp = index;
+		dialogUpgrade.GetComponent<DialogUpgradeController>().type = 2;
 	}
 
 	public void SetAgainInfo(int idW)

@@ -157,10 +157,10 @@ public class ShopWeaponController : MonoBehaviour
 
 	public void checkDialog(int idD)
 	{
-		GameObject obj = Instantiate(Resources.Load("SelectMap/DialogUpgrade")) as GameObject;
-		obj.GetComponent<DialogUpgradeController>().Upgrade = base.gameObject;
-		obj.GetComponent<DialogUpgradeController>().idWp = idD;
-		obj.GetComponent<DialogUpgradeController>().type = 0;
+		GameObject dialogUpgrade = Instantiate(Resources.Load("SelectMap/DialogUpgrade")) as GameObject;
+		dialogUpgrade.GetComponent<DialogUpgradeController>().Upgrade = base.gameObject;
+		dialogUpgrade.GetComponent<DialogUpgradeController>().idWp = idD;
+		dialogUpgrade.GetComponent<DialogUpgradeController>().type = 0;
 		if (tu != null)
 		{
 			UnityEngine.Object.Destroy(tu);
@@ -285,8 +285,8 @@ public class ShopWeaponController : MonoBehaviour
 			{
 				textMeshUpgrade[i].text = "UPGRADE";
 				btnUpgrade[i].GetComponent<tk2dSprite>().SetSprite("upgrade tab");
-				int num = GameManager.levelWeapon[i] % 5;
-				clipUpgrade[i].ClipRect = new Rect(-1f + (float)num / 4f, 0f, 1f, 1f);
+				int levelTemp = GameManager.levelWeapon[i] % 5;
+				clipUpgrade[i].ClipRect = new Rect(-1f + (float)levelTemp / 4f, 0f, 1f, 1f);
 			}
 			textMeshUpgrade[i].Commit();
 		}
@@ -296,9 +296,9 @@ public class ShopWeaponController : MonoBehaviour
 	{
 		for (int i = 0; i < spriteIcon.Length; i++)
 		{
-			int num = GameManager.levelWeapon[i] / 5;
-			spriteIcon[i].SetSprite(GameManager.nameSpriteWeapon[i][num]);
-			spriteFrame[i].SetSprite(nameFrame[num]);
+			int levelshow = GameManager.levelWeapon[i] / 5;
+			spriteIcon[i].SetSprite(GameManager.nameSpriteWeapon[i][levelshow]);
+			spriteFrame[i].SetSprite(nameFrame[levelshow]);
 		}
 	}
 

@@ -51,8 +51,8 @@ public class TalentController : MonoBehaviour
 	private void OnclickShowTalent()
 	{
 		AudioController.Instance.SoundButtonAll();
-		GameObject obj = Instantiate(Resources.Load("SelectMap/UpgradeTalent")) as GameObject;
-		obj.GetComponent<UpgradeTalent>().SetParam(base.gameObject, idTalent, typeTalent, maxLevel, point, idCondition, levelRequire);
+		GameObject upgradeTalent = Instantiate(Resources.Load("SelectMap/UpgradeTalent")) as GameObject;
+		upgradeTalent.GetComponent<UpgradeTalent>().SetParam(base.gameObject, idTalent, typeTalent, maxLevel, point, idCondition, levelRequire);
 	}
 
 	public void ChangetextCoin()
