@@ -107,14 +107,14 @@ public class PlayerShopController : MonoBehaviour
     void ShowBulletPistol(Vector3 pos)
     {
         
-        GameObject boom = (GameObject)Instantiate(bullet1, transform.position + new Vector3(pos.x, pos.y, pos.z), Quaternion.identity);
+        GameObject boom = Instantiate(bullet1, transform.position + new Vector3(pos.x, pos.y, pos.z), Quaternion.identity);
         boom.GetComponent<Rigidbody2D>().AddForce((Vector2.right) * 550);
         boom.transform.localScale = new Vector3(-1,1,1);
     }
     
     void ShowBulletRM(Vector3 pos)
     { 
-        GameObject boom = (GameObject)Instantiate(bullet1, transform.position + new Vector3(pos.x,pos.y, pos.z), Quaternion.identity);
+        GameObject boom = Instantiate(bullet1, transform.position + new Vector3(pos.x,pos.y, pos.z), Quaternion.identity);
         boom.GetComponent<Rigidbody2D>().AddForce((Vector2.right)* 550);
     }
 
@@ -135,7 +135,7 @@ public class PlayerShopController : MonoBehaviour
     void LoadBullet(Vector2 dir,float force)
     {
         float angle = Mathf.Atan2(dir.y,dir.x) * Mathf.Rad2Deg;
-        GameObject boom = (GameObject)Instantiate(bullet1, transform.position + new Vector3(1.4f, 1.4f, 0), 
+        GameObject boom = Instantiate(bullet1, transform.position + new Vector3(1.4f, 1.4f, 0), 
             Quaternion.Euler(new Vector3(0f,0f,(angle))));
         boom.GetComponent<Rigidbody2D>().AddForce(dir * force);
         

@@ -227,7 +227,7 @@ public class ShopController : MonoBehaviour {
 			spriteLastInfo.SetSprite ("numberbullet");
 			textMeshInfo [5].text = Data.numberBulletGun [GameManager.idGun] [GameManager.levelGun [GameManager.idGun] - 1].ToString();
 		}
-		damageWp = damageWp + (int)(damageWp * percentDmg/100);
+		damageWp = damageWp + damageWp * percentDmg/100;
 		crit = crit + percentCrit;
 		atkSpeed = atkSpeed + percentatkSpeed;
 	}
