@@ -112,9 +112,9 @@ public class EnemyController : MonoBehaviour
             if (!isInstance)
             {
                 idColor = Random.Range(0, 4);
-                int idZ = Random.Range(0, 100);
+                int randomWear = Random.Range(0, 100);
                 
-                if (idZ < 97)
+                if (randomWear < 97)
                 {
 
                     switch (idMap)
@@ -190,8 +190,8 @@ public class EnemyController : MonoBehaviour
             posPlayer = _target.transform.position;
         }
         
-        int a = Random.Range(0, 2);
-        if (a == 0)
+        int randomRun = Random.Range(0, 2);
+        if (randomRun == 0)
         {
             SetAnim("run2", true);
         }
@@ -254,9 +254,9 @@ public class EnemyController : MonoBehaviour
         HealthMaxEnemy = healthAllEnemy[typeOfEnemy] * hesoH[crrStage];
         
         damageEnemy = (int)(damageAllEnemy[typeOfEnemy] * hesoD[crrStage]);
-        float af = Random.Range(-0.05f, 0.2f);
-        distanceAttack += af;
-        distanceAttackNone += af;
+        float distanceOffset = Random.Range(-0.05f, 0.2f);
+        distanceAttack += distanceOffset;
+        distanceAttackNone += distanceOffset;
         HP = (int)(HealthMaxEnemy / 10f);
         speed += Random.Range(0f, 0.4f);
         crrSpeed = speed;
@@ -271,9 +271,9 @@ public class EnemyController : MonoBehaviour
         HealthMaxEnemy = healthAllEnemy[typeOfEnemy] * hesoH[165]*hpB;
         
         damageEnemy = (int)(damageAllEnemy[typeOfEnemy] * hesoD[165]*dmgB);
-        float af = Random.Range(-0.1f, 0.2f);
-        distanceAttack += af;
-        distanceAttackNone += af;
+        float distanceOffset = Random.Range(-0.1f, 0.2f);
+        distanceAttack += distanceOffset;
+        distanceAttackNone += distanceOffset;
         HP = (int)(HealthMaxEnemy / 10f);
         speed += Random.Range(0f, 0.4f);
         crrSpeed = speed;
@@ -298,9 +298,9 @@ public class EnemyController : MonoBehaviour
         HealthMaxEnemy = healthAllEnemy[typeOfEnemy] * hesoH[38] * hpB;
 
         damageEnemy = (int)(damageAllEnemy[typeOfEnemy] * hesoD[38] * dmgB);
-        float af = Random.Range(-0.1f, 0.2f);
-        distanceAttack += af;
-        distanceAttackNone += af;
+        float distanceOffset = Random.Range(-0.1f, 0.2f);
+        distanceAttack += distanceOffset;
+        distanceAttackNone += distanceOffset;
         HP = (int)(HealthMaxEnemy / 10f);
         speed += Random.Range(0f, 0.4f);
         crrSpeed = speed;
@@ -1112,28 +1112,28 @@ public class EnemyController : MonoBehaviour
     }
     void AfterShieldDie()
     {
-        GameObject blc = Instantiate(Resources.Load("Enemy/" + 0), transform.position, Quaternion.identity) as GameObject;
-        blc.GetComponent<EnemyController>().isFall = true;
-        blc.GetComponent<EnemyController>().isInstance = true;
-        blc.GetComponent<EnemyController>().idWear = idWear;
-        blc.GetComponent<EnemyController>().idColor = idColor;
+        GameObject enemy = Instantiate(Resources.Load("Enemy/" + 0), transform.position, Quaternion.identity) as GameObject;
+        enemy.GetComponent<EnemyController>().isFall = true;
+        enemy.GetComponent<EnemyController>().isInstance = true;
+        enemy.GetComponent<EnemyController>().idWear = idWear;
+        enemy.GetComponent<EnemyController>().idColor = idColor;
         if (GameManager.isDefense)
         {
-            blc.GetComponent<EnemyController>().SetDataDefense(crrhpB, crrdmgB, cWave);
+            enemy.GetComponent<EnemyController>().SetDataDefense(crrhpB, crrdmgB, cWave);
         }else if(crrStage == 165)
         {
-            blc.GetComponent<EnemyController>().SetDataEndless(crrhpB, crrdmgB, coinDrop);
+            enemy.GetComponent<EnemyController>().SetDataEndless(crrhpB, crrdmgB, coinDrop);
         }
-        blc.GetComponent<SkeletonAnimation>().state.SetAnimation(0, "up", false);
+        enemy.GetComponent<SkeletonAnimation>().state.SetAnimation(0, "up", false);
         if (transform.position.x < _target.transform.position.x)
         {
-            blc.GetComponent<SkeletonAnimation>().skeleton.flipX = false;
+            enemy.GetComponent<SkeletonAnimation>().skeleton.flipX = false;
         }
         else
         {
-            blc.GetComponent<SkeletonAnimation>().skeleton.flipX = true;
+            enemy.GetComponent<SkeletonAnimation>().skeleton.flipX = true;
         }
-        GameManager.AllEnemy.Add(blc);
+        GameManager.AllEnemy.Add(enemy);
         GameManager.AllEnemy.Remove(gameObject);
         Destroy(gameObject);
     }
@@ -1141,26 +1141,26 @@ public class EnemyController : MonoBehaviour
     {
         for (int i = 20; i < 22; i++)
         {
-            GameObject blc = Instantiate(Resources.Load("Enemy/" + i), transform.position, Quaternion.identity) as GameObject;
-            blc.GetComponent<EnemyController>().idWear = idWear;
-            blc.GetComponent<EnemyController>().idColor = idColor;
+            GameObject enemy = Instantiate(Resources.Load("Enemy/" + i), transform.position, Quaternion.identity) as GameObject;
+            enemy.GetComponent<EnemyController>().idWear = idWear;
+            enemy.GetComponent<EnemyController>().idColor = idColor;
             if (GameManager.isDefense)
             {
-                blc.GetComponent<EnemyController>().SetDataDefense(crrhpB, crrdmgB, cWave);
+                enemy.GetComponent<EnemyController>().SetDataDefense(crrhpB, crrdmgB, cWave);
             }
             else if (crrStage == 165)
             {
-                blc.GetComponent<EnemyController>().SetDataEndless(crrhpB, crrdmgB, coinDrop);
+                enemy.GetComponent<EnemyController>().SetDataEndless(crrhpB, crrdmgB, coinDrop);
             }
             if (transform.position.x < _target.transform.position.x)
             {
-                blc.GetComponent<SkeletonAnimation>().skeleton.flipX = false;
+                enemy.GetComponent<SkeletonAnimation>().skeleton.flipX = false;
             }
             else
             {
-                blc.GetComponent<SkeletonAnimation>().skeleton.flipX = true;
+                enemy.GetComponent<SkeletonAnimation>().skeleton.flipX = true;
             }
-            GameManager.AllEnemy.Add(blc);
+            GameManager.AllEnemy.Add(enemy);
         }
         GameManager.AllEnemy.Remove(gameObject);
         Destroy(gameObject);
@@ -1169,26 +1169,26 @@ public class EnemyController : MonoBehaviour
     {
         for (int i = 0; i < 2; i++)
         {
-            GameObject blc = Instantiate(Resources.Load("Enemy/" +idE), transform.position, Quaternion.identity) as GameObject;
-            blc.GetComponent<EnemyController>().idWear = idWear;
-            blc.GetComponent<EnemyController>().idColor = idColor;
+            GameObject enemy = Instantiate(Resources.Load("Enemy/" +idE), transform.position, Quaternion.identity) as GameObject;
+            enemy.GetComponent<EnemyController>().idWear = idWear;
+            enemy.GetComponent<EnemyController>().idColor = idColor;
             if (GameManager.isDefense)
             {
-                blc.GetComponent<EnemyController>().SetDataDefense(crrhpB, crrdmgB, cWave);
+                enemy.GetComponent<EnemyController>().SetDataDefense(crrhpB, crrdmgB, cWave);
             }
             else if (crrStage == 165)
             {
-                blc.GetComponent<EnemyController>().SetDataEndless(crrhpB, crrdmgB, coinDrop);
+                enemy.GetComponent<EnemyController>().SetDataEndless(crrhpB, crrdmgB, coinDrop);
             }
             if (transform.position.x < _target.transform.position.x)
             {
-                blc.GetComponent<SkeletonAnimation>().skeleton.flipX = false;
+                enemy.GetComponent<SkeletonAnimation>().skeleton.flipX = false;
             }
             else
             {
-                blc.GetComponent<SkeletonAnimation>().skeleton.flipX = true;
+                enemy.GetComponent<SkeletonAnimation>().skeleton.flipX = true;
             }
-            GameManager.AllEnemy.Add(blc);
+            GameManager.AllEnemy.Add(enemy);
         }
         GameManager.AllEnemy.Remove(gameObject);
         Destroy(gameObject);
@@ -1672,8 +1672,8 @@ public class EnemyController : MonoBehaviour
     void LoadBullet(Vector3 pos, Vector2 dir, float force)
     {
 
-        float rc = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
-        GameObject blc = Instantiate(bullet, transform.position + new Vector3(pos.x, pos.y, pos.z), Quaternion.Euler(new Vector3(0, 0, rc)));
+        float angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
+        GameObject blc = Instantiate(bullet, transform.position + new Vector3(pos.x, pos.y, pos.z), Quaternion.Euler(new Vector3(0, 0, angle)));
         blc.GetComponent<Rigidbody2D>().AddForce(dir * force);
         blc.GetComponent<BulletController>().damageBullet = damageEnemy;
 
@@ -1704,8 +1704,8 @@ public class EnemyController : MonoBehaviour
             posAttack[1] = _target.transform.position + new Vector3(posX, posY, 0);
         }
 
-        float distance = Vector3.Distance(posAttack[1], transform.position);
-        posAttack[0] = new Vector3((posAttack[1].x + transform.position.x) / 2, transform.position.y + distance * 0.5f, 0);
+        float distanceTarget = Vector3.Distance(posAttack[1], transform.position);
+        posAttack[0] = new Vector3((posAttack[1].x + transform.position.x) / 2, transform.position.y + distanceTarget * 0.5f, 0);
        
         hm.transform.DOPath(posAttack, 6, PathType.CatmullRom, PathMode.TopDown2D,12).SetLookAt(0.1f).SetEase(Ease.Linear).SetSpeedBased(true).OnComplete(ExplodeSlow);
         hm.GetComponent<BulletController>()._tar = gameObject;
@@ -1816,8 +1816,8 @@ public class EnemyController : MonoBehaviour
     }
     protected void Showblood(int dmg, int way)
     {
-        float random = dmg * Random.Range(0.8f, 1f);
-        dmg = (int)random;
+        float randomDmg = dmg * Random.Range(0.8f, 1f);
+        dmg = (int)randomDmg;
         if (GameManager.isCrazy && isGun)
         {
             dmg += (int)(dmg * Data.TalentGun[7][GameManager.levelTalentGun[7]]/100f);
@@ -2217,8 +2217,8 @@ public class EnemyController : MonoBehaviour
         }
         else
         {
-            int random2 = Random.Range(0, 100);
-            if (random2 < Data.TalentGun[3][GameManager.levelTalentGun[3]])
+            int randomHS = Random.Range(0, 100);
+            if (randomHS < Data.TalentGun[3][GameManager.levelTalentGun[3]])
             {
 
                 isHS = true;
@@ -2237,10 +2237,10 @@ public class EnemyController : MonoBehaviour
     }
     void InstanceCoinDrop()
     {
-        Vector3 target = transform.position;
+        Vector3 posCoin = transform.position;
         for (int i = 0; i < 6; i++)
         {
-            GameObject _givePrefabs = Instantiate(coin, target, Quaternion.identity);
+            GameObject _givePrefabs = Instantiate(coin, posCoin, Quaternion.identity);
             _givePrefabs.GetComponent<CoinDrop>().numberCoin = Random.Range(coinDrop, 2 * coinDrop + 1);
             _givePrefabs.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-0.3f, 0.3f), Random.Range(1.2f, 1.6f)) * 250);
         }
@@ -2629,6 +2629,6 @@ public class EnemyController : MonoBehaviour
     public void LightingHit(int damage)
     {
         Hit_Player(damage, 20, false, false);
-        GameObject _presabs = Instantiate(Resources.Load("Lighting"), transform.position, Quaternion.identity) as GameObject;
+        Instantiate(Resources.Load("Lighting"), transform.position, Quaternion.identity);
     }
 }
