@@ -314,36 +314,36 @@ public class BulletController : Photon.MonoBehaviour, IPunObservable
 
 	private void ExplodeBoom()
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("ExplodeBoss1"), new Vector3(base.transform.position.x, -2.15f, 0f), Quaternion.identity) as GameObject;
-		gameObject.GetComponent<Explode>().dmg = this.damageBullet;
-		gameObject.GetComponent<Explode>()._tar = this._tar;
+		GameObject explode = UnityEngine.Object.Instantiate(Resources.Load("ExplodeBoss1"), new Vector3(base.transform.position.x, -2.15f, 0f), Quaternion.identity) as GameObject;
+		explode.GetComponent<Explode>().dmg = this.damageBullet;
+		explode.GetComponent<Explode>()._tar = this._tar;
 	}
 
 	private void ExplodeBoss7()
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("ExplodeBoss7"), new Vector3(base.transform.position.x, -2.15f, 0f), Quaternion.identity) as GameObject;
-		gameObject.GetComponent<Explode>().dmg = this.damageBullet;
-		gameObject.GetComponent<Explode>()._tar = this._tar;
+		GameObject explode = UnityEngine.Object.Instantiate(Resources.Load("ExplodeBoss7"), new Vector3(base.transform.position.x, -2.15f, 0f), Quaternion.identity) as GameObject;
+		explode.GetComponent<Explode>().dmg = this.damageBullet;
+		explode.GetComponent<Explode>()._tar = this._tar;
 	}
 
 	private void ExplodeBoom2()
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("ExplodeBoss5"), new Vector3(base.transform.position.x, -2.15f, 0f), Quaternion.identity) as GameObject;
-		gameObject.GetComponent<Explode>().dmg = this.damageBullet;
-		gameObject.GetComponent<Explode>()._tar = this._tar;
+		GameObject explode = UnityEngine.Object.Instantiate(Resources.Load("ExplodeBoss5"), new Vector3(base.transform.position.x, -2.15f, 0f), Quaternion.identity) as GameObject;
+		explode.GetComponent<Explode>().dmg = this.damageBullet;
+		explode.GetComponent<Explode>()._tar = this._tar;
 	}
 
 	private void ExplodeBoom3()
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("ExplodeEnemy12"), base.transform.position, Quaternion.identity) as GameObject;
-		gameObject.GetComponent<Explode>().dmg = this.damageBullet;
-		gameObject.GetComponent<Explode>()._tar = this._tar;
+		GameObject explode = UnityEngine.Object.Instantiate(Resources.Load("ExplodeEnemy12"), base.transform.position, Quaternion.identity) as GameObject;
+		explode.GetComponent<Explode>().dmg = this.damageBullet;
+		explode.GetComponent<Explode>()._tar = this._tar;
 	}
 
 	private void ExplodeHammer()
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("ExplodeHammer"), base.transform.position, Quaternion.identity) as GameObject;
-		gameObject.GetComponent<CompleteAnim>().damage = this.damageBullet;
+		GameObject explode = UnityEngine.Object.Instantiate(Resources.Load("ExplodeHammer"), base.transform.position, Quaternion.identity) as GameObject;
+		explode.GetComponent<CompleteAnim>().damage = this.damageBullet;
 	}
 
 	private void ExplodeSlow()

@@ -48,9 +48,9 @@ public class BulletDefense : MonoBehaviour
     }
     void ExplodeBoom()
     {
-        GameObject bullet2 = Instantiate(Resources.Load("ExplodeBoss1"), new Vector3(transform.position.x, -2.35f, 0f), Quaternion.identity) as GameObject;
-        bullet2.GetComponent<Spine.Explode>().dmg = damageBullet;
-        bullet2.GetComponent<Spine.Explode>().type = 10;
+        GameObject explode = Instantiate(Resources.Load("ExplodeBoss1"), new Vector3(transform.position.x, -2.35f, 0f), Quaternion.identity) as GameObject;
+        explode.GetComponent<Spine.Explode>().dmg = damageBullet;
+        explode.GetComponent<Spine.Explode>().type = 10;
         Destroy(gameObject);
     }
 }
