@@ -85,7 +85,6 @@ public class MyTowerController : MonoBehaviour {
 
     private void CheckHpMax()
     {
-        float CurRatio = curHpMax / HpMax;
         HpMax = 100000 * level;
         curHpMax = HpMax;
         clipHP.ClipRect = new Rect(0, 0, 1, 1);
@@ -100,16 +99,16 @@ public class MyTowerController : MonoBehaviour {
         textMeshLevelTowerBtn.Commit();
         textMeshLevelTower.text = "Tower level " + level.ToString();
         textMeshLevelTower.Commit();
-        int i = level / 5;
-        if (i > 6)
+        int towerStage = level / 5;
+        if (towerStage > 6)
         {
-            i = 6;
+            towerStage = 6;
         }
-        skeletonTower.initialSkinName = nameSkin[i];
+        skeletonTower.initialSkinName = nameSkin[towerStage];
         skeletonTower.Initialize(true);
         for (int j = 0; j < 6; j++)
         {
-            if (j < i)
+            if (j < towerStage)
             {
                 systemGun[j].SetActive(true);
                 systemBtn[j].SetActive(true);

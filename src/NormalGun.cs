@@ -66,7 +66,6 @@ public class NormalGun : MonoBehaviour
                 {
             Vector3 dir = (hit.collider.transform.position + new Vector3(0, 0.5f, 0)) - pointAttack.position;
                     float angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
-                    Vector3 vector = (Quaternion.AngleAxis(angle, Vector3.forward)) * new Vector3(0f, 1f, 1f);
                     var bulletObj = Instantiate(bullet, pointAttack.position, Quaternion.Euler(0,0, angle));
                     bulletObj.GetComponent<Rigidbody2D>().AddForce(dir.normalized * 500f);
                     bulletObj.GetComponent<BulletDefense>().damageBullet = damage;

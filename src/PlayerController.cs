@@ -381,11 +381,11 @@ public class PlayerController : MonoBehaviour
         if (other.gameObject.tag == "Coin")
         {
             AudioController.Instance.SoundCoin();
-            int blood = other.gameObject.GetComponent<CoinDrop>().numberCoin;
+            int coin = other.gameObject.GetComponent<CoinDrop>().numberCoin;
             GameObject text = Instantiate(tmC, transform.position + new Vector3(Random.Range(-0.5f, 0.5f), Random.Range(0.4f, 0.8f), 0), Quaternion.identity);
-            text.GetComponent<TextmeshBlood>().blood = blood;
-            GameManager.coinDrop += blood;
-            GameManager.totalCoin += blood;
+            text.GetComponent<TextmeshBlood>().blood = coin;
+            GameManager.coinDrop += coin;
+            GameManager.totalCoin += coin;
             Destroy(other.gameObject);
         }
         else if (other.gameObject.tag == "Gem")
