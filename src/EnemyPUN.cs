@@ -223,8 +223,8 @@ public class EnemyPUN : Photon.PunBehaviour
             if (!isInstance)
             {
                 idColor = Random.Range(0, 4);
-                int pet = Random.Range(0, 100);
-                if (pet < 97)
+                int randomWear = Random.Range(0, 100);
+                if (randomWear < 97)
                 {
                     switch (idMap)
                     {
@@ -290,8 +290,8 @@ public class EnemyPUN : Photon.PunBehaviour
     {
         isKillyourself = true;
         posPlayer = player.transform.position;
-        int attact = Random.Range(0, 2);
-        if (attact == 0)
+        int randomRun = Random.Range(0, 2);
+        if (randomRun == 0)
         {
             SetAnim("run2", true);
         }
@@ -340,10 +340,10 @@ public class EnemyPUN : Photon.PunBehaviour
     void InstanceEffShow()
     {
         StartCoroutine(afterInstance());
-        GameObject _tea = Instantiate(Resources.Load("Show")) as GameObject;
-        _tea.transform.parent = transform;
-        _tea.transform.localPosition = Vector3.zero;
-        Destroy(_tea, 0.5f);
+        GameObject _givePrefabs = Instantiate(Resources.Load("Show")) as GameObject;
+        _givePrefabs.transform.parent = transform;
+        _givePrefabs.transform.localPosition = Vector3.zero;
+        Destroy(_givePrefabs, 0.5f);
     }
 
     IEnumerator afterInstance()
@@ -357,9 +357,9 @@ public class EnemyPUN : Photon.PunBehaviour
     {
         HealthMaxEnemy = healthAllEnemy[typeOfEnemy] * hesoH[crrStage];
         damageEnemy = (int)(damageAllEnemy[typeOfEnemy] * hesoD[crrStage]);
-        float dodge = Random.Range(-0.05f, 0.2f);
-        distanceAttack += dodge;
-        distanceAttackNone += dodge;
+        float distanceOffset = Random.Range(-0.05f, 0.2f);
+        distanceAttack += distanceOffset;
+        distanceAttackNone += distanceOffset;
         HP = (int)(HealthMaxEnemy / 10);
         speed += Random.Range(0f, 0.4f);
         crrSpeed = speed;
@@ -374,9 +374,9 @@ public class EnemyPUN : Photon.PunBehaviour
         crrdmgB = dmgB;
         HealthMaxEnemy = healthAllEnemy[typeOfEnemy] * hesoH[165] * hpB;
         damageEnemy = (int)(damageAllEnemy[typeOfEnemy] * hesoD[165] * dmgB);
-        float dodge = Random.Range(-0.1f, 0.2f);
-        distanceAttack += dodge;
-        distanceAttackNone += dodge;
+        float distanceOffset = Random.Range(-0.1f, 0.2f);
+        distanceAttack += distanceOffset;
+        distanceAttackNone += distanceOffset;
         HP = (int)(HealthMaxEnemy / 10);
         speed += Random.Range(0f, 0.4f);
         crrSpeed = speed;
@@ -401,9 +401,9 @@ public class EnemyPUN : Photon.PunBehaviour
         crrdmgB = dmgB;
         HealthMaxEnemy = healthAllEnemy[typeOfEnemy] * hesoH[38] * hpB;
         damageEnemy = (int)(damageAllEnemy[typeOfEnemy] * hesoD[38] * dmgB);
-        float dodge = Random.Range(-0.1f, 0.2f);
-        distanceAttack += dodge;
-        distanceAttackNone += dodge;
+        float distanceOffset = Random.Range(-0.1f, 0.2f);
+        distanceAttack += distanceOffset;
+        distanceAttackNone += distanceOffset;
         HP = (int)(HealthMaxEnemy / 10);
         speed += Random.Range(0f, 0.4f);
         crrSpeed = speed;
@@ -1077,7 +1077,7 @@ public class EnemyPUN : Photon.PunBehaviour
 
     void SetWayBullet(float speedBullet)
     {
-        GameObject bullets = Instantiate(bullet) as GameObject;
+        GameObject bullets = Instantiate(bullet);
         if (!isRight)
         {
             bullets.transform.position = transform.position + new Vector3(-0.8f, 0.7f, 0);
@@ -1254,29 +1254,29 @@ public class EnemyPUN : Photon.PunBehaviour
     }
     void AfterShieldDie()
     {
-        GameObject eg0 = Instantiate(Resources.Load("Enemy/0"), transform.position, Quaternion.identity) as GameObject;
-        eg0.GetComponent<EnemyController>().isFall = true;
-        eg0.GetComponent<EnemyController>().isInstance = true;
-        eg0.GetComponent<EnemyController>().idWear = idWear;
-        eg0.GetComponent<EnemyController>().idColor = idColor;
+        GameObject enemy = Instantiate(Resources.Load("Enemy/0"), transform.position, Quaternion.identity) as GameObject;
+        enemy.GetComponent<EnemyController>().isFall = true;
+        enemy.GetComponent<EnemyController>().isInstance = true;
+        enemy.GetComponent<EnemyController>().idWear = idWear;
+        enemy.GetComponent<EnemyController>().idColor = idColor;
         if (GameManager.isDefenseMultiplayer)
         {
-            eg0.GetComponent<EnemyController>().SetDataDefense(crrhpB, crrdmgB, coinDrop);
+            enemy.GetComponent<EnemyController>().SetDataDefense(crrhpB, crrdmgB, coinDrop);
         }
         else if (crrStage == 165)
         {
-            eg0.GetComponent<EnemyController>().SetDataEndless(crrhpB, crrdmgB, coinDrop);
+            enemy.GetComponent<EnemyController>().SetDataEndless(crrhpB, crrdmgB, coinDrop);
         }
-        eg0.GetComponent<SkeletonAnimation>().state.SetAnimation(0, "up", false);
+        enemy.GetComponent<SkeletonAnimation>().state.SetAnimation(0, "up", false);
         if (transform.position.x < _target.transform.position.x)
         {
-            eg0.GetComponent<SkeletonAnimation>().skeleton.flipX = false;
+            enemy.GetComponent<SkeletonAnimation>().skeleton.flipX = false;
         }
         else
         {
-            eg0.GetComponent<SkeletonAnimation>().skeleton.flipX = true;
+            enemy.GetComponent<SkeletonAnimation>().skeleton.flipX = true;
         }
-        GameManager.AllEnemy.Add(eg0);
+        GameManager.AllEnemy.Add(enemy);
         GameManager.AllEnemy.Remove(this.gameObject);
         Destroy(this.gameObject);
     }
@@ -1287,26 +1287,26 @@ public class EnemyPUN : Photon.PunBehaviour
     {
         for (int i = 20; i < 22; i++)
         {
-            GameObject eCtrl = Instantiate(Resources.Load("Enemy/" + i), transform.position, Quaternion.identity) as GameObject;
-            eCtrl.GetComponent<EnemyController>().idWear = idWear;
-            eCtrl.GetComponent<EnemyController>().idColor = idColor;
+            GameObject enemy = Instantiate(Resources.Load("Enemy/" + i), transform.position, Quaternion.identity) as GameObject;
+            enemy.GetComponent<EnemyController>().idWear = idWear;
+            enemy.GetComponent<EnemyController>().idColor = idColor;
             if (GameManager.isDefenseMultiplayer)
             {
-                eCtrl.GetComponent<EnemyController>().SetDataDefense(crrhpB, crrdmgB, coinDrop);
+                enemy.GetComponent<EnemyController>().SetDataDefense(crrhpB, crrdmgB, coinDrop);
             }
             else if (crrStage == 165)
             {
-                eCtrl.GetComponent<EnemyController>().SetDataEndless(crrhpB, crrdmgB, coinDrop);
+                enemy.GetComponent<EnemyController>().SetDataEndless(crrhpB, crrdmgB, coinDrop);
             }
             if (transform.position.x < _target.transform.position.x)
             {
-                eCtrl.GetComponent<SkeletonAnimation>().skeleton.flipX = false;
+                enemy.GetComponent<SkeletonAnimation>().skeleton.flipX = false;
             }
             else
             {
-                eCtrl.GetComponent<SkeletonAnimation>().skeleton.flipX = true;
+                enemy.GetComponent<SkeletonAnimation>().skeleton.flipX = true;
             }
-            GameManager.AllEnemy.Add(eCtrl);
+            GameManager.AllEnemy.Add(enemy);
         }
         GameManager.AllEnemy.Remove(this.gameObject);
         Destroy(this.gameObject);
@@ -1316,26 +1316,26 @@ public class EnemyPUN : Photon.PunBehaviour
     {
         for (int i = 0; i < 2; i++)
         {
-            GameObject eCtrl = (GameObject)Instantiate(Resources.Load("Enemy/" + idE), transform.position, Quaternion.identity) as GameObject;
-            eCtrl.GetComponent<EnemyController>().idWear = idWear;
-            eCtrl.GetComponent<EnemyController>().idColor = idColor;
+            GameObject enemy = Instantiate(Resources.Load("Enemy/" + idE), transform.position, Quaternion.identity) as GameObject;
+            enemy.GetComponent<EnemyController>().idWear = idWear;
+            enemy.GetComponent<EnemyController>().idColor = idColor;
             if (GameManager.isDefenseMultiplayer)
             {
-                eCtrl.GetComponent<EnemyController>().SetDataDefense(crrhpB, crrdmgB, coinDrop);
+                enemy.GetComponent<EnemyController>().SetDataDefense(crrhpB, crrdmgB, coinDrop);
             }
             else if (crrStage == 165)
             {
-                eCtrl.GetComponent<EnemyController>().SetDataEndless(crrhpB, crrdmgB, coinDrop);
+                enemy.GetComponent<EnemyController>().SetDataEndless(crrhpB, crrdmgB, coinDrop);
             }
             if (transform.position.x < _target.transform.position.x)
             {
-                eCtrl.GetComponent<SkeletonAnimation>().skeleton.flipX = false;
+                enemy.GetComponent<SkeletonAnimation>().skeleton.flipX = false;
             }
             else
             {
-                eCtrl.GetComponent<SkeletonAnimation>().skeleton.flipX = true;
+                enemy.GetComponent<SkeletonAnimation>().skeleton.flipX = true;
             }
-            GameManager.AllEnemy.Add(eCtrl);
+            GameManager.AllEnemy.Add(enemy);
         }
         GameManager.AllEnemy.Remove(this.gameObject);
         Destroy(this.gameObject);
@@ -1387,8 +1387,8 @@ public class EnemyPUN : Photon.PunBehaviour
                         {
                             if (Mathf.Abs(transform.position.y - player.transform.position.y) <= 0.4f)
                             {
-                                int hit = Random.Range(0, 100);
-                                if (hit < 20)
+                                int random = Random.Range(0, 100);
+                                if (random < 20)
                                 {
                                     player.GetComponent<PlayerPUN>().Sock();
                                 }
@@ -1474,7 +1474,7 @@ public class EnemyPUN : Photon.PunBehaviour
                             Vector3 tinhangle = pointAttack.position - pointEnd.position;
                             float angle = Mathf.Atan2(tinhangle.y, tinhangle.x) * Mathf.Rad2Deg - 90;
                             Vector3 vecAngleFow = Quaternion.AngleAxis(angle, Vector3.forward) * new Vector3(0, 1, 1);
-                            GameObject bl = Instantiate(bullet, pointAttack.position, Quaternion.Euler(new Vector3(0, 0, angle - 90))) as GameObject;
+                            GameObject bl = Instantiate(bullet, pointAttack.position, Quaternion.Euler(new Vector3(0, 0, angle - 90)));
                             bl.GetComponent<Rigidbody2D>().AddForce(vecAngleFow * 500);
                             bl.GetComponent<BulletEnemyPUN>().damageBullet = damageEnemy;
                             bl.GetComponent<BulletEnemyPUN>()._tar = gameObject;
@@ -1543,8 +1543,8 @@ public class EnemyPUN : Photon.PunBehaviour
                             {
                                 if (Mathf.Abs(transform.position.y - player.transform.position.y) <= 0.6f)
                                 {
-                                    int hit = Random.Range(0, 100);
-                                    if (hit < 40)
+                                    int random = Random.Range(0, 100);
+                                    if (random < 40)
                                     {
                                         player.GetComponent<PlayerPUN>().Sock();
                                     }
@@ -1559,8 +1559,8 @@ public class EnemyPUN : Photon.PunBehaviour
                         {
                             if (Mathf.Abs(transform.position.y - player.transform.position.y) <= 0.6f)
                             {
-                                int hit = Random.Range(0, 100);
-                                if (hit < 40)
+                                int random = Random.Range(0, 100);
+                                if (random < 40)
                                 {
                                     player.GetComponent<PlayerPUN>().Sock();
                                 }
@@ -1606,7 +1606,7 @@ public class EnemyPUN : Photon.PunBehaviour
                             FlipEnemy();
                             if (distance < 4.5f)
                             {
-                                lazeBoss = Instantiate(bullet2, transform.position, Quaternion.identity) as GameObject;
+                                lazeBoss = Instantiate(bullet2, transform.position, Quaternion.identity);
                                 lazeBoss.GetComponent<LineRenderer>().SetPosition(0, new Vector3(pointAttack.position.x, pointAttack.position.y, -1));
                                 lazeBoss.GetComponent<LineRenderer>().SetPosition(1, new Vector3(player.transform.position.x, player.transform.position.y + 0.3f, -1));
                                 Destroy(lazeBoss, 0.1f);
@@ -1690,7 +1690,7 @@ public class EnemyPUN : Photon.PunBehaviour
 
     void FirePlayer()
     {
-        firee = Instantiate(bullet) as GameObject;
+        firee = Instantiate(bullet);
         firee.transform.parent = transform;
         if (isRight)
         {
@@ -1720,7 +1720,7 @@ public class EnemyPUN : Photon.PunBehaviour
 
     void SetWayBulletBoss7()
     {
-        GameObject blboss7 = Instantiate(bullet, pointAttack.position, Quaternion.identity) as GameObject;
+        GameObject blboss7 = Instantiate(bullet, pointAttack.position, Quaternion.identity);
         if (isRight)
         {
             posAttack[1] = transform.position + new Vector3(1 + countbulletBoss7 * 1.2f, 0, 0);
@@ -1742,7 +1742,7 @@ public class EnemyPUN : Photon.PunBehaviour
         Vector3 tinhangle = player.transform.position - pointAttack.position;
         float angle = Mathf.Atan2(tinhangle.y, tinhangle.x) * Mathf.Rad2Deg - 90;
         Vector3 vecAngleFow = Quaternion.AngleAxis(angle, Vector3.forward) * new Vector3(0, 1, 1);
-        GameObject yellowbl = Instantiate(bullet, pointAttack.position, Quaternion.Euler(new Vector3(0, 0, angle + 90))) as GameObject;
+        GameObject yellowbl = Instantiate(bullet, pointAttack.position, Quaternion.Euler(new Vector3(0, 0, angle + 90)));
         yellowbl.GetComponent<Rigidbody2D>().AddForce(vecAngleFow * 350);
         yellowbl.GetComponent<BulletEnemyPUN>().damageBullet = damageEnemy;
         yellowbl.GetComponent<BulletEnemyPUN>()._tar = gameObject;
@@ -1756,11 +1756,11 @@ public class EnemyPUN : Photon.PunBehaviour
             GameObject bl;
             if (typeB == 0)
             {
-                bl = Instantiate(bullet, transform.position + new Vector3(posA.x, posA.y, posA.z), Quaternion.identity) as GameObject;
+                bl = Instantiate(bullet, transform.position + new Vector3(posA.x, posA.y, posA.z), Quaternion.identity);
             }
             else
             {
-                bl = Instantiate(bullet, new Vector3(posA.x, posA.y, posA.z), Quaternion.identity) as GameObject;
+                bl = Instantiate(bullet, new Vector3(posA.x, posA.y, posA.z), Quaternion.identity);
             }
             bl.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 550);
             bl.transform.localScale = new Vector3(-1, 1, 1);
@@ -1772,11 +1772,11 @@ public class EnemyPUN : Photon.PunBehaviour
             GameObject bl;
             if (typeB == 0)
             {
-                bl = Instantiate(bullet, transform.position + new Vector3(-posA.x, posA.y, posA.z), Quaternion.identity) as GameObject;
+                bl = Instantiate(bullet, transform.position + new Vector3(-posA.x, posA.y, posA.z), Quaternion.identity);
             }
             else
             {
-                bl = Instantiate(bullet, new Vector3(posA.x, posA.y, posA.z), Quaternion.identity) as GameObject;
+                bl = Instantiate(bullet, new Vector3(posA.x, posA.y, posA.z), Quaternion.identity);
             }
             bl.GetComponent<Rigidbody2D>().AddForce(-Vector2.right * 550);
             bl.GetComponent<BulletEnemyPUN>().damageBullet = damageEnemy;
@@ -1788,7 +1788,7 @@ public class EnemyPUN : Photon.PunBehaviour
     {
         if (isRight)
         {
-            GameObject bl = Instantiate(bullet2, transform.position + new Vector3(posA.x, posA.y, posA.z), Quaternion.identity) as GameObject;
+            GameObject bl = Instantiate(bullet2, transform.position + new Vector3(posA.x, posA.y, posA.z), Quaternion.identity);
             bl.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 550);
             bl.transform.localScale = new Vector3(-1, 1, 1);
             bl.GetComponent<BulletEnemyPUN>().damageBullet = damageEnemy;
@@ -1796,7 +1796,7 @@ public class EnemyPUN : Photon.PunBehaviour
         }
         else
         {
-            GameObject bl = Instantiate(bullet2, transform.position + new Vector3(-posA.x, posA.y, posA.z), Quaternion.identity) as GameObject;
+            GameObject bl = Instantiate(bullet2, transform.position + new Vector3(-posA.x, posA.y, posA.z), Quaternion.identity);
             bl.GetComponent<Rigidbody2D>().AddForce(-Vector2.right * 550);
             bl.GetComponent<BulletEnemyPUN>().damageBullet = damageEnemy;
             bl.GetComponent<BulletEnemyPUN>()._tar = gameObject;
@@ -1824,7 +1824,7 @@ public class EnemyPUN : Photon.PunBehaviour
         Vector3 tinhangle = player.transform.position + new Vector3(0, 0.4f, 0) - pointAttack.transform.position;
         float angle = Mathf.Atan2(tinhangle.y, tinhangle.x) * Mathf.Rad2Deg - 90;
         Vector3 vecAngleFow = Quaternion.AngleAxis(angle, Vector3.forward) * new Vector3(0, 1, 1);
-        GameObject bl = Instantiate(bullet, pointAttack.position, Quaternion.Euler(new Vector3(0, 0, angle + 90))) as GameObject;
+        GameObject bl = Instantiate(bullet, pointAttack.position, Quaternion.Euler(new Vector3(0, 0, angle + 90)));
         bl.transform.localScale = new Vector3(-1, 1, 1);
         bl.GetComponent<Rigidbody2D>().AddForce(vecAngleFow * 400);
         bl.GetComponent<BulletEnemyPUN>().damageBullet = damageEnemy;
@@ -1834,7 +1834,7 @@ public class EnemyPUN : Photon.PunBehaviour
     void LoadBullet(Vector3 pos, Vector2 dir, float force)
     {
         float angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
-        GameObject bullets = Instantiate(bullet, transform.position + new Vector3(pos.x, pos.y, pos.z), Quaternion.Euler(new Vector3(0, 0, angle))) as GameObject;
+        GameObject bullets = Instantiate(bullet, transform.position + new Vector3(pos.x, pos.y, pos.z), Quaternion.Euler(new Vector3(0, 0, angle)));
         bullets.GetComponent<Rigidbody2D>().AddForce(dir * force);
         bullets.GetComponent<BulletEnemyPUN>().damageBullet = damageEnemy;
         bullets.GetComponent<BulletEnemyPUN>()._tar = gameObject;
@@ -1845,7 +1845,7 @@ public class EnemyPUN : Photon.PunBehaviour
         Vector3 tinhangle = player.transform.position - pointAtkBoss5[countBullet].position;
         float angle = Mathf.Atan2(tinhangle.y, tinhangle.x) * Mathf.Rad2Deg - 90;
         Vector3 vecAngleFow = Quaternion.AngleAxis(angle, Vector3.forward) * new Vector3(0, 1, 1);
-        GameObject bls = Instantiate(bullet, pointAtkBoss5[countBullet].position, Quaternion.identity) as GameObject;
+        GameObject bls = Instantiate(bullet, pointAtkBoss5[countBullet].position, Quaternion.identity);
         bls.GetComponent<Rigidbody2D>().AddForce(vecAngleFow * 400);
         bls.GetComponent<BulletEnemyPUN>().damageBullet = damageEnemy;
         bls.GetComponent<BulletEnemyPUN>()._tar = gameObject;
@@ -1853,13 +1853,13 @@ public class EnemyPUN : Photon.PunBehaviour
 
     void SetWayPoison()
     {
-        hm = Instantiate(bullet, pointAttack.position, Quaternion.identity) as GameObject;
+        hm = Instantiate(bullet, pointAttack.position, Quaternion.identity);
 
         float _xplus = Random.Range(0f, 0.2f);
         float _yplus = Random.Range(0.1f, 0.3f);
         posAttack[1] = player.transform.position + new Vector3(_xplus, _yplus, 0);
-        float directionX = Vector3.Distance(posAttack[1], transform.position);
-        posAttack[0] = new Vector3((posAttack[1].x + transform.position.x) / 2, transform.position.y + directionX * 0.5f, 0);
+        float distanceTarget = Vector3.Distance(posAttack[1], transform.position);
+        posAttack[0] = new Vector3((posAttack[1].x + transform.position.x) / 2, transform.position.y + distanceTarget * 0.5f, 0);
         hm.transform.DOPath(posAttack, 6, PathType.CatmullRom, PathMode.TopDown2D, 12).SetLookAt(0.1f).SetEase(Ease.Linear).SetSpeedBased(true).OnComplete(ExplodeSlow);
         hm.GetComponent<BulletEnemyPUN>()._tar = gameObject;
     }
@@ -1874,14 +1874,14 @@ public class EnemyPUN : Photon.PunBehaviour
         for (int i = 0; i < 7; i++)
         {
             yield return new WaitForSeconds(0.1f);
-            GameObject blBoss5L = Instantiate(bullet, pointAttack.position, Quaternion.identity) as GameObject;
+            GameObject blBoss5L = Instantiate(bullet, pointAttack.position, Quaternion.identity);
             posAttack[1] = transform.position + new Vector3(0.5f + i * 0.9f, -1.5f, 0);
             posAttack[0] = new Vector3(transform.position.x, 6, 0);
             blBoss5L.transform.DOPath(posAttack, 9, PathType.CatmullRom, PathMode.TopDown2D, 10).SetLookAt(0.01f).SetEase(Ease.Linear).SetSpeedBased(true);
             blBoss5L.GetComponent<BulletEnemyPUN>().damageBullet = damageEnemy;
             blBoss5L.GetComponent<BulletEnemyPUN>()._tar = gameObject;
 
-            GameObject blBoss5R = Instantiate(bullet, pointAttack.position, Quaternion.identity) as GameObject;
+            GameObject blBoss5R = Instantiate(bullet, pointAttack.position, Quaternion.identity);
             posAttack[1] = transform.position + new Vector3(-0.5f - i * 0.9f, -1.5f, 0);
             posAttack[0] = new Vector3(transform.position.x, 6, 0);
             blBoss5R.transform.DOPath(posAttack, 9, PathType.CatmullRom, PathMode.TopDown2D, 10).SetLookAt(0.01f).SetEase(Ease.Linear).SetSpeedBased(true);
@@ -1965,8 +1965,8 @@ public class EnemyPUN : Photon.PunBehaviour
 
     protected void Showblood(int dmg, int way)
     {
-        float promax_0 = dmg * Random.Range(0.8f, 1f);
-        dmg = (int)promax_0;
+        float randomDmg = dmg * Random.Range(0.8f, 1f);
+        dmg = (int)randomDmg;
         if (GameManager.isCrazy && isGun)
         {
             dmg = dmg + (int)(dmg * Data.TalentGun[7][GameManager.levelTalentGun[7]] / 100);
@@ -2027,20 +2027,20 @@ public class EnemyPUN : Photon.PunBehaviour
         {
             if (!havecrit)
             {
-                GameObject _tears = Instantiate(blood, transform.position + new Vector3(Random.Range(-0.3f, 0.3f), Random.Range(1.8f, 2.8f), 0), Quaternion.identity) as GameObject;
-                _tears.GetComponent<TextmeshBlood>().blood = dmg;
+                GameObject _givePrefabs = Instantiate(blood, transform.position + new Vector3(Random.Range(-0.3f, 0.3f), Random.Range(1.8f, 2.8f), 0), Quaternion.identity);
+                _givePrefabs.GetComponent<TextmeshBlood>().blood = dmg;
             }
             else
             {
-                GameObject _tears = Instantiate(bloodCrit, transform.position + new Vector3(Random.Range(-0.3f, 0.3f), Random.Range(1.8f, 2.8f), 0), Quaternion.identity) as GameObject;
-                _tears.GetComponent<TextmeshBlood>().blood = dmg;
+                GameObject _givePrefabs = Instantiate(bloodCrit, transform.position + new Vector3(Random.Range(-0.3f, 0.3f), Random.Range(1.8f, 2.8f), 0), Quaternion.identity);
+                _givePrefabs.GetComponent<TextmeshBlood>().blood = dmg;
             }
             if (way != 20 && player != null)
             {
                 player.GetComponent<PlayerPUN>().InstanceCombo();
             }
-            GameObject _f = Instantiate(bloodforce, transform.position + new Vector3(Random.Range(-0.1f, 0.1f), Random.Range(0.5f, 1f), 0), bloodforce.transform.rotation) as GameObject;
-            Destroy(_f, 0.5f);
+            GameObject giveForcex = Instantiate(bloodforce, transform.position + new Vector3(Random.Range(-0.1f, 0.1f), Random.Range(0.5f, 1f), 0), bloodforce.transform.rotation);
+            Destroy(giveForcex, 0.5f);
             if (typeOfEnemy == 11)
             {
                 if (HealthMaxEnemy <= currentHealthMax * 60 / 100)
@@ -2385,8 +2385,8 @@ public class EnemyPUN : Photon.PunBehaviour
         }
         else
         {
-            int hanghai = Random.Range(0, 100);
-            if (hanghai < Data.TalentGun[3][GameManager.levelTalentGun[3]])
+            int randomHS = Random.Range(0, 100);
+            if (randomHS < Data.TalentGun[3][GameManager.levelTalentGun[3]])
             {
                 isHS = true;
             }
@@ -2405,7 +2405,7 @@ public class EnemyPUN : Photon.PunBehaviour
         Vector3 posCoin = transform.position;
         for (int i = 0; i < 6; i++)
         {
-            GameObject _moneyS = Instantiate(coin, posCoin, Quaternion.identity) as GameObject;
+            GameObject _moneyS = Instantiate(coin, posCoin, Quaternion.identity);
             _moneyS.GetComponent<CoinDrop>().numberCoin = Random.Range(coinDrop, coinDrop * 2 + 1);
             _moneyS.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-0.3f, 0.3f), Random.Range(1.2f, 1.6f)) * 250);
         }
@@ -2414,19 +2414,19 @@ public class EnemyPUN : Photon.PunBehaviour
 
     void InstanceGemDrop()
     {
-        GameObject _moneyS = Instantiate(gem, transform.position, Quaternion.identity) as GameObject;
+        GameObject _moneyS = Instantiate(gem, transform.position, Quaternion.identity);
         _moneyS.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-0.3f, 0.3f), Random.Range(1.2f, 1.6f)) * 240);
     }
 
     void InstanceDefDrop()
     {
-        GameObject _vatphamS = (GameObject)Instantiate(Resources.Load("itemDef"), transform.position, Quaternion.identity) as GameObject;
+        GameObject _vatphamS = Instantiate(Resources.Load("itemDef"), transform.position, Quaternion.identity) as GameObject;
         _vatphamS.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-0.3f, 0.3f), Random.Range(1.2f, 1.6f)) * 220);
     }
 
     void InstanceDmgDrop()
     {
-        GameObject _vatphamS = (GameObject)Instantiate(Resources.Load("itemDmg"), transform.position, Quaternion.identity) as GameObject;
+        GameObject _vatphamS = Instantiate(Resources.Load("itemDmg"), transform.position, Quaternion.identity) as GameObject;
         _vatphamS.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-0.3f, 0.3f), Random.Range(1.2f, 1.6f)) * 220);
     }
     void InstanceDiamondDrop()
@@ -2436,7 +2436,7 @@ public class EnemyPUN : Photon.PunBehaviour
     }
     void InstanceMedalDrop()
     {
-        GameObject medal = (GameObject)Instantiate(Resources.Load("medal"), transform.position, Quaternion.identity) as GameObject;
+        GameObject medal = Instantiate(Resources.Load("medal"), transform.position, Quaternion.identity) as GameObject;
         medal.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-0.3f, 0.3f), Random.Range(1.2f, 1.6f)) * 240);
     }
 
@@ -2798,8 +2798,8 @@ public class EnemyPUN : Photon.PunBehaviour
         if (!isdeath)
         {
             HealthMaxEnemy += HP;
-            GameObject _HP = (GameObject)Instantiate(Resources.Load("Eff/EffHp"), transform.position - new Vector3(0, 0.4f, 0), Quaternion.identity) as GameObject;
-            Destroy(_HP, 0.5f);
+            GameObject bloodBuff = Instantiate(Resources.Load("Eff/EffHp"), transform.position - new Vector3(0, 0.4f, 0), Quaternion.identity) as GameObject;
+            Destroy(bloodBuff, 0.5f);
             if (HealthMaxEnemy < currentHealthMax)
             {
                 ClipHealthEnemy.ClipRect = new Rect(ClipHealthEnemy.ClipRect.x - HP / currentHealthMax, 0, 1, 1);
