@@ -27,8 +27,8 @@ public class BulletPUN : Photon.MonoBehaviour {
         if (target.gameObject.CompareTag("Enemy") || target.gameObject.CompareTag("EnemyShield")) {
             if (type == 1) {
                 for (int i = 0; i < GameManager.AllEnemy.Count; i++) {
-                    float dum = Mathf.Abs(transform.position.x - GameManager.AllEnemy[i].transform.position.x);
-                    if (dum < 1.8f) {
+                    float distance = Mathf.Abs(transform.position.x - GameManager.AllEnemy[i].transform.position.x);
+                    if (distance < 1.8f) {
                         photonView.RPC("CannonRpc", PhotonTargets.All, GameManager.AllEnemy[i].GetPhotonView().viewID);
                     }
                 }
@@ -42,8 +42,8 @@ public class BulletPUN : Photon.MonoBehaviour {
         } else if (target.gameObject.CompareTag("Platform")) {
             if (type == 1) {
                 for (int i = 0; i < GameManager.AllEnemy.Count; i++) {
-                    float dum = Mathf.Abs(transform.position.x - GameManager.AllEnemy[i].transform.position.x);
-                    if (dum < 1.8f) {
+                    float distance = Mathf.Abs(transform.position.x - GameManager.AllEnemy[i].transform.position.x);
+                    if (distance < 1.8f) {
                         photonView.RPC("CannonRpc", PhotonTargets.All, GameManager.AllEnemy[i].GetPhotonView().viewID);
                     }
                 }
@@ -59,11 +59,11 @@ public class BulletPUN : Photon.MonoBehaviour {
 
 
     void ExplodeBoom() {
-        GameObject gameObject;
-        gameObject = Instantiate(Resources.Load("ExplodeBoss1"),
-            new Vector3(transform.position.x, 0f - 2.35f, 0), Quaternion.identity) as GameObject;
-        gameObject.GetComponent<Spine.Explode>().dmg = damageBullet;
-        gameObject.GetComponent<Spine.Explode>().type = 10;
+        GameObject explode;
+        explode = Instantiate(Resources.Load("ExplodeBoss1"),
+            new Vector3(transform.position.x, -2.35f, 0), Quaternion.identity) as GameObject;
+        explode.GetComponent<Spine.Explode>().dmg = damageBullet;
+        explode.GetComponent<Spine.Explode>().type = 10;
         Destroy(this.gameObject);
     }
 

@@ -71,14 +71,14 @@ public class CastlePUN : Photon.MonoBehaviour {
         textMeshLevelTowerBtn.text = "Lv " + level.ToString();
         textMeshLevelTower.text = "Tower level " + level.ToString();
         textMeshLevelTower.Commit();
-        int thisEnemy = level / 5;
-        if (thisEnemy > 6)
-            thisEnemy = 6;
-        skeletonTower.initialSkinName = nameSkin[thisEnemy];
+        int towerStage = level / 5;
+        if (towerStage > 6)
+            towerStage = 6;
+        skeletonTower.initialSkinName = nameSkin[towerStage];
         skeletonTower.Initialize(true);
 
         for (int i = 0; i < 6; i++) {
-            if (i < thisEnemy) {
+            if (i < towerStage) {
                 systemGun[i].SetActive(true);
                 systemBtn[i].SetActive(true);
             } else {

@@ -23,13 +23,13 @@ public class IceGunPUN : Photon.MonoBehaviour
 
     private void checkDistanceFollowLevel()
     {
-        ParticleSystem.MainModule mainMaxSpeed = _par.main;
-        float d = 3 + 0.27f * level;
-        if (d > 12)
+        ParticleSystem.MainModule main = _par.main;
+        float startSpeed = 3 + 0.27f * level;
+        if (startSpeed > 12)
         {
-            d = 12;
+            startSpeed = 12;
         }
-        mainMaxSpeed.startSpeed = d;
+        main.startSpeed = startSpeed;
 
         distance = 3 + 0.09f * level;
         if (distance > 6)

@@ -64,8 +64,8 @@ public class NormalGunPUN : Photon.MonoBehaviour
             }
             else
             {
-                Quaternion iQ = Quaternion.Euler(0, 0, 0);
-                transform.rotation = Quaternion.Slerp(transform.rotation, iQ, Time.deltaTime * 20.0f);
+                Quaternion newRot = Quaternion.Euler(0, 0, 0);
+                transform.rotation = Quaternion.Slerp(transform.rotation, newRot, Time.deltaTime * 20.0f);
             }
 
             
