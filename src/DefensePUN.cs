@@ -188,7 +188,7 @@ public class DefensePUN : Photon.PunBehaviour
     [PunRPC]
     public void CreatePlayer(bool local, int viewID)
     {
-        GameObject player = Instantiate(this.pfPlayerPUN, new Vector3(3f, -2.2f, 0f), Quaternion.identity) as GameObject;
+        GameObject player = Instantiate(this.pfPlayerPUN, new Vector3(3f, -2.2f, 0f), Quaternion.identity);
 
         PlayerPUN script = player.GetComponent<PlayerPUN>();
         script.Local = local;
