@@ -1,5125 +1,2525 @@
 using System.Collections;
-
 using System.Collections.Generic;
-
 using UnityEngine;
-
 using DG.Tweening;
-
-
-
-
 
 public class PlayerPUN2 : Photon.PunBehaviour , IPunObservable {
 
-
-
     protected bool isright = true;
-
     protected bool isAttacking;
-
     protected bool isAttack;
-
     protected bool isSkill1;
-
     protected bool isSkill2;
-
     protected bool isSkill3;
-
     protected bool isNga;
-
     protected bool chuyen;
-
     public bool isDeath;
-
     protected bool isJump;
-
     protected bool isJumping;
-
     public bool isGun;
-
     protected bool isMove;
-
     protected bool isComplete = true;
-
     protected bool isSwap;
-
     protected bool isFocus;
-
     protected bool isJumpAtk;
 
-
-
     protected int numberAttack;
-
     protected int countSkill;
-
     protected int countBullet;
-
     protected int damagePlayer;
-
     protected int damageSkin;
-
     protected int damagePlayerGun;
-
     protected int damagePlayerWp;
-
     protected int percentDmg;
-
     protected int Run = -1;
-
     protected int dodge;
-
     protected int maxEff;
-
     protected int numberCoin;
-
     protected int idGun = 1;
-
     protected int idWp = 4;
-
     public int skinIDLocal = -1;
 
-
-
     protected float maxBulletGun;
-
     protected float HealthMaxPlayer;
-
     protected float healthSkin;
-
     protected float currentHealth;
-
     protected float percentHp;
-
     protected float distance;
-
     protected float crrTime;
-
     protected float atkSpeedWp;
-
     protected float atkSpeedGun;
-
     protected float crrAtkSpeedWp;
-
     protected float crrAtkSpeedGun;
-
     protected float percentatkSpeed;
-
     protected float cdGun;
-
     protected float currentSpeed;
-
     protected float speed = 4f;
 
-
-
     protected float[] timeCdgun = new float[] {
-
         1.5f,1.2f,4f,7f,1.5f,1.8f,1.5f
-
     };
 
-
-
     protected GameObject[] playerchild = new GameObject[2];
-
     public GameObject[] allSkill;
 
-
-
     public GameObject bullet1;
-
     public GameObject bullet2;
-
     public GameObject bulletMusic1;
-
     public GameObject bulletMusic2;
-
     public GameObject laze;
-
     public GameObject skill2Double;
-
     public GameObject skill3Xoay;
-
     public GameObject skill1SwordAndShield;
-
     public GameObject lightright;
-
     public GameObject lightleft;
-
     public GameObject lightThumb;
-
     public GameObject systemBullet;
-
     public GameObject[] bulletGunAll;
-
     protected GameObject special;
-
     public Spine.Unity.SkeletonAnimation skeletonAnimationHead;
-
     public Rigidbody2D rigi;
-
     public tk2dClippedSprite clipHealth;
-
     public tk2dClippedSprite clipHealth2;
-
     public tk2dTextMesh textMeshBullet;
-
     public GameObject tmC;
     public GameObject tmG;
-
     public CameraFollow CMR;
-
     public UIGamePlayController _UIGamePlay;
 
-
-
-
-
     public Transform Shadow;
-
     public Transform btnAtk;
-
     public Transform btnGun;
 
-
-
     protected GameObject effRM;
-
     public GameObject effRockMan;
-
     protected GameObject tu;
-
     public tk2dClippedSprite clipPowerGun6;
-
     public GameObject zodiaceff;
 
-
-
     private int hpEnemyDie = 0;
-
     private int cdHP = 0;
-
-
 
     public tk2dTextMesh textmeshHP;
 
-    
-
     private bool isDef ;
 
-
-
     public GameObject effAtk;
-
     public GameObject effDef;
-
-
 
     public ComBoController combo;
 
-
-
     public ArenaController _arenaController;
-
-
 
     protected int countWeapon;
 
-
-
-
-
     private int localMusicID;
 
-
-
     public PhotonPlayer playerPhoton;
-
     public int team;
-
-
 
     public bool isMotal;
 
-
-
     public bool isFirst;
-
-
 
     public tk2dSprite _teamIcon;
 
-
-
     public FlagController _flag;
-
-
 
     public UnityEngine.UI.Text _namePlayer;
 
-
-
     public tk2dTextMesh _timeHoiSinhTxt;
-
-
 
     private float timeHoiSinh;
 
-
-
     public tk2dSprite _emo;
-
-
 
     bool isFocus1;
 
-
-
     public GameObject blood;
-
     public GameObject bloodForce;
-
     private int count = 0;
 
-
-
-
-
     public GameObject bulletRMlv1;
-
     public GameObject bulletRMlv2;
-
     public GameObject bulletRMlv3;
-
-
-
-
 
     GameObject music;
 
-
-
     private GameObject _shield;
-
     private float healthShield;
-
     private bool isShield;
-
-
 
     public GameObject skill3Cloud;
 
-
-
     private bool isChangeSDA;
 
-
-
     //Nguyen To Rate Hit
-
     private GameObject effFire;
-
     private bool isFire;
-
     private int countFire;
 
-
-
     private bool isSock;
-
     private bool isPower;
-
     private GameObject effSock;
 
-
-
     private bool isSlow;
-
     private GameObject effSlow;
-
-
 
     private bool isGhost;
 
-
-
     private float timeS;
 
-
-
     private int timeDead;
-
     private int comboTimes;
-
-
 
     private string _country = "us";
 
-
-
     void Start() {
-
         idWp = 0;
-
         idGun = 0;
-
         skinIDLocal = -1;
-
         isFirst = true;
 
-
-
         systemBullet.SetActive(false);
-
         if (idWp == 0) {
-
             if (!GameManager.isArena || photonView.isMine) {
-
                 allSkill[2].SetActive (false);
-
             }
-
         }
-
        SetDataPlayer();
-
        SetskeletonData();
-
        DisPlayer();
-
        OnPlayer();
-
         if (!GameManager.isArena || photonView.isMine) {
-
             SettextHP();
-
         }
-
         countBullet = (int)maxBulletGun;
 
-
-
         if (GameManager.idZodiac == 0) {
-
             timeS = Data.Constellation2[0][GameManager.levelZodiac[0]];
-
         } else if (GameManager.idZodiac == 3) {
-
             timeS = Data.Constellation2[3][GameManager.levelZodiac[3]];
-
         }
-
-
 
         Invoke("TinhBullet", 1f);
-
     }
-
-
 
     void OnEnable() {
-
         PhotonNetwork.OnEventCall += this.OnEventDead;
-
     }
-
-
 
     void OnDisable() {
-
         PhotonNetwork.OnEventCall -= this.OnEventDead;
-
     }
-
-
 
     public void ShowEmo(int indexEmo) {
-
         photonView.RPC ("ShowNetEmo", PhotonTargets.All, indexEmo);
-
     }
-
-
 
     [PunRPC]
-
     void ShowNetEmo(int indexEmo) {
-
         _emo.gameObject.SetActive (true);
-
         CancelInvoke ("HideEmo");
-
         _emo.SetSprite (indexEmo.ToString ());
-
         Invoke ("HideEmo", 3);
-
     }
-
-
 
     void HideEmo() {
-
         _emo.gameObject.SetActive (false);
-
     }
-
-
 
     public void SetTeam(int teamNew) {
-
         photonView.RPC ("SetName", PhotonTargets.All, GameManager.userName, teamNew);
-
         photonView.RPC ("SetTeamCurrent", PhotonTargets.All, teamNew);
-
         GetFlag ();
-
     }
-
-
 
     [PunRPC]
-
     public void SetTeamCurrent(int teamnew) {
-
         team = teamnew;
-
         if (team == 0) {
-
             _teamIcon.SetSprite ("bolt-shield");
-
         } else {
-
             _teamIcon.SetSprite ("winged-sword");
-
         }
-
     }
-
-
 
     public void RemovePlayer(PlayerArena _playerRemove) {
-
         ArenaController.listPlayerArena.Remove (_playerRemove);
-
     }
 
-
-
     public void ChangeWeapon(int type, int index) {
-
         photonView.RPC ("FixWeapon", PhotonTargets.All, type, index);
-
     }
 
     public void ChangeMortal(bool _isMotal) {
-
         isMotal = _isMotal;
-
     }
 
-
-
     [PunRPC]
-
     void FixWeapon(int type, int index) {
-
         if (type == 0) {
 
-
-
             idWp = index;
-
             if (photonView.isMine) {
-
                 if (index > 0) {
-
                     allSkill [2].SetActive (true);
-
                 } else {
-
                     allSkill [2].SetActive (false);
-
                 }
-
                 for (int i = 0; i < allSkill.Length; i++) {
-
                     allSkill [i].GetComponent<IconSkillController> ().ChangeButtonSkill (index);
-
                 }
-
             }
 
-
-
             SetDataWeapon ();
-
-
-
         } else if (type == 1) {
-
             if (btnGun != null) {
-
                 btnGun.GetComponent<tk2dSprite> ().color = new Color (1f, 1f, 1f, 1f);
-
                 btnGun.GetComponent<BoxCollider> ().enabled = true;
-
             }
-
             idGun = index;
-
             isFirst = false;
-
             cdGun = timeCdgun [idGun];
-
             SetDataWeapon ();
-
         } else if (type == 2) {
-
             skinIDLocal = index;
-
             SetDataSkin ();
-
         }
-
         SetskeletonDataArena ();
 
-
-
         if (type == 1) {
-
             countBullet = (int)maxBulletGun;
-
-
-
         }
-
-
 
         CheckFinish ();
-
     }
-
-
 
     [PunRPC]
-
     void RefreshData(int _idWp, int _idGun, int Skin, bool _isGun, bool _isFirst, int _team, string _name,float clipRect) {
-
         Run = -1;
-
         isAttack = false;
-
         isJump = false;
-
         isSkill2 = false;
-
         isSkill1 = false;
-
         isSkill3 = false;
-
         isSwap = false;
-
         isNga = false;
-
         isFocus1 = false;
-
         isSock = false;
 
-
-
         idWp = _idWp;
-
         idGun = _idGun;
-
         isFirst = _isFirst;
-
         isGun = _isGun;
-
         skinIDLocal = Skin;
-
         team = _team;
-
         SetTeamCurrent (team);
-
         SetName (_name, team);
 
-
-
         if (isGun) {
-
             systemBullet.SetActive (true);
-
         } else {
-
             systemBullet.SetActive (false);
-
         }
-
         cdGun = timeCdgun[idGun];
-
         if (isFirst&&btnGun!=null) {
-
             btnGun.GetComponent<tk2dSprite> ().color = new Color (1f, 1f, 1f, 0.5f);
-
             btnGun.GetComponent<BoxCollider> ().enabled = false;
-
         }
-
         SetDataPlayer();
-
         SetskeletonDataArena();
-
         FlipPlayer();
-
         countBullet = (int)maxBulletGun;
-
         clipHealth.ClipRect = new Rect (clipRect, 0, 1, 1);
-
         if (clipHealth2 != null) {
-
             clipHealth2.ClipRect = new Rect (clipRect, 0, 1, 1);
-
         }
-
     }
-
-
 
     private void TinhBullet() {
-
         Checkbangdan ();
-
         Invoke("TinhBullet", cdGun);
-
     }
-
-
 
     void Checkbangdan() {
-
         float a;
-
         int b = 0;
-
         a = (float)countBullet / (float)maxBulletGun;
-
         if (a >= 1f) {
-
             b = 16;
-
         } else if (a > 0.9375f) {
-
             b = 15;
-
         } else if (a > 0.875f) {
-
             b = 14;
-
         } else if (a > 0.8125f) {
-
             b = 13;
-
         } else if (a > 0.75f) {
-
             b = 12;
-
         } else if (a > 0.6875f) {
-
             b = 11;
-
         } else if (a > 0.625f) {
-
             b = 10;
-
         } else if (a > 0.5625f) {
-
             b = 9;
-
         } else if (a > 0.5f) {
-
             b = 8;
-
         } else if (a > 0.4375f) {
-
             b = 7;
-
         } else if (a > 0.375f) {
-
             b = 6;
-
         } else if (a > 0.3125f) {
-
             b = 5;
-
         } else if (a > 0.25f) {
-
             b = 4;
-
         } else if (a > 0.1875f) {
-
             b = 3;
-
         } else if (a > 0.125f) {
-
             b = 2;
-
         } else if (a > 0.0625) {
-
             b = 1;
-
         } else {
-
             b = 0;
-
         }
-
         for (int i = 0; i < 16; i++) {
-
             if (i < b) {
-
                 bulletGunAll [i].SetActive (true);
-
             } else {
-
                 bulletGunAll [i].SetActive (false);
-
             }
-
         }
-
     }
 
-
-
     void SetDataWeapon() {
-
         if (skinIDLocal >= 0) {
-
             damageSkin = Data.damageSkinArena [skinIDLocal] [0];
-
             switch (skinIDLocal) {
-
             case 0:
-
                 percentatkSpeed = Data.specialSkin [0] [0];
-
                 break;
-
             case 2:
-
                 percentHp = Data.specialSkin [2] [0];
-
                 break;
-
             case 3:
-
                 percentHp = Data.specialSkin [3] [0];
-
                 break;
-
             case 5:
-
                 percentDmg = Data.specialSkin [5] [0];
-
                 break;
-
             case 6:
-
                 percentDmg = Data.specialSkin [6] [0];
-
                 break;
-
             case 7:
-
                 percentHp = Data.specialSkin [7] [0];
-
                 break;
-
             case 8:
-
                 percentDmg = Data.specialSkin [8] [0];
-
                 break;
-
             }
-
         }
-
-
 
         damagePlayer = 100 + damageSkin;
 
-
-
         float damageGun = Data.damageGunArena [idGun] [0];
-
         damagePlayerGun = damagePlayer + (int)damageGun;
-
-
 
         damagePlayerGun = damagePlayerGun + (damagePlayerGun * percentDmg) / 100;
 
-
-
         if (idGun == 3) {
-
             damagePlayerGun = damagePlayerGun * 3;
-
         }
-
-
 
         maxBulletGun = Data.numberBulletGun [idGun] [0];
 
-
-
         float damageWp = Data.damageWpArena [idWp] [0];
-
         damagePlayerWp = damagePlayer + (int)damageWp;
-
-
 
         damagePlayerWp = damagePlayerWp + (damagePlayerWp * percentDmg / 100);
 
-
-
         maxEff = Data.EffChanceWp [idWp] [0];
 
-
-
         currentSpeed = speed;
-
     }
-
-
 
     void SetDataSkin() {
-
         if (skinIDLocal >= 0) {
-
             damageSkin = Data.damageSkinArena [skinIDLocal] [0];
-
             healthSkin = Data.hpSkinArena [skinIDLocal] [0];
 
-
-
             switch (skinIDLocal) {
-
             case 0:
-
                 percentatkSpeed = Data.specialSkin [0] [0];
-
                 break;
-
             case 2:
-
                 percentHp = Data.specialSkin [2] [0];
-
                 break;
-
             case 3:
-
                 percentHp = Data.specialSkin [3] [0];
-
                 break;
-
             case 5:
-
                 percentDmg = Data.specialSkin [5] [0];
-
                 break;
-
             case 6:
-
                 percentDmg = Data.specialSkin [6] [0];
-
                 break;
-
             case 7:
-
                 percentHp = Data.specialSkin [7] [0];
-
                 break;
-
             case 8:
-
                 percentDmg = Data.specialSkin [8] [0];
-
                 break;
-
             }
-
         }
-
-
 
         HealthMaxPlayer = 2000 + (int)(500f * Mathf.Pow(1f, 1.4f)) + healthSkin;
-
         HealthMaxPlayer = HealthMaxPlayer + (int)((HealthMaxPlayer * percentHp) / 100f);
-
         currentHealth = HealthMaxPlayer;
-
         clipHealth.ClipRect = new Rect(0, 0, 1, 1);
-
          if (clipHealth2 != null) {
-
             clipHealth2.ClipRect = new Rect(0, 0, 1, 1);
-
         }
-
     }
 
-
-
     protected void SetDataPlayer() {
-
         if (photonView.isMine) {
-
             if (skinIDLocal >= 0) {
-
                 damageSkin = Data.damageSkinArena [skinIDLocal] [0];
-
                 healthSkin = Data.hpSkinArena [skinIDLocal] [0];
 
-
-
                 switch (skinIDLocal) {
-
                 case 0:
-
                     percentatkSpeed = Data.specialSkin [0] [0];
-
                     break;
-
                 case 2:
-
                     percentHp = Data.specialSkin [2] [0];
-
                     break;
-
                 case 3:
-
                     percentHp = Data.specialSkin [3] [0];
-
                     break;
-
                 case 5:
-
                     percentDmg = Data.specialSkin [5] [0];
-
                     break;
-
                 case 6:
-
                     percentDmg = Data.specialSkin [6] [0];
-
                     break;
-
                 case 7:
-
                     percentHp = Data.specialSkin [7] [0];
-
                     break;
-
                 case 8:
-
                     percentDmg = Data.specialSkin [8] [0];
-
                     break;
-
                 }
-
             }
 
-
-
             HealthMaxPlayer = 2000 + (int)(500f * Mathf.Pow(1f, 1.4f)) + healthSkin;
-
             HealthMaxPlayer = HealthMaxPlayer + (int)((HealthMaxPlayer * percentHp) / 100f);
-
-
 
             damagePlayer = 100 + damageSkin;
 
-
-
             float damageGun = Data.damageGunArena [idGun] [0];
-
             damagePlayerGun = damagePlayer + (int)damageGun;
-
-
 
             damagePlayerGun = damagePlayerGun + (damagePlayerGun * percentDmg) / 100;
 
-
-
             if (idGun == 3) {
-
                 damagePlayerGun = damagePlayerGun * 3;
-
             }
-
-
 
             maxBulletGun = Data.numberBulletGun [idGun] [0];
 
-
-
             float damageWp = Data.damageWpArena [idWp] [0];
-
             damagePlayerWp = damagePlayer + (int)damageWp;
-
-
 
             damagePlayerWp = damagePlayerWp + (damagePlayerWp * percentDmg / 100);
 
-
-
             maxEff = Data.EffChanceWp [idWp] [0];
 
-
-
             currentHealth = HealthMaxPlayer;
-
             currentSpeed = speed;
-
         }
-
     }
-
-
 
     protected void SetskeletonData() {
-
         playerchild[0] = Instantiate(Resources.Load("Wp/" + idWp)) as GameObject;
-
         playerchild[1] = Instantiate(Resources.Load("Gun/" + idGun)) as GameObject;
 
-
-
         atkSpeedGun = ((Data.atkSpeedGun [idGun] [0] + percentatkSpeed) / 100f);
-
         crrAtkSpeedGun = atkSpeedGun;
-
         atkSpeedWp = ((Data.atkSpeedWp [idWp] [0] + percentatkSpeed) / 100f);
-
         crrAtkSpeedWp = atkSpeedWp;
 
-
-
         playerchild[0].GetComponent<Spine.Unity.SkeletonAnimation>().timeScale = crrAtkSpeedWp;
-
         playerchild[1].GetComponent<Spine.Unity.SkeletonAnimation>().timeScale = crrAtkSpeedGun;
-
         for (int i = 0; i < 2; i++) {
-
             if (playerchild[i] != null) {
-
                 playerchild[i].transform.parent = transform;
-
                 playerchild[i].transform.localPosition = Vector3.zero;
-
                 playerchild[i].transform.localScale = Vector3.one;
-
             }
-
         }
-
-
 
         if (idWp == 2 || idWp == 1 || idWp == 5) {
-
             special = playerchild[0].GetComponent<SpecialPlayer>().special;
-
         }
-
-
 
         if (isGun) {
-
             playerchild[0].SetActive(false);
-
             playerchild[1].SetActive(true);
-
             skeletonAnimationHead = playerchild[1].GetComponent<Spine.Unity.SkeletonAnimation>();
-
             skeletonAnimationHead.state.Complete += AnimationComplete;
-
             skeletonAnimationHead.state.Event += ActiveSkill;
-
         } else {
-
             playerchild[1].SetActive(false);
-
             playerchild[0].SetActive(true);
-
             skeletonAnimationHead = playerchild[0].GetComponent<Spine.Unity.SkeletonAnimation>();
-
             skeletonAnimationHead.state.Complete += AnimationComplete;
-
             skeletonAnimationHead.state.Event += ActiveSkill;
-
         }
-
         if (team == 1) {
-
             FlipPlayer ();
-
         }
-
     }
-
-
 
     protected void SetskeletonDataArena() {
-
         DisPlayer();
 
-
-
         if (playerchild[0] != null && playerchild[0].name != idWp.ToString()) {
-
             if (playerchild[0] != null) {
-
                 Destroy(playerchild[0]);
-
             }
-
             playerchild[0] = Instantiate(Resources.Load("Wp/" + idWp)) as GameObject;
-
         }
-
-
 
         if (playerchild[1] != null) {
-
             Destroy(playerchild[1]);
-
         }
-
-
 
         if (playerchild[1] == null || playerchild[1].name != idGun.ToString()) {
-
             playerchild[1] = Instantiate(Resources.Load("Gun/" + idGun)) as GameObject;
-
         }
-
         if (photonView.isMine) {
-
             atkSpeedWp = ((Data.atkSpeedWp [idWp] [0] + percentatkSpeed) / 100f);
-
             crrAtkSpeedWp = atkSpeedWp;
-
             atkSpeedGun = ((Data.atkSpeedGun [idGun] [0] + percentatkSpeed) / 100f);
-
             crrAtkSpeedGun = atkSpeedGun;
-
         }
-
         if (playerchild[0] != null) {
-
             playerchild[0].GetComponent<Spine.Unity.SkeletonAnimation>().timeScale = crrAtkSpeedWp;
 
-
-
             playerchild[0].GetComponent<EquipmentClothes>().EquipmentSet(skinIDLocal);
-
         }
-
-
 
         if (playerchild[1] != null) {
-
             playerchild[1].GetComponent<Spine.Unity.SkeletonAnimation>().timeScale = crrAtkSpeedGun;
-
             playerchild[1].GetComponent<EquipmentClothes>().EquipmentSet(skinIDLocal);
-
         }
-
-
 
         for (int i = 0; i < 2; i++) {
-
             if (playerchild[i] != null) {
-
                 playerchild[i].transform.parent = transform;
-
                 playerchild[i].transform.localPosition = Vector3.zero;
-
                 playerchild[i].transform.localScale = Vector3.one;
-
             }
-
         }
-
-
 
         if (isGun && playerchild[1]!=null) {
-
             playerchild[0].SetActive(false);
-
             playerchild[1].SetActive(true);
-
             skeletonAnimationHead = playerchild[1].GetComponent<Spine.Unity.SkeletonAnimation>();
-
             skeletonAnimationHead.state.Complete += AnimationComplete;
-
             skeletonAnimationHead.state.Event += ActiveSkill;
-
         } else {
-
             if (playerchild[1] != null) {
-
                 playerchild[1].SetActive(false);
-
             }
-
             if (playerchild[0] != null) {
-
                 playerchild[0].SetActive(true);
-
                 skeletonAnimationHead = playerchild[0].GetComponent<Spine.Unity.SkeletonAnimation>();
-
                 skeletonAnimationHead.state.Complete += AnimationComplete;
-
                 skeletonAnimationHead.state.Event += ActiveSkill;
-
             }
-
         }
-
-
 
         if (idWp == 2 || idWp == 1 || idWp == 5) {
-
             if (playerchild[0] != null&& playerchild[0].GetComponent<SpecialPlayer>()!=null) {
-
                 special = playerchild[0].GetComponent<SpecialPlayer>().special;
-
             }
-
         }
-
         if (team == 1) {
-
             FlipPlayer ();
-
         }
-
-
-
     }
-
-
 
     void Update() {
 
-       
-
         if (_arenaController != null && _arenaController.isEnd) {
-
             return;
-
         }
-
         if (photonView.isMine) {
-
             if (timeHoiSinh > 0) {
-
                 timeHoiSinh = timeHoiSinh - Time.deltaTime;
-
                 _timeHoiSinhTxt.text = (int)timeHoiSinh + "";
-
-
-
             } else {
-
                 _timeHoiSinhTxt.text = "0";
-
             }
-
             Shadow.position=new Vector3 (transform.position.x,-2.55f,0);
-
         }
-
-
 
         if (team == 0) {
-
             transform.position = new Vector3 (Mathf.Clamp (transform.position.x, -16f, 20f), transform.position.y, transform.position.x * 0.01f);
-
         } else {
-
             transform.position = new Vector3 (Mathf.Clamp (transform.position.x, -12f, 24f), transform.position.y, transform.position.x * 0.01f);
-
         }
-
-
-
-
 
         if (!isDeath && !isNga) {
-
             textMeshBullet.text = countBullet + " / " + maxBulletGun;
-
             textMeshBullet.Commit ();
-
             if (Run == 1 && !isSkill2 && !isSkill1 && !isSkill3 && !isSwap && !isNga && !isFocus1&&!isSock) {
-
                 if (idWp == 2 || idWp == 1) {
-
                     if (special != null) {
-
                         special.SetActive (false);
-
                     }
-
                 } else if (idWp == 5) {
-
                     if (!isJump) {
-
                         if (special != null) {
-
                             special.SetActive (true);
-
                         }
-
                     } else {
-
                         if (special != null) {
-
                             special.SetActive (false);
-
                         }
-
                     }
-
                 }
-
-
 
                 skeletonAnimationHead.skeleton.flipX = false;
-
                 if (!isAttack) {
-
                     rigi.velocity = new Vector2 (speed, rigi.velocity.y);
-
                     if (!isJump) {
-
                         SetAnim ("run", true);
-
                     }
-
                 }
-
             } else if (Run == 0 && !isSkill2 && !isSkill1 && !isSkill3 && !isSwap && !isNga && !isFocus1&&!isSock) {
-
                 if (idWp == 2 || idWp == 1) {
-
                     if (special != null) {
-
                         special.SetActive (false);
-
                     }
-
                 }
-
                 if (idWp == 5) {
-
                     if (!isJump && special != null) {
-
                         special.SetActive (true);
-
                     } else {
-
                         if (special != null) {
-
                             special.SetActive (false);
-
                         }
-
                     }
-
                 }
-
-
 
                 skeletonAnimationHead.skeleton.flipX = true;
-
                 if (!isAttack) {
-
                     rigi.velocity = new Vector2 (-speed, rigi.velocity.y);
-
                     if (!isJump) {
-
                         SetAnim ("run", true);
-
                     }
-
                 }
-
             } else if (Run == -1 && !isAttack && !isJump && !isSkill2 && !isSkill1 && !isSkill3 && !isSwap && !isNga  && !isFocus1 &&!isSock) {
-
                 if (idWp == 2 || idWp == 1) {
-
                     if (special != null) {
-
                         special.SetActive (false);
-
                     }
-
                 } else if (idWp == 5) {
-
                     if (special != null) {
-
                         special.SetActive (false);
-
                     }
-
                 }
-
                 SetAnim ("idle", true);
-
                 rigi.velocity = new Vector2 (0, rigi.velocity.y);
-
             }
-
-
-
-
 
             if (isAttack && !isSkill1 && !isSkill2 && !isSkill3 && !isAttacking && !isSwap && !isNga && !isFocus1&&!isSock) {
-
                 if (!isGun) {
-
                     FlipPlayer ();
-
                     if (idWp == 2 || idWp == 1) {
-
                         if (special != null) {
-
                             special.SetActive (true);
-
                         }
-
                     } else if (idWp == 5) {
-
                         if (special != null) {
-
                             special.SetActive (false);
-
-
-
                         }
-
-
-
                     }
-
                     if (numberAttack == 0 && !chuyen) {
-
                         if (!isJump && !isJumping) {
-
                             SetAnim ("attack1", false);
-
                         } else if (isJump && isJumping) {
-
                             rigi.velocity = Vector2.zero;
-
                             rigi.gravityScale = 0;
-
                             SetAnim ("jumpatt1", false);
-
                         }
 
-
-
                         isComplete = true;
-
                     } else if (numberAttack == 1 && chuyen && !isComplete) {
-
                         SetAnim ("attack2", false);
-
                         isComplete = true;
-
                     } else if (numberAttack == 2 && chuyen && !isComplete) {
-
                         SetAnim ("attack3", false);
-
                         isComplete = true;
-
                     } else if (numberAttack == 3 && chuyen && !isComplete) {
-
                         SetAnim ("attack4", false);
-
                         isComplete = true;
-
                     } else if (!isComplete) {
-
                         SetAnim ("attack1", false);
-
                     }
-
                 } else {
-
                     FlipPlayer ();
-
                     if (numberAttack == 0 && !chuyen) {
-
                         if (!isJump && !isJumping) {
-
                             if (idGun != 6) {
-
                                 if (crrTime < 0.4f) {
-
                                     SetAnim ("attack1", false);
-
                                 } else {
-
                                     if (!isFocus1) {
-
                                         isFocus1 = true;
-
                                         SetAnim ("attack2", true);
-
                                         if (photonView.isMine) {
-
                                             if (isright) {
-
                                                 effRM = PhotonNetwork.Instantiate ("Arena/BulletPlayer/tu", transform.position + new Vector3 (0.475f, 0.67f, 0), Quaternion.identity, 0);
-
-
-
                                             } else {
-
                                                 effRM = PhotonNetwork.Instantiate ("Arena/BulletPlayer/tu", transform.position + new Vector3 (-0.475f, 0.67f, 0), Quaternion.identity, 0);
-
                                             }
-
                                         }
-
                                     }
-
-
-
-
-
-
-
                                 }
-
                             } else {
-
                                 if (crrTime < 0.4f) {
-
                                     SetAnim ("attack1", false);
-
                                 } else {
-
                                     SetAnim ("attack2", true);
-
                                 }
-
-
-
                             }
-
                             rigi.velocity = Vector2.zero;
-
                         }
-
                         isComplete = true;
-
                     } else if (numberAttack == 1 && chuyen && !isComplete) {
-
                         SetAnim ("attack2", false);
-
                         isComplete = true;
-
                     } else if (numberAttack == 2 && chuyen && !isComplete) {
-
                         SetAnim ("attack3", false);
-
                         isComplete = true;
-
                     } else if (!isComplete) {
-
                         SetAnim ("attack1", false);
-
                     }
-
                 }
-
-
-
             }
-
-
 
             if (isJump && !isSkill1 && !isSkill2 && !isSkill3 && !isAttack && isComplete && !isSwap && !isNga  && !isFocus1) {
-
                 SetAnim ("jump", false);
-
                 isComplete = false;
-
                 rigi.AddForce (Vector2.up * 350f);
-
-
-
             }
-
-
 
             if (isSkill1 && !isSkill2 && !isSkill3 && !isAttack && !isJump && !isSwap ) {
-
                 if (special != null) {
-
                     if (idWp == 2 || idWp == 1) {
-
                         special.SetActive (true);
-
                     } else if (idWp == 5) {
-
                         special.SetActive (false);
-
                     }
-
                 }
-
                 SetAnim ("skill1", false);
-
             }
-
-
 
             if (isSkill2 && !isSkill1 && !isSkill3 && !isAttack && !isJump && !isSwap ) {
-
                 if (special != null) {
-
                     if (idWp == 2 || idWp == 1) {
-
                         special.SetActive (true);
-
                     } else if (idWp == 5) {
-
                         special.SetActive (false);
-
                     }
-
                 }
-
                 SetAnim ("skill2", false);
-
             }
-
-
 
             if (isSkill3 && !isSkill2 && !isSkill1 && !isAttack && !isJump && !isSwap ) {
-
                 if (special != null) {
-
                     if (idWp == 2 || idWp == 1) {
-
                         special.SetActive (true);
-
                     } else if (idWp == 5) {
-
                         special.SetActive (false);
-
                     }
-
                 }
-
                 SetAnim ("skill3", false);
-
             }
-
         }
-
-
 
         if (isFocus && !isNga) {
-
             TinhTime ();
-
         }
-
         if (GetComponentInChildren<Spine.Unity.Modules.SkeletonGhost> () != null) {
-
             if (isGhost) {
-
                 GetComponentInChildren<Spine.Unity.Modules.SkeletonGhost> ().ghostingEnabled = true;
-
             } else {
-
                 GetComponentInChildren<Spine.Unity.Modules.SkeletonGhost> ().ghostingEnabled = false;
-
             }
-
         }
-
     }
-
-
 
     void TinhTime() {
-
         crrTime += Time.deltaTime;
-
         if (idGun == 5) {
-
             if (crrTime < 2f) {
-
                 clipPowerGun6.ClipRect = new Rect (-1f + crrTime / 2f, 0, 1f, 1f);
-
             } else {
-
                 clipPowerGun6.ClipRect = new Rect (0, 0, 1f, 1f);
-
             }
-
         }
-
-
-
     }
 
-   
-
     public void Gun6() {
-
         if (idGun == 5) {
-
             if (crrTime >= 0.4f) {
-
                 SetAnim ("attack3", false);
-
             }
-
-
-
         }
-
         if (idGun == 6) {
-
             if (music != null) {
-
                 if (music.transform.childCount > 0 && music.transform.GetChild (0) != null) {
-
                     Destroy (music.transform.GetChild (0).gameObject);
-
                 }
-
                 var emission = music.transform.GetComponent<ParticleSystem> ().emission;
-
-
 
                 emission.enabled = false;
 
-
-
                 for (int i = 0; i < music.transform.childCount; i++) {
-
                     if (music.transform.GetChild (i).GetComponent<ParticleSystem> () != null) {
-
                         var emission2 = music.transform.GetChild (i).GetComponent<ParticleSystem> ().emission;
-
                         emission2.enabled = false;
-
                     }
-
                 }
-
                 GameObject obj = PhotonView.Find (localMusicID).gameObject;
-
                 if (obj != null && photonView.isMine) {
-
                     PhotonNetwork.Destroy (obj);
-
                 }
-
-
-
-
-
             }
-
             count = 0;
-
             isFocus = false;
-
             crrTime = 0;
-
         } else {
-
             isFocus = false;
-
             CancelInvoke ("EndTime");
-
             Invoke ("EndTime", 0.1f);
-
         }
-
-
-
     }
 
-
-
     void EndTime() {
-
         crrTime = 0;
-
         clipPowerGun6.ClipRect = new Rect (-1f, 0, 1f, 1f);
-
     }
 
     void SetAnim(string nameAnim , bool loop ) {
-
         if (skeletonAnimationHead.AnimationName != nameAnim) {
-
             skeletonAnimationHead.state.SetAnimation(0, nameAnim, loop);
-
         }
-
     }
-
-
 
     //Check Nhan Vat Khi Dap Dat
-
     void OnCollisionEnter2D(Collision2D other) {
-
         if (other.gameObject.tag == "Platform") {
-
             rigi.gravityScale = 2f;
-
             CheckFinish();
-
         }
-
     }
-
-
 
     void OnTriggerEnter2D(Collider2D other) {
-
         if (other.gameObject.tag == "Coin") {
-
             AudioController.Instance.SoundCoin();
-
             int a = other.gameObject.GetComponent<CoinDrop>().numberCoin;
-
             GameObject obj=Instantiate (tmC, transform.position + new Vector3 (Random.Range (-0.5f, 0.5f), Random.Range (0.4f, 0.8f), 0), Quaternion.identity);
-
             obj.GetComponent<TextmeshBlood> ().blood = a;
-
             GameManager.coinDrop += a;
-
             GameManager.totalCoin += a;
-
             Destroy(other.gameObject);
-
         } else if (other.gameObject.tag == "Gem") {
-
             AudioController.Instance.SoundGem();
-
             Instantiate (tmG, transform.position + new Vector3 (Random.Range (-0.5f, 0.5f), Random.Range (0.4f, 0.8f), 0), Quaternion.identity);
-
             GameManager.gemDrop += 2;
-
             GameManager.totalGem += 2;
-
             Destroy(other.gameObject);
-
         } else if (other.gameObject.tag == "Def") {
-
             AudioController.Instance.SoundItemDef();
-
             isDef = true;
-
             effDef.SetActive(true);
-
             CancelInvoke("tangthu");
-
             Invoke("tangthu", 10);
-
             Destroy(other.gameObject);
-
         } else if (other.gameObject.tag == "Dmg") {
-
             AudioController.Instance.SoundItemAttack();
-
             GameManager.isDmg = true;
-
             effAtk.SetActive(true);
-
             CancelInvoke("tangdamage");
-
             Invoke("tangdamage", 8);
-
             Destroy(other.gameObject);
-
         }
-
-
-
     }
-
 
     void AnimationComplete(Spine.TrackEntry entry) {
-
         if (entry.animation.name == "up") {
-
             isNga = false;
-
             isFocus1 = false;
-
             crrTime = 0;
-
             CancelInvoke ("EndNga");
-
         } else if (entry.animation.name == "fall" && !isDeath) {
-
             SetAnim("up",false);
-
             crrTime = 0;
-
         }
-
         if (entry.animation.name != "run" && entry.animation.name != "idle") {
-
             CheckFinish();
-
         }
-
     }
-
-
 
     void EndNga() {
-
         isNga = false;
-
     }
 
     [PunRPC]
-
     void TangKill(int id) {
-
         if (photonView.viewID == id) {
-
             _UIGamePlay.countKillArena++;
-
         }
-
     }
 
     [PunRPC]
-
     public void getHit_Enemy(int damage ,int _idPhoton, float randomDamage,int randomNga) {
-
         if (isMotal) {
 
-
-
             return;
-
-
-
         }
-
         float newDamage = damage * (float)randomDamage;
-
         damage = (int)newDamage;
-
         if (!isShield) {
-
             if (!isNga) {
-
                 HealthMaxPlayer -= damage;
-
                 clipHealth.ClipRect = new Rect (clipHealth.ClipRect.x - (damage / currentHealth), 0, 1, 1);
-
                 if (clipHealth2 != null) {
-
                     clipHealth2.ClipRect = new Rect (clipHealth2.ClipRect.x - (damage / currentHealth), 0, 1, 1);
-
                 }
-
                 if (!isDeath) {
-
                     if (damage != 0) {
 
-                   
-
                         GameObject a = Instantiate (blood, transform.position + new Vector3 (Random.Range (-0.3f, 0.3f), Random.Range (1.8f, 2.8f), 0), Quaternion.identity);
-
                         a.GetComponent<TextmeshBlood> ().blood = damage;
-
                         Instantiate (bloodForce, transform.position + new Vector3 (Random.Range (-0.1f, 0.1f), Random.Range (0.4f, 0.8f), 0), Quaternion.Euler(0,0,Random.Range(0,360)));
-
-
-
                     }
-
-
-
                 }
-
                 if (!isSkill1 && !isSkill2 && !isSkill3 && !isChangeSDA && !isSock && !isFocus1) {
-
                     if (randomNga > 95 && !isNga) {
-
                         NgaXuong ();
-
                     }
-
                 }
-
             }
-
-
-
-
-
         } else {
-
             healthShield -= damage;
-
             if (healthShield <= 0) {
-
                 healthShield = 0;
-
                 CancelInvoke ("EndShield");
-
                 EndShield ();
-
             }
-
         }
 
-
-
         if (HealthMaxPlayer <= 0 && !isDeath) {
-
             isDeath = true;
-
             CheckEndDead();
-
             if (idWp == 1 || idWp == 2 || idWp == 5) {
-
                 special.SetActive(false);
-
             }
-
             if (photonView.isMine&&_idPhoton!=0) {
-
                 {
-
-
 
                     byte evCode = 0;
 
-
-
                     string[] content = { team + "", _namePlayer.text ,_idPhoton+""};
-
                     bool reliable = true;
-
                     PhotonNetwork.RaiseEvent(evCode, content, reliable, null);
-
                 }
-
             }
-
             LenBangDemSo ();
-
         }
-
-             
-
     }
 
-       
-
     void NgaXuong() {
-
         isNga = true;
-
         CancelInvoke("EndNga");
-
         Invoke("EndNga", 1.5f);
-
         SetAnim ("fall", false);
-
         if (idGun == 6) {
-
             Gun6 ();
-
         }
-
         if (idWp == 1 || idWp == 2 || idWp == 5) {
-
             special.SetActive(false);
-
         }
-
         if (effRM != null && photonView.isMine) {
-
             PhotonNetwork.Destroy (effRM);
-
         }
-
         crrTime = 0;
-
     }
 
     [PunRPC]
-
     void LenBangDemSo() {
-
         SetAnim ("fall", false);
-
         Run = -1;
-
         isAttack = false;
-
         isJump = false;
-
         isSkill2 = false;
-
         isSkill1 = false;
-
         isSkill3 = false;
-
         isSwap = false;
-
         isNga = false;
-
         isFocus1 = false;
-
         isSock = false;
-
         StartCoroutine (Hoisinh ());
-
     }
 
     IEnumerator Hoisinh() {
-
         yield return new WaitForSeconds (2f);
-
         if (team == 0) {
-
             transform.position = new Vector3 (Random.Range (-16f, -14f), 0.2f, Random.Range(-16f,-14f)*0.01f);
-
         } else {
-
             transform.position = new Vector3 (Random.Range (22f, 24f), 0.2f, Random.Range(22f,24f)*0.01f);
-
         }
-
         if (photonView.isMine) {
-
             _timeHoiSinhTxt.gameObject.SetActive (true);
-
             timeHoiSinh = 10;
-
         }
-
         yield return new WaitForSeconds (10f);
 
-
-
         isDeath = false;
-
         isAttack = false;
-
         SetAnim("idle",true);
-
         if (photonView.isMine) {
-
             timeHoiSinh = 0;
-
             _timeHoiSinhTxt.gameObject.SetActive (false);
 
-
-
             photonView.RPC("RefreshData",PhotonTargets.All,0,0,-1,false,true,team,_namePlayer.text,0f);
-
             if (idWp > 0) {
-
                 allSkill [2].SetActive (true);
-
             } else {
-
                 allSkill [2].SetActive (false);
-
             }
-
             for (int i = 0; i < allSkill.Length; i++) {
-
                 allSkill [i].GetComponent<IconSkillController> ().ChangeButtonSkill (idWp);
-
             }
-
         }
-
-
-
     }
 
     void ActiveSkill(Spine.TrackEntry entry, Spine.Event e) {
-
         if (e.Data.Name == "chuyen") {
-
             numberAttack++;
-
             chuyen = true;
-
         } else if (e.Data.Name == "attack") {
-
             if (!isGun) {
-
                 if (entry.animation.name == "jumpatt1") {
-
                     isJumping = false;
-
                     rigi.gravityScale = 2;
-
                     rigi.AddForce(-Vector2.up * 200f);
-
                     HitEnemyBefore(1.6f, 0,damagePlayerWp,false);
-
                 } else {
-
                     if (idWp == 0) {
-
                         if(entry.animation.name == "skill2"){
-
                             AudioController.Instance.SoundNoneSkill1();
-
                             HitEnemyBefore(1.6f, 3,damagePlayerWp * 3/2,true);
-
-
-
                         }else if(entry.animation.name == "skill1"){
-
                             AudioController.Instance.SoundNoneSkill1();
-
                             HitEnemyBefore(2.4f, 0,damagePlayerWp * 2/3,true);
-
                         }else{
-
                             AudioController.Instance.SoundNoneAtk();
-
                             HitEnemyBefore(1.5f, 0,damagePlayerWp,false);
-
                         }
-
                     } else if (idWp == 1) {
-
                         AudioController.Instance.SoundNunAtk();
-
                         if (entry.animation.name == "skill2") {
-
                             HitEnemyBefore (1.8f, 0, damagePlayerWp * 3/ 2, true);
-
-
-
                         }else if (entry.animation.name == "skill3") {
-
                             if (photonView.isMine) {
-
                                 CMR.ShakeCamera ();
-
                             }
-
                             HitEnemyBefore(1.8f , 0, damagePlayerWp * 4, true);
-
                         }else if (entry.animation.name == "skill1") {
-
                             HitEnemyBefore(2f ,0, damagePlayerWp, true);
-
                             HitEnemyAfter(2f, 0, damagePlayerWp, true);
-
                         }else{
-
                             HitEnemyBefore(1.6f, 0,damagePlayerWp,false);
-
                         }
-
                     } else if (idWp == 2) {
-
                         AudioController.Instance.SoundSwordAtk();
-
                         if (entry.animation.name == "skill1") {
-
                             DayPlayer(70);
-
                             HitEnemyBefore(2f , 6, damagePlayerWp/2, true);
-
                         }else{
-
                             HitEnemyBefore(2f, 0,damagePlayerWp,false);
-
                         }
-
                     } else if (idWp == 3) {
-
                         if (entry.animation.name == "skill1") {
-
                             AudioController.Instance.SoundSwordAtk();
-
                             HitEnemyBefore(4f , 6, damagePlayerWp * 3/ 2, false);
-
                         } else if (entry.animation.name == "skill3") {
-
                             HitEnemyBefore(1.8f , 6, damagePlayerWp * 3/2, true);
-
                         }else{
-
                             AudioController.Instance.SoundSwordAtk();
-
                             HitEnemyBefore (1.8f, 0, damagePlayerWp, false);
-
                         }
-
                     } else if (idWp == 4) {
-
                         if (entry.animation.name == "attack4") {
-
                             AudioController.Instance.SoundXoayRange();
-
                             HitEnemyBefore(4.5f , 2, damagePlayerWp, false);
-
                         } else if (entry.animation.name == "skill1") {
-
                             AudioController.Instance.SoundXoayAtk();
-
                             if (countSkill == 0) {
-
                                 DayEnemy ();
-
                                 countSkill++;
-
                             }
-
                             HitEnemyBefore(3.1f , 3, damagePlayerWp, true);
-
                         } else if (entry.animation.name == "skill2") {
-
                             AudioController.Instance.SoundXoayAtk();
-
                             if (countSkill == 0) {
-
                                 DayPlayer(500);
-
                                 countSkill++;
-
                             }
-
                             HitEnemyBefore(2.2f , 3, damagePlayerWp	, true);
-
                         }else{
-
                             AudioController.Instance.SoundXoayAtk();
-
                             HitEnemyBefore(1.6f , 0, damagePlayerWp, false);
-
                         }
-
                     } else if (idWp == 5) {
-
                         AudioController.Instance.SoundCloudAtk();
-
                         if (entry.animation.name == "skill2") {
-
                             DayPlayer(90);
-
                             HitEnemyBefore(2.4f , 1, damagePlayerWp/2, true);
-
                             HitEnemyAfter(2.4f, 1, damagePlayerWp/2, true);
-
                         }else{
-
                             HitEnemyBefore(2f , 3, damagePlayerWp, false);
-
                         }
-
                     } else if (idWp == 6) {
-
                         if (entry.animation.name == "skill3") {
-
                             GameObject sk;
-
                             if (isright) {
-
                                 sk = Instantiate(Resources.Load("ShieldSpecial"), transform.position +new Vector3(0.5f,0f,0), Quaternion.identity) as GameObject;
-
                                 sk.transform.localScale = new Vector3(-1,1,1);
-
                             }else {
-
                                 sk = Instantiate(Resources.Load("ShieldSpecial"), transform.position +new Vector3(-0.5f,0f,0), Quaternion.identity) as GameObject;
-
                             }
-
                             sk.GetComponent<ShieldSkillController>().team = team;
-
                         }else if (entry.animation.name == "skill2") {
-
                             HitEnemyBefore(4	, 0, damagePlayerWp, false);
-
                         }else{
-
                             AudioController.Instance.SoundPaladinAtk();
-
                             HitEnemyBefore(2.2f , 0, damagePlayerWp, false);
-
-
-
                         }
-
-
-
                     }
-
                 }
-
             } else {
-
                 if (idGun == 1) {
-
                     ShowBulletPistol(new Vector3(0.8f, 0.65f, 0f), 0);
-
                 } else if (idGun == 2) {
-
                     ShowBulletShotGun();
-
                 } else if (idGun == 3) {
-
                     ShowBulletPistol(new Vector3(0.8f, 0.65f, 0f), 0 );
-
                 } else if (idGun == 4) { 
-
                     ShowbulletLaze(new Vector3(0.5f, 0.55f, 0f));
-
                 } else if (idGun == 5) {
-
                     if (countBullet > 0) {
 
-
-
                         ShowBulletRM(0, 2);
-
                         if (!isPower) {
-
                             countBullet--;
-
                         }
-
                     } else {
-
                         AudioController.Instance.SoundErrorGun();
-
                     }
-
                     if (!isFocus) {
-
                         crrTime = 0f;
-
                     }
-
-
-
                 } else if (idGun == 6) {
-
                     if (entry.animation.name == "attack1") {
-
                         if (countBullet > 0) {
-
                             AudioController.Instance.SoundGunMusic1();
-
                             ShowBulletMusic();
-
                             if (!isPower) {
-
                                 countBullet--;
-
                             }
-
                         }
-
                     } else {
-
                         if (countBullet > 0) {
-
                             HitEnemyGun(5f ,damagePlayerGun);
-
                             if (count == 0) {
-
                                 ShowBulletMusic2();
-
                                 count++;
-
                             }
-
                             if (!isPower) {
-
                                 countBullet--;
-
                             }
-
                         } else {
-
                             Gun6();
-
                         }
-
                     }
-
-
-
                 } else {
-
                     ShowBulletPistol(new Vector3(0.8f, 0.8f, 0f), 0);
-
                 }
-
             }
-
         } else if (e.Data.Name == "attack1") {
-
             if (!isGun) {
-
                 if (idWp == 0) {
-
                     if(entry.animation.name == "skill2"){
-
                         AudioController.Instance.SoundNoneSkill1();
-
                         HitEnemyBefore(1.6f, 1,damagePlayerWp,true);
-
                     }else{
-
                         AudioController.Instance.SoundNoneAtk();
-
                         HitEnemyBefore(1.5f, 1,damagePlayerWp,false);
-
                     }
-
                 } else if (idWp == 1) {
-
                     AudioController.Instance.SoundNunAtk();
-
                     if (entry.animation.name == "skill2") {
-
                         HitEnemyBefore(1.8f, 1,damagePlayerWp,true);
-
                     }
-
                 } else if (idWp == 2) {
-
                     AudioController.Instance.SoundSwordAtk();
-
                     HitEnemyBefore(2f ,1, damagePlayerWp, false);
-
                 } else if (idWp == 3) {
-
                     AudioController.Instance.SoundSwordAtk();
-
                     HitEnemyBefore (1.8f , 1, damagePlayerWp, false);
-
                 } else if (idWp == 4) {
-
                     AudioController.Instance.SoundXoayAtk();
-
                     HitEnemyBefore(1.6f , 1, damagePlayerWp, false);
-
                 } else if (idWp == 5) {
-
                     AudioController.Instance.SoundCloudAtk();
-
                     if (entry.animation.name == "skill1") {
-
                         HitEnemyBefore(2f , 5, damagePlayerWp	* 3/ 2, true);
-
                     }else{
-
                         HitEnemyBefore(2f, 1, damagePlayerWp, false);
-
                     }
-
                 } else if (idWp == 6) {
-
                     AudioController.Instance.SoundPaladinAtk();
-
                     HitEnemyBefore(2.4f , 1, damagePlayerWp, false);
-
                 }
-
-
-
-
-
             }else {
-
                 ShowBulletPistol(new Vector3(0.8f, 0.9f, 0f), 1);
-
             }
-
         } else if (e.Data.Name == "attack2") {
-
             if (idWp == 0) {
-
                 if(entry.animation.name == "skill1"){
-
                     AudioController.Instance.SoundNoneSkill1();
-
                     HitEnemyBefore(2f, 2,damagePlayerWp,true);
-
                 }else if(entry.animation.name == "skill2"){
-
                     AudioController.Instance.SoundNoneSkill1();
-
                     HitEnemyBefore(1.5f, 2,damagePlayerWp,true);
-
                 }else{
-
                     AudioController.Instance.SoundNoneAtk();
-
                     HitEnemyBefore (1.5f, 2, damagePlayerWp, false);
-
                 }
-
             } else if (idWp == 1) {
-
                 AudioController.Instance.SoundNunAtk();
-
                 if (entry.animation.name == "skill3") {
-
                     HitEnemyBefore(2f , 2, damagePlayerWp *4, true);
-
                 }else if (entry.animation.name == "skill1") {
-
                     HitEnemyBefore(2f , 6, damagePlayerWp, true);
-
                     HitEnemyAfter(2f, 6, damagePlayerWp, true);
-
                 }else if (entry.animation.name == "skill2") {
-
                     HitEnemyBefore (2f, 2, damagePlayerWp * 2, true);
-
                 }else{
-
                     HitEnemyBefore(1.8f, 2, damagePlayerWp, false);
-
                 }
-
             } else if (idWp == 2) {
-
                 if (entry.animation.name == "skill2") {
-
                     AudioController.Instance.SoundSwordSkill2();
-
                     HitEnemyBefore(4.2f, 2, damagePlayerWp * 7/2, true);
-
                 }else if (entry.animation.name == "skill3") {
-
                     AudioController.Instance.SoundSwordSkill3();
-
                     HitEnemyBefore(6f , 2, damagePlayerWp *11/2, true);
-
                 }else if (entry.animation.name == "skill1") {
-
                     AudioController.Instance.SoundSwordAtk();
-
                     HitEnemyBefore(2f , 2, damagePlayerWp /2, true);
-
                 }else{
-
                     AudioController.Instance.SoundSwordAtk();
-
                     HitEnemyBefore(2f, 2, damagePlayerWp, false);
-
                 }
-
             } else if (idWp == 3) {
-
                 if (entry.animation.name == "skill3") {
-
                     AudioController.Instance.SoundSwordAtk();
-
                     HitEnemyBefore(1.8f , 6, damagePlayerWp *3 /2, true);
-
                 }else if (entry.animation.name == "skill1") {
-
                     AudioController.Instance.SoundSwordSkill2();
-
                     HitEnemyBefore(3.5f , 4, damagePlayerWp *3/2 , true);
-
                 }else{
-
                     AudioController.Instance.SoundSwordAtk();
-
                     HitEnemyBefore(1.8f, 2, damagePlayerWp, false);
-
                 }
-
             } else if (idWp == 4) {
-
                 AudioController.Instance.SoundXoayAtk();
-
                 if (entry.animation.name == "skill1") {
-
                     HitEnemyBefore(3.1f , 4, damagePlayerWp *3/2, true);
-
                 }else if (entry.animation.name == "skill2") {
-
                     HitEnemyBefore(2f , 4, damagePlayerWp*3/2	, true);
-
                 }else{
-
                     HitEnemyBefore(1.6f, 6, damagePlayerWp, false);
-
                 }
-
-
-
             } else if (idWp == 5) {
-
                 if (entry.animation.name == "skill1") {
-
                     AudioController.Instance.SoundCloudSkill3();
-
                     HitEnemyBefore(5f, 2, damagePlayerWp *2 , true);
-
                     if (photonView.isMine) {
-
                         CMR.ShakeCamera ();
-
                     }
-
                 }else if (entry.animation.name == "skill2") {
-
                     AudioController.Instance.SoundCloudAtk();
-
                     HitEnemyBefore(2.5f , 2, damagePlayerWp *3 /2, true);
-
                 }else{
-
                     AudioController.Instance.SoundCloudAtk();
-
                     if (photonView.isMine) {
-
                         CMR.ShakeCamera ();
-
                     }
-
                     HitEnemyBefore(2f, 2, damagePlayerWp, false);
-
                 }
-
             } else if (idWp == 6) {
-
                 if (entry.animation.name == "skill2") {
-
                     HitEnemyBefore(4f , 2, damagePlayerWp , false);
-
                 }else{
-
                     AudioController.Instance.SoundPaladin5();
-
                     if (photonView.isMine) {
-
                         CMR.ShakeCamera ();
-
                     }
-
                     HitEnemyBefore(2.8f , 2, damagePlayerWp , false);
-
                 }
-
-
-
             }
-
         } else if (e.Data.Name == "attack3") {
-
             if (idWp == 0) {
-
                 AudioController.Instance.SoundNoneAtk();
-
             }
-
             HitEnemyAfter(1.5f , 4, damagePlayerWp, false);
-
         } else if (e.Data.Name == "attackS") {
-
             if (!isGun) {
-
                 if (idWp == 3) {
-
                     StartCoroutine(ShowSkill2Double());
-
                     if (photonView.isMine) {
-
                         CMR.ShakeCamera();
-
                     }
-
                 } else if (idWp == 4) {
-
                     AudioController.Instance.SoundXoayRange();
-
                     ShowSkill3Xoay();
-
                 } else if (idWp == 5) {
-
                     AudioController.Instance.SoundCloudSkill3();
-
                     HitEnemyBefore(3f , 4, damagePlayerWp *3, true);
-
                     StartCoroutine(ShowSkill3Cloud());
-
                     if (photonView.isMine) {
-
                         CMR.ShakeCamera();
-
                     }
-
-
-
                 }else if (idWp == 6) {
-
                     AudioController.Instance.SoundPaladinSkill1();
-
                     StartCoroutine(ShowSkill1SwordAndShield());
-
                     HitEnemyBefore(1.6f , 1, damagePlayerWp, false);
-
                     if (photonView.isMine) {
-
                         CMR.ShakeCamera();
-
                     }
-
                 }
-
             } else if (idGun == 5) {
-
                 if (crrTime >= 2f) {
-
                     if (countBullet >= 10) {
-
                         ShowBulletRM(2, 10);
-
                         countBullet -= 10;
-
                     } else if (countBullet > 1) {
-
                         ShowBulletRM(1, countBullet);
-
                         countBullet = 0;
-
                     } else if (countBullet == 1) {
-
                         ShowBulletRM(0, 2);
-
                         countBullet = 0;
-
                     }
-
                 } else {
-
                     int a = (int)(crrTime * 5);
-
                     if (countBullet >= a) {
-
                         ShowBulletRM(1, a);
-
                         if (!isPower) {
-
                             countBullet -= a;
-
                         }
-
                     } else if (countBullet == 1) {
-
                         ShowBulletRM(0, 2);
-
                         countBullet = 0;
-
                     } else {
-
                         ShowBulletRM(1, countBullet);
-
                         countBullet = 0;
-
                     }
-
                 }
-
                 crrTime = 0;
-
                 if (effRM != null && photonView.isMine) {
-
                     PhotonNetwork.Destroy (effRM);
-
                 }
-
             }
-
         } else if (e.Data.Name == "down") {
-
             isJumping = false;
-
             rigi.gravityScale = 2;
-
             rigi.AddForce(-Vector2.up * 200f);
-
         } else if (e.Data.Name == "footstep") {
-
             if (idWp == 3) {
-
                 AudioController.Instance.SoundSwordSkill3();
-
                 DayPlayer(450);
-
             } else if (idWp == 4 ) {
-
                 DayPlayer(-150);
-
             } else if (idWp == 6) {
-
                 AudioController.Instance.SoundPaladinSkill2();
-
                 DayPlayer(500);
-
             }
-
         }
-
     }
 
-
-
     void ShowBulletPistol(Vector3 pos, int sound) {
-
         CallBulletPistol(pos, sound);
-
     }
 
     void CallBulletPistol(Vector3 pos, int sound ) {
-
         if (countBullet > 0) {
-
             if (sound == 0) {
-
                 if (idGun == 0) {
-
                     AudioController.Instance.SoundGun1();
-
                 } else if (idGun == 1) {
-
                     AudioController.Instance.SoundGun2();
-
                 } else {
-
                     AudioController.Instance.SoundGun4();
-
                 }
-
             }
-
             if (photonView.isMine) {
-
                 GameObject Bullet1;
-
                 if (isright) {
-
                     if (idGun == 3) {
-
                         Bullet1 = PhotonNetwork.Instantiate ("Arena/BulletPlayer/bullet2", transform.position + new Vector3 (pos.x, pos.y, pos.z), Quaternion.identity, 0);
-
                     } else {
-
                         Bullet1 = PhotonNetwork.Instantiate ("Arena/BulletPlayer/bullet1", transform.position + new Vector3 (pos.x, pos.y, pos.z), Quaternion.identity, 0);
-
                     }
-
                     Bullet1.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 550f);
-
                     Bullet1.transform.localScale = new Vector3(-1, 1, 1);
-
                 } else {
-
                     if (idGun == 3) {
-
                         Bullet1 = PhotonNetwork.Instantiate ("Arena/BulletPlayer/bullet2", transform.position + new Vector3 (-pos.x, pos.y, pos.z), Quaternion.identity, 0);
-
                     } else {
-
                         Bullet1 = PhotonNetwork.Instantiate ("Arena/BulletPlayer/bullet1", transform.position + new Vector3 (-pos.x, pos.y, pos.z), Quaternion.identity, 0);
-
                     }
-
                     Bullet1.GetComponent<Rigidbody2D>().AddForce(-Vector2.right * 550f);
-
                 }
-
                 Bullet1.GetComponent<BulletController>().damageBullet = damagePlayerGun;
-
                 Bullet1.GetComponent<BulletController>()._parent = gameObject;
-
                 Bullet1.GetComponent<BulletController>().type = idGun;
-
                 if (!isPower) {
-
                     countBullet--;
-
                 }
-
             }
-
-
-
         } else {
-
             AudioController.Instance.SoundErrorGun();
-
         }
-
     }
-
-
 
     void ShowBulletRM(int type, int hs ) {
-
         AudioController.Instance.SoundGun6();
-
         if (photonView.isMine) {
-
             GameObject Bullet1;
-
             if (type == 0) {
-
                 Bullet1 = PhotonNetwork.Instantiate("Arena/BulletPlayer/bulletRMlv1", isright  ? transform.position + new Vector3(0.7f, 0.7f, 0f) : transform.position + new Vector3(-0.7f, 0.7f, 0f), Quaternion.identity, 0);
-
             } else if (type == 1) {
-
                 Bullet1 = PhotonNetwork.Instantiate("Arena/BulletPlayer/bulletRMlv2", isright  ? transform.position + new Vector3(0.7f, 0.7f, 0f) : transform.position + new Vector3(-0.7f, 0.7f, 0f), Quaternion.identity, 0);
-
             }else{
-
                 Bullet1 = PhotonNetwork.Instantiate("Arena/BulletPlayer/bulletRMlv3", isright  ? transform.position + new Vector3(0.7f, 0.7f, 0f) : transform.position + new Vector3(-0.7f, 0.7f, 0f), Quaternion.identity, 0);
-
             }
-
             if (isright) {
-
                 Bullet1.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 550f);
-
             } else {
-
                 Bullet1.transform.localScale = new Vector3(-1, 1, 1);
-
                 Bullet1.GetComponent<Rigidbody2D>().AddForce(-Vector2.right * 550f);
-
             }
-
             Bullet1.GetComponent<BulletController>().damageBullet = damagePlayerGun*hs/2;
-
             Bullet1.GetComponent<BulletController>()._parent = gameObject;
-
         }
-
-
-
     }
 
-
-
     void ShowBulletShotGun() {
-
         if (countBullet > 0) {
-
             AudioController.Instance.SoundGun3();
-
             if (isright) {
-
                 LoadBullet(new Vector3(0.8f, 0.8f, 0f), new Vector2(1, 0f), 650);
-
                 LoadBullet(new Vector3(0.8f, 0.8f, 0f), new Vector2(1, 0.05f), 580);
-
                 LoadBullet(new Vector3(0.8f, 0.8f, 0f), new Vector2(1, -0.05f), 580);
-
                 LoadBullet(new Vector3(0.8f, 0.8f, 0f), new Vector2(1, 0.1f), 500);
-
                 LoadBullet(new Vector3(0.8f, 0.8f, 0f), new Vector2(1, -0.1f), 500);
-
                 LoadBullet(new Vector3(0.8f, 0.8f, 0f), new Vector2(1, 0.15f), 450);
-
                 LoadBullet(new Vector3(0.8f, 0.8f, 0f), new Vector2(1, -0.15f), 450);
-
             } else {
-
                 LoadBullet(new Vector3(-0.8f, 0.8f, 0f), new Vector2(-1, 0), 650);
-
                 LoadBullet(new Vector3(-0.8f, 0.8f, 0f), new Vector2(-1, 0.05f), 580);
-
                 LoadBullet(new Vector3(-0.8f, 0.8f, 0f), new Vector2(-1, -0.05f), 580);
-
                 LoadBullet(new Vector3(-0.8f, 0.8f, 0f), new Vector2(-1, 0.1f), 500);
-
                 LoadBullet(new Vector3(-0.8f, 0.8f, 0f), new Vector2(-1, -0.1f), 500);
-
                 LoadBullet(new Vector3(-0.8f, 0.8f, 0f), new Vector2(-1, 0.15f), 450);
-
                 LoadBullet(new Vector3(-0.8f, 0.8f, 0f), new Vector2(-1, -0.15f), 450);
-
             }
-
             if (!isPower) {
-
                 countBullet--;
-
             }
-
         } else {
-
             AudioController.Instance.SoundErrorGun();
-
         }
-
     }
 
     void LoadBullet(Vector3 pos, Vector2 dir, float force) {
-
         if (photonView.isMine) {
-
             float angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
-
             GameObject Bullet1 = PhotonNetwork.Instantiate ("Arena/BulletPlayer/bullet1", transform.position + new Vector3(pos.x, pos.y, pos.z), Quaternion.Euler(new Vector3(0, 0, angle)), 0);
-
             Bullet1.GetComponent<Rigidbody2D>().AddForce(dir * force);
-
             Bullet1.GetComponent<BulletController>().damageBullet = damagePlayerGun;
-
             Bullet1.GetComponent<BulletController>()._parent = gameObject;
-
             Bullet1.GetComponent<BulletController>().type = idGun;
-
             Bullet1.transform.localScale = new Vector3(-1, 1, 1);
-
         }
-
     }
 
     void ShowbulletLaze(Vector3 pos) {
-
         if (countBullet > 0) {
-
             AudioController.Instance.SoundGun5();
-
             GameObject laze1;
-
             if (photonView.isMine) {
-
                 GameObject Bullet1;
-
                 if (isright) {
-
                     Bullet1 = PhotonNetwork.Instantiate("Arena/BulletPlayer/bulletlaze", transform.position + new Vector3(pos.x, pos.y, pos.z), Quaternion.identity, 0);
-
                 } else {
-
                     Bullet1 = PhotonNetwork.Instantiate("Arena/BulletPlayer/bulletlaze", transform.position + new Vector3(-pos.x, pos.y, pos.z), Quaternion.identity, 0);
-
                 }
-
                 Bullet1.GetComponent<CompleteAnim>().isR = isright;
-
                 Bullet1.GetComponent<CompleteAnim>().damage = damagePlayerGun/ 2;
-
                 Bullet1.GetComponent<CompleteAnim>()._parent = gameObject;
-
             }
-
-
 
             if (isright) {
-
                 laze1 = Instantiate(laze, transform.position + new Vector3(pos.x, pos.y, pos.z), Quaternion.identity);
-
             } else {
-
                 laze1 = Instantiate(laze, transform.position + new Vector3(-pos.x, pos.y, pos.z), Quaternion.identity);
-
                 laze1.transform.localScale = new Vector3(-1, 1, 1);
-
             }
-
             laze1.transform.parent = transform;
-
             if (!isPower) {
-
                 countBullet--;
-
             }
-
         } else {
-
             AudioController.Instance.SoundErrorGun();
-
         }
-
     }
 
-
-
     void ShowBulletMusic() {
-
         if (photonView.isMine) {
-
             GameObject musicAtk;
-
             GameObject Bullet1;
-
             if (isright) {
-
                 musicAtk = PhotonNetwork.Instantiate("Arena/BulletPlayer/musicAttack1", transform.position + new Vector3(0f, 0.5f, 0), Quaternion.Euler(0, 90, 0), 0);
-
                 Bullet1 = PhotonNetwork.Instantiate ("Arena/BulletPlayer/bullet1", transform.position + new Vector3(0, 0.5f, 0), Quaternion.identity, 0);
-
                 Bullet1.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 250);
-
             } else {
-
                 musicAtk = PhotonNetwork.Instantiate("Arena/BulletPlayer/musicAttack1", transform.position + new Vector3(0f, 0.5f, 0), Quaternion.Euler(180, 90, 0), 0);
-
                 Bullet1 = PhotonNetwork.Instantiate ("Arena/BulletPlayer/bullet1", transform.position + new Vector3(0, 0.5f, 0), Quaternion.identity, 0);
-
                 Bullet1.GetComponent<Rigidbody2D>().AddForce(-Vector2.right * 250);
-
             }
-
             Bullet1.GetComponent<BulletController> ().photonView.RPC ("SetColorAlpha", PhotonTargets.All);
-
             Bullet1.GetComponent<BulletController>().type = 3;
-
             Bullet1.GetComponent<BulletController>().damageBullet = damagePlayerGun;
-
             Bullet1.GetComponent<BulletController>()._parent = gameObject;
-
             musicAtk.GetComponent<PhotonDestroyTimeBullet>().DestroyTime (0.6f);
-
         }
-
-
-
     }
 
     void ShowBulletMusic2() {
-
         if (photonView.isMine) {
-
             if (PhotonView.Find (localMusicID) != null) {
-
                 GameObject obj = PhotonView.Find (localMusicID).gameObject;
-
                 if (obj != null && photonView.isMine) {
-
                     PhotonNetwork.Destroy (obj);
-
                 }
-
             }
-
             if (isright) {
-
                 music = PhotonNetwork.Instantiate("Arena/BulletPlayer/musicAttack2", transform.position + new Vector3(0f, 0.5f, 0), Quaternion.Euler(0, 90, 0), 0);
-
             } else {
-
                 music = PhotonNetwork.Instantiate("Arena/BulletPlayer/musicAttack2", transform.position + new Vector3(0f, 0.5f, 0), Quaternion.Euler(180, 90, 0), 0);
-
             }
-
             localMusicID = music.GetPhotonView ().viewID;
-
         }
-
     }
-
-
 
     void DayPlayer(float forceDay) {
-
         if (isright == false) {
-
             rigi.AddForce(-Vector2.right * forceDay);
-
         } else {
-
             rigi.AddForce(Vector2.right * forceDay);
-
         }
-
     }
-
-
 
     public void get_HitPlayerPVP(int currentdamage , GameObject obj) {
-
         float randomdame = UnityEngine.Random.Range (0.9f, 1.1f);
-
         int randomnga = Random.Range (0, 100);
-
         if (obj == null || obj.GetPhotonView () != null) {
-
             photonView.RPC("getHit_Enemy", PhotonTargets.All, currentdamage , obj.GetPhotonView().viewID , randomdame,randomnga);
-
         }
-
-
-
     }
-
-
 
     public void HitEnemyBefore(float distanceCanAttack, int way, int damage, bool isSkill) {
-
         if (photonView.isMine) {
-
             RaycastHit2D[] hit2 = Physics2D.RaycastAll(new Vector2(transform.position.x, transform.position.y + 0.2f), isright ? Vector2.right : Vector2.left, distanceCanAttack / 1.2f, 1 << LayerMask.NameToLayer("Player"));
-
             if (hit2.Length > 0) {
-
                 foreach (RaycastHit2D item in hit2) {
-
                     PlayerArena obj = item.collider.GetComponent<PlayerArena>();
-
                     if (obj != null && obj != this && obj.team != team) {
-
                         obj.get_HitPlayerPVP (damage,gameObject);
-
                     }
-
-                    
-
                 }
-
             }
-
         }
-
     }
 
-
-
     void HitEnemyAfter(float distanceCanAttack , int way, int damage,bool isSkill) {
-
         if (photonView.isMine) {
-
             RaycastHit2D[] hit2 = Physics2D.RaycastAll( new Vector2(transform.position.x, transform.position.y + 0.2f), isright ? Vector2.left : Vector2.right, distanceCanAttack / 1.2f, 1 << LayerMask.NameToLayer("Player"));
-
             if (hit2.Length > 0) {
-
                 foreach (RaycastHit2D item in hit2) {
-
                     PlayerArena obj = item.collider.GetComponent<PlayerArena>();
-
                     if (obj != null && obj != this && obj.team != team) {
-
                         obj.get_HitPlayerPVP(damage , gameObject);
-
                     }
-
-
-
                 }
-
             }
-
         }
-
     }
 
     void HitEnemyGun(float distanceCanAttack , int damage) {
-
         if (photonView.isMine) {
-
             RaycastHit2D[] hit2 = Physics2D.RaycastAll( new Vector2(transform.position.x, transform.position.y + 0.2f), isright ? Vector2.left : Vector2.right, distanceCanAttack / 1.2f, 1 << LayerMask.NameToLayer("Player"));
-
             if (hit2.Length > 0) {
-
                 foreach (RaycastHit2D item in hit2) {
-
                     PlayerArena obj = item.collider.GetComponent<PlayerArena>();
-
                     if (obj != null && obj != this && obj.team != team) {
-
                         obj.get_HitPlayerPVP(damage , gameObject);
-
                     }
-
-
-
                 }
-
             }
-
         }
-
     }
 
-
-
     void DayEnemy() {
-
         for (int i = 0; i < GameManager.AllEnemy.Count; i++) {
-
             if (GameManager.AllEnemy[i]) {
-
                 distance = (Mathf.Abs(transform.position.x - GameManager.AllEnemy[i].transform.position.x));
-
                 if (distance < 2.5f) {
-
                     if (GameManager.AllEnemy[i].transform.position.x < transform.position.x && !isright) {
-
                         GameManager.AllEnemy[i].GetComponent<EnemyController>().transform.DOMoveX(transform.position.x - 2.5f, 0.2f).SetEase(Ease.Linear);
-
                         continue;
-
                     }
-
                 }
-
                 if (distance < 2.5f) {
-
                     if (GameManager.AllEnemy[i].transform.position.x >= transform.position.x && isright) {
-
                         GameManager.AllEnemy[i].GetComponent<EnemyController>().transform.DOMoveX(transform.position.x + 2.5f, 0.2f).SetEase(Ease.Linear);
-
                     }
-
                 }
-
             }
-
         }
-
     }
 
     void ShowShield() {
-
         healthShield = (int)(currentHealth * Data.Constellation [1] [GameManager.levelZodiac [1]] / 100);
-
         _shield = Instantiate(Resources.Load("Eff/EffShield"), transform.position + new Vector3(0, 0.5f,0), Quaternion.identity) as GameObject;
-
         _shield.transform.parent = transform;
-
         _shield.GetComponent<ShieldController>().maxhpShield = healthShield;
-
         _shield.GetComponent<ShieldController>()._Player=gameObject;
-
         isShield = true;
 
-
-
         float timeshield = Data.Constellation2 [1] [GameManager.levelZodiac [1]];
-
         Invoke("EndShield" , timeshield );
-
     }
 
     void EndShield() {
-
         isShield = false;
-
         _shield.GetComponent<ShieldController>().hpShield = healthShield;
-
         _shield.GetComponent<ShieldController>().Explode();
-
     }
-
-
 
     void ShowAssassin() {
-
         GameObject pet1 = Instantiate(Resources.Load("Pet/3"), transform.position, Quaternion.identity) as GameObject;
-
         pet1.GetComponent<Spine.PetAttackController>()._Player=gameObject;
-
         pet1.GetComponent<Spine.PetAttackController>().damage = (int)((damagePlayerWp * Data.Constellation2 [2] [GameManager.levelZodiac [2]])/100);
-
     }
-
-
 
     IEnumerator ShowSkill3Cloud() {
-
         for (int i = 0; i < 4; i++) {
-
             yield return new WaitForSeconds (0.05f);
-
             AudioController.Instance.SoundCloudSkill3();
-
             if (photonView.isMine) {
-
                 GameObject sk;
-
                 if (isright) {
-
                     sk = PhotonNetwork.Instantiate ("Arena/BulletPlayer/SkillCloud", transform.position + new Vector3 (0.8f + 1f * i, 0, 0), Quaternion.identity, 0);
-
                 } else {
-
                     sk = PhotonNetwork.Instantiate ("Arena/BulletPlayer/SkillCloud", transform.position + new Vector3 (-0.8f + (-1f) * i, 0, 0), Quaternion.identity, 0);
-
                     sk.transform.localScale = new Vector3 (-1, 1, 1);
-
                 }
-
                 sk.GetComponent<CompleteAnim> ().damage = damagePlayerWp*2;
-
                 sk.GetComponent<CompleteAnim> ()._parent = gameObject;
-
             }
-
         }
-
-
-
     }
-
-
 
     IEnumerator ShowSkill2Double() {
-
         for (int i = 0; i < 7; i++) {
-
             yield return new WaitForSeconds (0.05f);
-
             AudioController.Instance.SoundCloudSkill3();
-
             if (photonView.isMine) {
-
                 GameObject sk;
-
                 if (isright) {
-
                     sk = PhotonNetwork.Instantiate ("Arena/BulletPlayer/SkillKiemDoi", transform.position + new Vector3 (0.5f + 0.7f * i, 0, 0), Quaternion.identity, 0);
-
                 } else {
-
                     sk = PhotonNetwork.Instantiate ("Arena/BulletPlayer/SkillKiemDoi", transform.position + new Vector3 (-0.5f + (-0.7f) * i, 0, 0), Quaternion.identity, 0);
-
                     sk.transform.localScale = new Vector3 (-1, 1, 1);
-
                 }
-
                 sk.GetComponent<BulletController> ().damageBullet = (damagePlayerWp * 3)/2;
-
                 sk.GetComponent<BulletController> ()._parent = gameObject;
-
             }
-
         }
-
-
-
     }
-
-
 
     IEnumerator ShowSkill1SwordAndShield() {
-
         for (int i = 0; i < 4; i++) {
-
             yield return new WaitForSeconds (0.05f);
-
             AudioController.Instance.SoundCloudSkill3();
-
             if (photonView.isMine) {
-
                 GameObject sk;
-
                 if (isright) {
-
                     sk = PhotonNetwork.Instantiate ("Arena/BulletPlayer/SkillSwordAndShield", transform.position + new Vector3 (1.5f + 0.7f * i, 0, 0), Quaternion.identity, 0);
-
                 } else {
-
                     sk = PhotonNetwork.Instantiate ("Arena/BulletPlayer/SkillSwordAndShield", transform.position + new Vector3 (-1.5f + (-0.7f) * i, 0, 0), Quaternion.identity, 0);
-
                 }
-
                 sk.GetComponent<BulletController> ().damageBullet = (damagePlayerWp * 3)/2;
-
                 sk.GetComponent<BulletController> ()._parent = gameObject;
-
             }
-
         }
-
     }
-
-
 
     void ShowSkill3Xoay() {
-
         if (photonView.isMine) {
-
             GameObject skill3;
 
-
-
             if (isright) {
-
                 skill3 = PhotonNetwork.Instantiate("Arena/BulletPlayer/Skill3Xoay", transform.position + new Vector3(0.4f, 1f, 0) , Quaternion.identity, 0);
-
                 skill3.transform.position = transform.position + new Vector3(0.4f, 1f, 0);
-
                 skill3.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 800);
-
             } else {
-
                 skill3 = PhotonNetwork.Instantiate("Arena/BulletPlayer/Skill3Xoay", transform.position + new Vector3(- 0.4f, 1f, 0) , Quaternion.identity, 0);
-
                 skill3.GetComponent<Rigidbody2D>().AddForce(-Vector2.right * 800);
-
             }
-
             skill3.GetComponent<Skill3Xoay>().indexXoay = 0;
-
             skill3.GetComponent<BulletController>().damageBullet = (int)(damagePlayerWp*1.5f);
-
             skill3.GetComponent<BulletController>()._parent = gameObject;
-
         }
-
     }
-
-
 
     public void MoveLeft() {
-
         if (_arenaController != null && _arenaController.isEnd) {
-
             return;
-
         }
-
         OnMoveJoy (Vector2.left);
-
     }
-
-
 
     public void MoveRight() {
-
         if (_arenaController != null && _arenaController.isEnd) {
-
             return;
-
         }
-
         OnMoveJoy (Vector2.right);
-
     }
-
-
 
     public void OnMoveJoy(Vector2 _vec) {
-
         if (_arenaController != null && _arenaController.isEnd) {
-
             return;
-
         }
-
         if (isDeath) {
-
             return;
-
         }
-
         lightThumb.SetActive(true);
-
         if (_vec.x  < 0 && !isSkill1 && !isSkill2 && !isSkill3 && !isNga && !isFocus1 && !isSock) {
-
             Run = 0;
-
             isright = false;
-
             Gun6();
-
         } else if (_vec.x >= 0 && !isSkill1 && !isSkill2 && !isSkill3 && !isNga && !isFocus1 &&!isSock) {
-
             Run = 1;
-
             isright = true;
-
             Gun6();
-
         }
-
         if (_vec.x == 1) {
-
             lightleft.SetActive(false);
-
             lightright.SetActive(true);
-
         } else if (_vec.x == -1) {
-
             lightleft.SetActive(true);
-
             lightright.SetActive(false);
-
         } else {
-
             lightleft.SetActive(false);
-
             lightright.SetActive(false);
-
         }
-
     }
-
-
 
     public void OnStopPlayer() {
-
         Run = -1;
-
         lightThumb.SetActive(false);
-
         lightleft.SetActive(false);
-
         lightright.SetActive(false);
-
     }
-
-
 
     public void OnclickAttack() {
-
         photonView.RPC("ReleaseAttack", PhotonTargets.All);
-
     }
-
-
 
     [PunRPC]
-
     void ReleaseAttack() {
-
         if (!isSkill1 && !isSkill2 && !isSkill3 && !isNga && !isJumpAtk&&!isDeath) {
-
             if (isGun) {
-
                 isChangeSDA = true;
-
                 isGun = false;
-
                 ChangeSDA ();
-
             }
-
             isAttack = true;
-
             isComplete = false;
-
             rigi.velocity = new Vector2(0, rigi.velocity.y);
-
         }
-
         if (GameManager.Tutorial == 0&&!GameManager.isArena) {
-
             tu.transform.parent = btnGun.transform;
-
             tu.transform.localPosition = new Vector3 (0, 0, -2);
-
         }
-
     }
-
-
 
     public void OnclickGun() {
-
         photonView.RPC("FireBullet", PhotonTargets.All);
-
-
-
     }
-
-
 
     [PunRPC]
-
     void FireBullet() {
-
         if (!isSkill1 && !isSkill2 && !isSkill3 && !isNga&&!isDeath) {
-
             if (!isGun) {
-
                 isChangeSDA = true;
-
                 isGun = true;
-
                 ChangeSDA ();
-
             }
-
             isAttack = true;
-
             if (idGun == 5 || idGun == 6) {
-
                 isFocus = true;
-
             }
-
             isComplete = false;
-
             rigi.velocity = new Vector2(0, rigi.velocity.y);
-
         }
-
         if (GameManager.Tutorial == 0 && GameManager.TutorialNoSave == 5 && !GameManager.isArena) {
-
             tu.transform.parent = allSkill [0].transform;
-
             tu.transform.localPosition = new Vector3 (0, 0, -2);
-
         }
-
-
-
     }
-
-
 
     public void OnclickJump() {
-
         isAttack = false;
-
         if (!isAttack && !isSkill1 && !isSkill2 && !isSkill3 && !isNga && !isJump && !isSock) {
-
             AudioController.Instance.SoundJump();
-
             isJump = true;
-
             isJumping = false;
-
             StartCoroutine(CanAttackJump());
-
         }
-
     }
 
-
-
     [PunRPC]
-
     public void OnclickSkill1(bool _isGun) {
-
         if (!isAttack && !isSkill2 && !isSkill3 && !isNga && !isJump && !isSock) {
-
             AudioController.Instance.SoundButtonAll();
-
             if(_isGun){
-
                 isGun = false;
-
                 ChangeSDA ();
-
             }
-
             rigi.velocity = Vector2.zero;
-
             isSkill1 = true;
-
             if (photonView.isMine) {
-
                 allSkill [0].GetComponent<IconSkillController> ().UseSkill ();
-
             }
-
         }
-
         if (GameManager.Tutorial == 1) {
-
             if (tu != null) {
-
                 Destroy (tu);
-
             }
-
             _UIGamePlay.StartInstanceStage1 ();
-
         }
-
     }
 
-
-
     [PunRPC]
-
     public void OnclickSkill2(bool _isGun) {
-
         if (!isAttack && !isSkill1 && !isSkill3 && !isNga && !isJump && !isSock) {
-
             AudioController.Instance.SoundButtonAll();
-
             if(_isGun){
-
                 isGun = false;
-
                 ChangeSDA ();
-
             }
-
             rigi.velocity = Vector2.zero;
-
             isSkill2 = true;
-
             if (photonView.isMine) {
-
                 allSkill [1].GetComponent<IconSkillController> ().UseSkill ();
-
             }
-
         }
-
     }
-
-
 
     [PunRPC]
-
     public void OnclickSkill3(bool _isGun) {
-
         if (!isAttack && !isSkill2 && !isSkill1 && !isNga && !isJump) {
-
             AudioController.Instance.SoundButtonAll();
-
             if(_isGun){
-
                 isGun = false;
-
                 ChangeSDA ();
-
             }
-
             rigi.velocity = Vector2.zero;
-
             isSkill3 = true;
-
             if (photonView.isMine) {
-
                 allSkill [2].GetComponent<IconSkillController> ().UseSkill ();
-
             }
-
         }
-
     }
-
-
 
     void CheckFinish()
-
     {
-
         isAttack = false;
-
         if (!isNga&&!isDeath) {
-
             isAttacking = false;
-
             numberAttack = 0;
-
             isComplete = true;
-
             isJumping = false;
-
             chuyen = false;
-
             isJump = false;
-
             isSkill1 = false;
-
             isSkill2 = false;
-
             isMove = false;
-
             isSkill3 = false;
-
             isSwap = false;
-
             countSkill = 0;
-
             isChangeSDA = false;
-
             isFocus1 = false;
-
             isJumpAtk = false;
-
             SetAnim("idle", true);
-
         } else if (isNga) {
-
             isAttacking = false;
-
             isJumping = false;
-
             isJump = false;
-
             isSkill1 = false;
-
             isSkill2 = false;
-
             isJumpAtk = false;
-
         }
-
     }
 
-
-
     void MovePlayer(float a) {
-
         if (!isMove) {
-
             if (isright == false) {
-
                 rigi.AddForce(-Vector2.right * a);
-
             } else {
-
                 rigi.AddForce(Vector2.right * a);
-
             }
-
             isMove = true;
-
         }
-
     }
 
     public void FlipPlayer() {
-
         if (skeletonAnimationHead != null) {
-
             if (isright) {
-
                 skeletonAnimationHead.skeleton.flipX = false;
-
             } else {
-
                 skeletonAnimationHead.skeleton.flipX = true;
-
             }
-
         }
-
     }
-
-
 
     void ChangeSDA() {
-
         if(!isGun) {
-
             systemBullet.SetActive(false);
-
             playerchild[0].SetActive(true);
-
             playerchild[1].SetActive(false);
-
             isGun = false;
-
         } else {
-
             systemBullet.SetActive(true);
-
             playerchild[1].SetActive(true);
-
             playerchild[0].SetActive(false);
-
             isGun = true;
-
         }
-
-
 
         DisPlayer();
-
         OnPlayer();
-
         FlipPlayer();
-
         if (!isGun) {
-
             SetAnim("attack1", false);
-
         } else {
-
             isSwap = true;
-
             SetAnim("swap", false);
-
         }
-
     }
-
-
 
     protected void OnPlayer() {
-
         skeletonAnimationHead = GetComponentInChildren<Spine.Unity.SkeletonAnimation>();
-
         skeletonAnimationHead.state.Complete += AnimationComplete;
-
         skeletonAnimationHead.state.Event += ActiveSkill;
-
     }
-
-
 
     void DisPlayer() {
-
         if (skeletonAnimationHead != null) {
-
             skeletonAnimationHead.state.Complete -= AnimationComplete;
-
             skeletonAnimationHead.state.Event -= ActiveSkill;
-
         }
-
     }
-
-
 
     IEnumerator CanAttackJump() {
-
         yield return new WaitForSeconds(0.05f);
-
         isJumping = true;
-
         yield return new WaitForSeconds(0.3f);
-
         isJumping = false;
-
     }
-
-
 
     void CheckEffWhenAttack(GameObject ene) {
-
         if (!isGun) {
-
             int randomEff = UnityEngine.Random.Range (0, 100);
-
             if (randomEff < maxEff) {
-
                 switch (idWp) {
-
                 case 1 :
-
                     ene.GetComponent<EnemyController> ().Sock ();
-
                     break;
-
                 case 2 :
-
                     ene.GetComponent<EnemyController> ().Slow ();
-
                     break;
-
                 case 3 :
-
                     ene.GetComponent<EnemyController> ().Fire (damagePlayerWp);
-
                     break;
-
                 case 4 :
-
                     ene.GetComponent<EnemyController> ().Ice ();
-
                     break;
-
                 case 5 :
-
                     ene.GetComponent<EnemyController> ().Sock ();
-
                     break;
-
                 case 6 :
-
                     ene.GetComponent<EnemyController> ().Ice ();
-
                     break;
-
                 }
-
             }
-
         }
-
     }
-
-
 
     public void LevelUp() {
-
         AudioController.Instance.SoundLevelUp();
-
         GameObject effLVUp = (GameObject)Instantiate(Resources.Load("Eff/EffLevelUp"), transform.position + new Vector3(0, -0.4f, 0), Quaternion.identity);
-
         effLVUp.transform.parent = transform;
-
         Destroy(effLVUp, 0.8f);
 
-
-
         HealthMaxPlayer = 2000 + (int)(500f * Mathf.Pow(1f, 1.4f)) + healthSkin;
-
         HealthMaxPlayer = HealthMaxPlayer + (int)((HealthMaxPlayer * percentHp) / 100f);
-
         GameManager.isCrazy = false;
-
         currentHealth = HealthMaxPlayer;
-
         clipHealth.ClipRect = new Rect(0, 0, 1, 1);
-
         if (clipHealth2 != null) {
-
             clipHealth2.ClipRect = new Rect(0, 0, 1, 1);
-
         }
-
     }
-
-
 
     protected void SettextHP() {
-
         textmeshHP.text = GameManager.totalHP + "";
-
         textmeshHP.Commit();
-
     }
-
-
 
     void OnclickBuffHealth() {
-
         AudioController.Instance.SoundButtonAll();
-
     }
-
-
 
     public void BuffHealth() {
-
         GameManager.isCrazy = false;
-
         HealthMaxPlayer = currentHealth;
-
         clipHealth.ClipRect = new Rect(0, 0, 1, 1);
-
         if (clipHealth2 != null) {
-
             clipHealth2.ClipRect = new Rect(0, 0, 1, 1);
-
         }
-
     }
 
-
-
     void tangdamage() {
-
         GameManager.isDmg = false;
-
         effAtk.SetActive(false);
-
     }
 
     void tangthu() {
-
         effDef.SetActive(false);
-
         isDef = false;
-
     }
-
-
 
     //Nguyen To Level
-
     public void Fire() {
-
         if (!isDeath && !isFire) {
-
             isFire = true;
 
-
-
             countFire = 0;
-
             Firerun();
-
             effFire = Instantiate(Resources.Load("Eff/EffFire")) as GameObject;
-
             effFire.transform.parent = transform;
-
             effFire.transform.localPosition = Vector3.zero;
-
         }
-
     }
 
-
-
     void Firerun() {
-
         countFire++;
-
         int a = (int)(currentHealth / 100);
-
         getHit_Enemy(a,0,UnityEngine.Random.Range (0.9f, 1.1f), UnityEngine.Random.Range (0, 100));
-
         if (countFire < 6) {
-
             Invoke("Firerun", 0.5f);
-
         } else {
-
             End();
-
             CancelInvoke("Firerun");
-
         }
-
     }
 
     public void Sock() {
-
         if (!isDeath && !isSkill1 && !isSkill2 && !isSkill3 && !isSock && !isFocus1 && !isNga) {
-
             float timeSock =2f;
 
-
-
             EndSlow();
-
             isSock = true;
-
             effSock = Instantiate(Resources.Load("Eff/EffSock")) as GameObject;
-
             effSock.transform.parent = transform;
-
             effSock.transform.localPosition = new Vector3(0.06f, 0.8f, 0);
-
             skeletonAnimationHead.timeScale = 0;
-
             speed = 0;
-
             Invoke("EndSock", timeSock);
-
         }
-
     }
-
-
 
     void EndSock() {
-
         isSock = false;
-
         speed = currentSpeed;
-
         SetCrrAttackSpeedafterEff ();
-
         if (effSock != null) {
-
             Destroy(effSock);
-
         }
-
     }
-
-
 
     void End() {
-
         isFire = false;
-
         if (effFire != null) {
-
             Destroy(effFire);
-
         }
-
     }
 
-
-
     //State
-
     public void Slow() { //3s
-
         if (!isDeath && !isSkill1 && !isSkill2 && !isSkill3 && !isSock && !isFocus1 && !isNga && !isSlow) {
-
             float timeSlow = 3f;
 
-
-
             isSlow = true;
-
             effSlow = Instantiate(Resources.Load("Eff/EffSlow")) as GameObject;
-
             effSlow.transform.parent = transform;
-
             effSlow.transform.localPosition = new Vector3(0.03f, 0.3f, 0);
-
             skeletonAnimationHead.timeScale = atkSpeedWp / 2;
-
             speed = currentSpeed / 2;
 
-
-
             Invoke("EndSlow", timeSlow);
-
         }
-
     }
 
     void EndSlow() {
-
         isSlow = false;
-
         speed = currentSpeed;
-
         SetCrrAttackSpeedafterEff ();
-
         if (effSlow != null) {
-
             Destroy(effSlow);
-
         }
-
     }
-
-
 
     //End Game One Player Dead
-
     void CheckEndDead() {
-
         speed = currentSpeed;
-
         playerchild[0].GetComponent<Spine.Unity.SkeletonAnimation>().timeScale = atkSpeedWp;
-
         if (playerchild[1] != null) {
-
             playerchild[1].GetComponent<Spine.Unity.SkeletonAnimation>().timeScale = atkSpeedGun;
-
         }
-
         if (effSock != null) {
-
             Destroy(effSock);
-
         }
-
         if (effSlow != null) {
-
             Destroy(effSlow);
-
         }
-
     }
-
-
 
     //Combo
-
     public void InstanceCombo() {
-
         combo.gameObject.SetActive(true);
-
         combo.ComBoIncrease();
-
     }
-
-
 
     public void AfterEnemyDie() {
-
-
-
     }
-
-
 
     void changeSpeed() {
-
         isGhost = false;
-
         if (!isSlow &&!isSock) {
-
             speed = currentSpeed;
-
         }
-
     }
-
-
 
     public void buffHP(float HP) {
-
         if (!isDeath) {
-
             HealthMaxPlayer += HP;
-
             if (HealthMaxPlayer < currentHealth) {
-
                 clipHealth.ClipRect = new Rect (clipHealth.ClipRect.x + HP / currentHealth, 0, 1, 1);
-
                 if (clipHealth2 != null) {
-
                     clipHealth2.ClipRect = new Rect (clipHealth2.ClipRect.x + HP / currentHealth, 0, 1, 1);
-
                 }
-
             } else {
-
                 HealthMaxPlayer = currentHealth;
-
                 clipHealth.ClipRect = new Rect(0, 0, 1, 1);
-
                 if (clipHealth2 != null) {
-
                     clipHealth2.ClipRect = new Rect(0, 0, 1, 1);
-
                 }
-
             }
-
             if (HealthMaxPlayer >= currentHealth / 5) {
-
                 GameManager.isCrazy = false;
-
             }
-
         }
-
     }
-
-
 
     void cooldownHPtalent() {
-
     }
 
-
-
     public void DmgAfterCrit() {
-
         GameManager.isCR = true;
-
         CancelInvoke("EndCrit");
-
         Invoke("EndCrit", 3f);
-
     }
 
     void EndCrit() {
-
         GameManager.isCR = false;
-
     }
 
-
-
     void OnclickSpecial() {
-
         GameManager.ExpSpecial = 0;
-
         _UIGamePlay.SetClipSpecial();
-
         GameManager.isZodiac = true;
-
         switch (GameManager.idZodiac) {
-
         case 0:
-
             ShowEffZodiac(0);
-
             GameManager.isLion = true;
-
             SetCrrAtkSpeedWhenLion ();
-
             StartCoroutine (AfterLion ());
-
             break;
-
         case 1:
-
             ShowEffZodiac(1);
-
             ShowShield ();
-
             break;
-
         case 2:
-
             ShowEffZodiac(2);
-
             ShowAssassin ();
-
             break;
-
         case 3:
-
             ShowEffZodiac(3);
-
             isPower = true;
-
             for (int i = 0; i < allSkill.Length; i++) {
-
                 allSkill [i].GetComponent<IconSkillController> ().SetTimeCoolDown ();
-
             }
-
             StartCoroutine (AfterPower ());
-
             break;
-
         }
-
     }
 
     void SetCrrAtkSpeedWhenLion() {
-
         atkSpeedWp = crrAtkSpeedWp + (crrAtkSpeedWp * Data.Constellation [0] [GameManager.levelZodiac [0]] / 100);
-
         atkSpeedGun = crrAtkSpeedGun + (crrAtkSpeedGun * Data.Constellation [0] [GameManager.levelZodiac [0]] / 100);
-
         playerchild[0].GetComponent<Spine.Unity.SkeletonAnimation>().timeScale = atkSpeedWp;
-
         if (playerchild[1] != null) {
-
             playerchild[1].GetComponent<Spine.Unity.SkeletonAnimation>().timeScale = atkSpeedGun;
-
         }
-
     }
 
     void SetCrrAttackSpeedafterEff() {
-
         playerchild[0].GetComponent<Spine.Unity.SkeletonAnimation>().timeScale = atkSpeedWp;
-
         if (playerchild[1] != null) {
-
             playerchild[1].GetComponent<Spine.Unity.SkeletonAnimation>().timeScale = atkSpeedGun;
-
         }
-
     }
-
-
 
     void SetCrrAttackSpeed() {
-
         atkSpeedWp = crrAtkSpeedWp ;
-
         atkSpeedGun = crrAtkSpeedGun ;
-
         if (!isSlow && !isSock) {
-
             playerchild[0].GetComponent<Spine.Unity.SkeletonAnimation>().timeScale = crrAtkSpeedWp;
-
             if (playerchild[1] != null) {
-
                 playerchild[1].GetComponent<Spine.Unity.SkeletonAnimation>().timeScale = crrAtkSpeedGun;
-
             }
-
         }
-
     }
-
-
 
     void ShowEffZodiac(int a) {
-
         zodiaceff.SetActive (true);
-
         Instantiate (Resources.Load ("Zodiac/" + a), transform.position + new Vector3 (0, 1, 0), Quaternion.identity);
-
     }
 
-
-
     public void OffZodiacEff() {
-
         zodiaceff.SetActive (false);
-
     }
 
     IEnumerator AfterLion() {
-
         yield return new WaitForSeconds (timeS);
-
         GameManager.isZodiac = false;
-
         GameManager.isLion = false;
-
         SetCrrAttackSpeed ();
-
         OffZodiacEff();
-
     }
 
     IEnumerator AfterPower() {
-
         yield return new WaitForSeconds (timeS);
-
         isPower = false;
-
         GameManager.isZodiac = false;
-
         OffZodiacEff ();
-
         for (int i = 0; i < allSkill.Length; i++) {
-
             allSkill [i].GetComponent<IconSkillController> ().SetTimeCoolDownNormal ();
-
         }
-
     }
-
-
 
     #region IPunObservable implementation
 
-
-
-
-
     public void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo infor) {
-
         if (stream.isWriting) {
-
             stream.SendNext(idGun);
-
             stream.SendNext(idWp);
-
             stream.SendNext(isAttack);
-
             stream.SendNext(Run);
-
             stream.SendNext(countSkill);
-
             stream.SendNext(countBullet);
-
             stream.SendNext(damagePlayer);
-
             stream.SendNext(damageSkin);
-
             stream.SendNext(damagePlayerGun);
-
             stream.SendNext(damagePlayerWp);
-
             stream.SendNext(percentDmg);
-
             stream.SendNext(maxEff);
-
             stream.SendNext(maxBulletGun);
-
             stream.SendNext(HealthMaxPlayer);
-
             stream.SendNext(healthSkin);
-
             stream.SendNext(currentHealth);
-
             stream.SendNext(percentHp);
-
             stream.SendNext(distance);
 
-
-
             stream.SendNext(isright);
-
             stream.SendNext(isAttacking);
-
             stream.SendNext(isSkill1);
-
             stream.SendNext(isSkill2);
-
             stream.SendNext(isSkill3);
-
             stream.SendNext(chuyen);
-
             stream.SendNext(isJump);
-
             stream.SendNext(isJumping);
-
             stream.SendNext(isGun);
-
             stream.SendNext(isMove);
-
             stream.SendNext(isSwap);
-
             stream.SendNext(isFocus);
-
             stream.SendNext(isJumpAtk);
 
-
-
             stream.SendNext(numberAttack);
-
             stream.SendNext(crrTime);
-
             stream.SendNext(countWeapon);
-
             stream.SendNext(skinIDLocal);
-
             stream.SendNext (team);
-
             stream.SendNext (isMotal);
-
             stream.SendNext (isFirst);
-
-
-
-
-
         } else {
-
             idGun = (int)stream.ReceiveNext();
-
             idWp = (int)stream.ReceiveNext();
-
             isAttack = (bool)stream.ReceiveNext();
-
             Run = (int)stream.ReceiveNext();
-
             countSkill = (int)stream.ReceiveNext();
-
             countBullet = (int)stream.ReceiveNext();
-
             damagePlayer = (int)stream.ReceiveNext();
-
             damageSkin = (int)stream.ReceiveNext();
-
             damagePlayerGun = (int)stream.ReceiveNext();
-
             damagePlayerWp = (int)stream.ReceiveNext();
-
             percentDmg = (int)stream.ReceiveNext();
-
             maxEff = (int)stream.ReceiveNext();
-
             maxBulletGun = (float)stream.ReceiveNext();
-
             HealthMaxPlayer = (float)stream.ReceiveNext();
-
             healthSkin = (float)stream.ReceiveNext();
-
             currentHealth = (float)stream.ReceiveNext();
-
             percentHp = (float)stream.ReceiveNext();
-
             distance = (float)stream.ReceiveNext();
 
-
-
             isright = (bool)stream.ReceiveNext();
-
             isAttacking = (bool)stream.ReceiveNext();
-
             isSkill1 = (bool)stream.ReceiveNext();
-
             isSkill2 = (bool)stream.ReceiveNext();
-
             isSkill3 = (bool)stream.ReceiveNext();
-
             chuyen = (bool)stream.ReceiveNext();
-
             isJump = (bool)stream.ReceiveNext();
-
             isJumping = (bool)stream.ReceiveNext();
-
             isGun = (bool)stream.ReceiveNext();
-
             isMove = (bool)stream.ReceiveNext();
-
             isSwap = (bool)stream.ReceiveNext();
-
             isFocus = (bool)stream.ReceiveNext();
-
             isJumpAtk = (bool)stream.ReceiveNext();
 
-
-
             numberAttack = (int)stream.ReceiveNext();
-
             crrTime = (float)stream.ReceiveNext();
-
             countWeapon = (int)stream.ReceiveNext();
 
-
-
             skinIDLocal = (int)stream.ReceiveNext();
-
             team = (int)stream.ReceiveNext ();
-
             isMotal = (bool)stream.ReceiveNext ();
-
             isFirst = (bool)stream.ReceiveNext ();
-
-
-
         }
-
     }
-
-
 
     #endregion
 
-
-
     void OnEventDead(byte eventcode, object content, int senderid) {
-
         if (eventcode == 0) {
-
             PhotonPlayer otherPlayer = PhotonPlayer.Find (senderid);
-
             string[] datareceive = (string[])content;
-
             if (datareceive.Length > 0) {
 
-
-
                 if (photonView.viewID.ToString () == datareceive [2]) {
-
                     if (_arenaController != null) {
-
                         _arenaController.SetKillLayer (_namePlayer.text, team, datareceive [1], int.Parse (datareceive [0]));
-
                     }
-
                     if (_UIGamePlay != null) {
 
-
-
                         timeDead = 4;
-
                         comboTimes += 1;
-
                         CancelInvoke ("EndCombo");
 
-
-
                         Invoke ("EndCombo", 4);
-
                         _UIGamePlay.SetCombo (comboTimes);
 
-
-
                         _UIGamePlay.countKillArena++;
-
                     }
-
                 }
-
-
-
             }
-
-
-
         }
-
     }
-
-
 
     void EndCombo() {
-
         timeDead = 0;
-
         comboTimes = 0;
-
     }
-
-
 
     public override void OnPhotonPlayerConnected(PhotonPlayer _otherPlayer) {
-
         photonView.RPC ("RefreshData", _otherPlayer, idWp, idGun, skinIDLocal, isGun, isFirst, team, _namePlayer.text ,clipHealth.ClipRect.x);
-
     }
-
-
 
     public override void OnJoinedRoom() {
-
         base.OnJoinedRoom ();
-
         GetFlag ();
-
     }
-
-
 
     void GetFlag() {
-
     }
 
     [PunRPC]
-
     void SetCountry(string country) {
-
         _flag.GetFlag (country, "Default", 21, new Vector3 (0.3f, 0.3f, 0.3f));
-
         _country = country;
-
-
-
     }
-
-
 
     [PunRPC]
-
     void SetName(string _name , int _team) {
-
         _namePlayer.text = _name;
-
         if (_team == 0) {
-
             _namePlayer.color = new Color (0f, 1f, 0.95686275f, 1f);
-
         } else {
-
             _namePlayer.color = new Color (1f,0f, 0.5176471f, 1f);
-
         }
-
     }
-
 }
