@@ -296,7 +296,7 @@ public class BulletController : Photon.MonoBehaviour, IPunObservable
 			{
 				if (!target.gameObject.GetComponent<PlayerArena>().isDeath && this.photonView != null && this.photonView.isMine && this._parent != null && target.GetComponent<PlayerArena>().team != this._parent.GetComponent<PlayerArena>().team)
 				{
-					target.gameObject.GetComponent<PlayerArena>().get_HitPlayerPVP(this.damageBullet, this._parent);
+					target.gameObject.GetComponent<PlayerArena>().HitPlayerPVP(this.damageBullet, this._parent);
 					PhotonNetwork.Destroy(base.gameObject);
 				}
 			}

@@ -80,7 +80,7 @@ public class CompleteAnim : Photon.MonoBehaviour, IPunObservable
                             {
                                 if(_parent.GetComponent<PlayerArena>().team != ArenaController.listPlayerArena[i].team)
                                 {
-                                    ArenaController.listPlayerArena[i].get_HitPlayerPVP(damage, _parent);
+                                    ArenaController.listPlayerArena[i].HitPlayerPVP(damage, _parent);
                                 }
                             }                          
                         }
@@ -93,7 +93,7 @@ public class CompleteAnim : Photon.MonoBehaviour, IPunObservable
                             {
                                 if(_parent.GetComponent<PlayerArena>().team != ArenaController.listPlayerArena[i].team)
                                 {
-                                    ArenaController.listPlayerArena[i].get_HitPlayerPVP(damage, _parent);
+                                    ArenaController.listPlayerArena[i].HitPlayerPVP(damage, _parent);
                                 }
                             }
                         }
@@ -154,7 +154,7 @@ public class CompleteAnim : Photon.MonoBehaviour, IPunObservable
                 {
                     if(_parent.GetComponent<PlayerArena>().team != other.gameObject.GetComponent<PlayerArena>().team)
                     {
-                        other.gameObject.GetComponentInParent<PlayerArena>().get_HitPlayerPVP(damage, _parent);
+                        other.gameObject.GetComponentInParent<PlayerArena>().HitPlayerPVP(damage, _parent);
                     }
                 }
             }

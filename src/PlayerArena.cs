@@ -2363,7 +2363,7 @@ idWp = 0;
             }
         }
 
-        public void get_HitPlayerPVP(int currentdamage, GameObject obj)
+        public void HitPlayerPVP(int currentdamage, GameObject obj)
         {
             float a = Random.Range(0.9f, 1.1f);
             int b = Random.Range(0, 100);
@@ -2392,7 +2392,7 @@ idWp = 0;
                                 {
                                     if (player.team != this.team)
                                     {
-                                        player.get_HitPlayerPVP((damage), this.gameObject);
+                                        player.HitPlayerPVP((damage), this.gameObject);
                                     }
                                 }
                             }
@@ -2420,7 +2420,7 @@ idWp = 0;
                             {
                                 if (player.team != this.team)
                                 {
-                                    player.get_HitPlayerPVP(damage, this.gameObject);
+                                    player.HitPlayerPVP(damage, this.gameObject);
                                 }
                             }
                         }
@@ -2450,7 +2450,7 @@ idWp = 0;
                             {
                                 if (player.team != this.team)
                                 {
-                                    player.get_HitPlayerPVP((damage), this.gameObject);
+                                    player.HitPlayerPVP((damage), this.gameObject);
                                 }
                             }
                         }

@@ -1666,7 +1666,7 @@ public class PlayerPUN2 : Photon.PunBehaviour , IPunObservable {
                 foreach (RaycastHit2D item in hit2) {
                     PlayerArena obj = item.collider.GetComponent<PlayerArena>();
                     if (obj != null && obj != this && obj.team != team) {
-                        obj.get_HitPlayerPVP (damage,gameObject);
+                        obj.HitPlayerPVP (damage,gameObject);
                     }
                 }
             }
@@ -1680,7 +1680,7 @@ public class PlayerPUN2 : Photon.PunBehaviour , IPunObservable {
                 foreach (RaycastHit2D item in hit2) {
                     PlayerArena obj = item.collider.GetComponent<PlayerArena>();
                     if (obj != null && obj != this && obj.team != team) {
-                        obj.get_HitPlayerPVP(damage , gameObject);
+                        obj.HitPlayerPVP(damage , gameObject);
                     }
                 }
             }
@@ -1694,7 +1694,7 @@ public class PlayerPUN2 : Photon.PunBehaviour , IPunObservable {
                 foreach (RaycastHit2D item in hit2) {
                     PlayerArena obj = item.collider.GetComponent<PlayerArena>();
                     if (obj != null && obj != this && obj.team != team) {
-                        obj.get_HitPlayerPVP(damage , gameObject);
+                        obj.HitPlayerPVP(damage , gameObject);
                     }
                 }
             }

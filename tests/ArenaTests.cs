@@ -180,11 +180,11 @@ public class ArenaTests : GameTest
         // At my base Bob's hits do me no harm; away from it they do.
         me.transform.position = new Vector3(mine == 0 ? -15 : 23, -2.2f, 0);
         EngineLoop.Step();
-        me.get_HitPlayerPVP(1000, bobPlayer.gameObject);
+        me.HitPlayerPVP(1000, bobPlayer.gameObject);
         Assert.Equal(0, me.clipHealth.ClipRect.x);
         me.transform.position = new Vector3(10, -2.2f, 0);
         EngineLoop.Step();
-        me.get_HitPlayerPVP(1000, bobPlayer.gameObject);
+        me.HitPlayerPVP(1000, bobPlayer.gameObject);
         Assert.True(me.clipHealth.ClipRect.x < 0);
 
         // An emote shows over my head for 3 s.
