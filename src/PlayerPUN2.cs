@@ -1651,7 +1651,7 @@ public class PlayerPUN2 : Photon.PunBehaviour , IPunObservable {
         }
     }
 
-    public void get_HitPlayerPVP(int currentdamage , GameObject obj) {
+    public void HitPlayerPVP(int currentdamage , GameObject obj) {
         float randomdame = UnityEngine.Random.Range (0.9f, 1.1f);
         int randomnga = Random.Range (0, 100);
         if (obj == null || obj.GetPhotonView () != null) {
