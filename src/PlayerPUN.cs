@@ -294,80 +294,80 @@ public class PlayerPUN : Photon.PunBehaviour
     }
     void Checkbangdan()
     {
-        float b;
-        int a = 0;
-        b = (float)countBullet / maxBulletGun;
-        if (b >= 1)
+        float bulletPer;
+        int numberBullet = 0;
+        bulletPer = (float)countBullet / maxBulletGun;
+        if (bulletPer >= 1)
         {
-            a = 16;
+            numberBullet = 16;
         }
-        else if (b > 0.9375f)
+        else if (bulletPer > 0.9375f)
         {
-            a = 15;
+            numberBullet = 15;
         }
-        else if (b > 0.875f)
+        else if (bulletPer > 0.875f)
         {
-            a = 14;
+            numberBullet = 14;
         }
-        else if (b > 0.8125f)
+        else if (bulletPer > 0.8125f)
         {
-            a = 13;
+            numberBullet = 13;
         }
-        else if (b > 0.75f)
+        else if (bulletPer > 0.75f)
         {
-            a = 12;
+            numberBullet = 12;
         }
-        else if (b > 0.6875f)
+        else if (bulletPer > 0.6875f)
         {
-            a = 11;
+            numberBullet = 11;
         }
-        else if (b > 0.625f)
+        else if (bulletPer > 0.625f)
         {
-            a = 10;
+            numberBullet = 10;
         }
-        else if (b > 0.5625f)
+        else if (bulletPer > 0.5625f)
         {
-            a = 9;
+            numberBullet = 9;
         }
-        else if (b > 0.5f)
+        else if (bulletPer > 0.5f)
         {
-            a = 8;
+            numberBullet = 8;
         }
-        else if (b > 0.4375f)
+        else if (bulletPer > 0.4375f)
         {
-            a = 7;
+            numberBullet = 7;
         }
-        else if (b > 0.375f)
+        else if (bulletPer > 0.375f)
         {
-            a = 6;
+            numberBullet = 6;
         }
-        else if (b > 0.3125f)
+        else if (bulletPer > 0.3125f)
         {
-            a = 5;
+            numberBullet = 5;
         }
-        else if (b > 0.25f)
+        else if (bulletPer > 0.25f)
         {
-            a = 4;
+            numberBullet = 4;
         }
-        else if (b > 0.1875f)
+        else if (bulletPer > 0.1875f)
         {
-            a = 3;
+            numberBullet = 3;
         }
-        else if (b > 0.125f)
+        else if (bulletPer > 0.125f)
         {
-            a = 2;
+            numberBullet = 2;
         }
-        else if (b > 0.0625)
+        else if (bulletPer > 0.0625)
         {
-            a = 1;
+            numberBullet = 1;
         }
         else
         {
-            a = 0;
+            numberBullet = 0;
         }
         for (int i = 0; i < 16; i++)
         {
-            if (i < a)
+            if (i < numberBullet)
             {
                 bulletGunAll[i].SetActive(true);
             }

@@ -343,46 +343,46 @@ public class PlayerPUN2 : Photon.PunBehaviour , IPunObservable {
     }
 
     void Checkbangdan() {
-        float a;
-        int b = 0;
-        a = (float)countBullet / (float)maxBulletGun;
-        if (a >= 1f) {
-            b = 16;
-        } else if (a > 0.9375f) {
-            b = 15;
-        } else if (a > 0.875f) {
-            b = 14;
-        } else if (a > 0.8125f) {
-            b = 13;
-        } else if (a > 0.75f) {
-            b = 12;
-        } else if (a > 0.6875f) {
-            b = 11;
-        } else if (a > 0.625f) {
-            b = 10;
-        } else if (a > 0.5625f) {
-            b = 9;
-        } else if (a > 0.5f) {
-            b = 8;
-        } else if (a > 0.4375f) {
-            b = 7;
-        } else if (a > 0.375f) {
-            b = 6;
-        } else if (a > 0.3125f) {
-            b = 5;
-        } else if (a > 0.25f) {
-            b = 4;
-        } else if (a > 0.1875f) {
-            b = 3;
-        } else if (a > 0.125f) {
-            b = 2;
-        } else if (a > 0.0625) {
-            b = 1;
+        float bulletPer;
+        int numberBullet = 0;
+        bulletPer = (float)countBullet / maxBulletGun;
+        if (bulletPer >= 1f) {
+            numberBullet = 16;
+        } else if (bulletPer > 0.9375f) {
+            numberBullet = 15;
+        } else if (bulletPer > 0.875f) {
+            numberBullet = 14;
+        } else if (bulletPer > 0.8125f) {
+            numberBullet = 13;
+        } else if (bulletPer > 0.75f) {
+            numberBullet = 12;
+        } else if (bulletPer > 0.6875f) {
+            numberBullet = 11;
+        } else if (bulletPer > 0.625f) {
+            numberBullet = 10;
+        } else if (bulletPer > 0.5625f) {
+            numberBullet = 9;
+        } else if (bulletPer > 0.5f) {
+            numberBullet = 8;
+        } else if (bulletPer > 0.4375f) {
+            numberBullet = 7;
+        } else if (bulletPer > 0.375f) {
+            numberBullet = 6;
+        } else if (bulletPer > 0.3125f) {
+            numberBullet = 5;
+        } else if (bulletPer > 0.25f) {
+            numberBullet = 4;
+        } else if (bulletPer > 0.1875f) {
+            numberBullet = 3;
+        } else if (bulletPer > 0.125f) {
+            numberBullet = 2;
+        } else if (bulletPer > 0.0625) {
+            numberBullet = 1;
         } else {
-            b = 0;
+            numberBullet = 0;
         }
         for (int i = 0; i < 16; i++) {
-            if (i < b) {
+            if (i < numberBullet) {
                 bulletGunAll [i].SetActive (true);
             } else {
                 bulletGunAll [i].SetActive (false);
