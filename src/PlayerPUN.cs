@@ -1121,11 +1121,11 @@ public class PlayerPUN : Photon.PunBehaviour
         if (other.gameObject.tag == "Coin")
         {
             AudioController.Instance.SoundCoin();
-            int blood = other.gameObject.GetComponent<CoinDrop>().numberCoin;
+            int coindrop = other.gameObject.GetComponent<CoinDrop>().numberCoin;
             GameObject text = Instantiate(tmC, transform.position + new Vector3(UnityEngine.Random.Range(-0.5f, 0.5f), UnityEngine.Random.Range(0.4f, 0.8f), 0), Quaternion.identity);
-            text.GetComponent<TextmeshBlood>().blood = blood;
-            GameManager.coinDrop += blood;
-            GameManager.totalCoin += blood;
+            text.GetComponent<TextmeshBlood>().blood = coindrop;
+            GameManager.coinDrop += coindrop;
+            GameManager.totalCoin += coindrop;
             Destroy(other.gameObject);
         }
         else if (other.gameObject.tag == "Gem")
@@ -1208,8 +1208,8 @@ public class PlayerPUN : Photon.PunBehaviour
     }
     public void getHit_Enemy(int damage, GameObject _Enemy)
     {
-        float key = damage * UnityEngine.Random.Range(0.9f, 1.1f);
-        damage = (int)key;
+        float newDamage = damage * UnityEngine.Random.Range(0.9f, 1.1f);
+        damage = (int)newDamage;
 
         if (GameManager.levelTalentWp[3] > 0)
         {

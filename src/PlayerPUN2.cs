@@ -932,11 +932,11 @@ public class PlayerPUN2 : Photon.PunBehaviour , IPunObservable {
     void OnTriggerEnter2D(Collider2D other) {
         if (other.gameObject.tag == "Coin") {
             AudioController.Instance.SoundCoin();
-            int a = other.gameObject.GetComponent<CoinDrop>().numberCoin;
-            GameObject obj=Instantiate (tmC, transform.position + new Vector3 (Random.Range (-0.5f, 0.5f), Random.Range (0.4f, 0.8f), 0), Quaternion.identity);
-            obj.GetComponent<TextmeshBlood> ().blood = a;
-            GameManager.coinDrop += a;
-            GameManager.totalCoin += a;
+            int coindrop = other.gameObject.GetComponent<CoinDrop>().numberCoin;
+            GameObject tm=Instantiate (tmC, transform.position + new Vector3 (Random.Range (-0.5f, 0.5f), Random.Range (0.4f, 0.8f), 0), Quaternion.identity);
+            tm.GetComponent<TextmeshBlood> ().blood = coindrop;
+            GameManager.coinDrop += coindrop;
+            GameManager.totalCoin += coindrop;
             Destroy(other.gameObject);
         } else if (other.gameObject.tag == "Gem") {
             AudioController.Instance.SoundGem();
@@ -993,7 +993,7 @@ public class PlayerPUN2 : Photon.PunBehaviour , IPunObservable {
 
             return;
         }
-        float newDamage = damage * (float)randomDamage;
+        float newDamage = damage * randomDamage;
         damage = (int)newDamage;
         if (!isShield) {
             if (!isNga) {
@@ -1005,8 +1005,8 @@ public class PlayerPUN2 : Photon.PunBehaviour , IPunObservable {
                 if (!isDeath) {
                     if (damage != 0) {
 
-                        GameObject a = Instantiate (blood, transform.position + new Vector3 (Random.Range (-0.3f, 0.3f), Random.Range (1.8f, 2.8f), 0), Quaternion.identity);
-                        a.GetComponent<TextmeshBlood> ().blood = damage;
+                        GameObject tmD = Instantiate (blood, transform.position + new Vector3 (Random.Range (-0.3f, 0.3f), Random.Range (1.8f, 2.8f), 0), Quaternion.identity);
+                        tmD.GetComponent<TextmeshBlood> ().blood = damage;
                         Instantiate (bloodForce, transform.position + new Vector3 (Random.Range (-0.1f, 0.1f), Random.Range (0.4f, 0.8f), 0), Quaternion.Euler(0,0,Random.Range(0,360)));
                     }
                 }
