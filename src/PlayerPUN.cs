@@ -2198,13 +2198,13 @@ public class PlayerPUN : Photon.PunBehaviour
                     }
                     else
                     {
-                        int n = (int)(crrTime * 5);
-                        if (countBullet >= n)
+                        int numberBullet = (int)(crrTime * 5);
+                        if (countBullet >= numberBullet)
                         {
-                            ShowBulletRM(1, n,PhotonNetwork.AllocateViewID());
+                            ShowBulletRM(1, numberBullet,PhotonNetwork.AllocateViewID());
                             if (!isPower)
                             {
-                                countBullet -= n;
+                                countBullet -= numberBullet;
                             }
                         }
                         else

@@ -895,9 +895,9 @@ public class PlayerPUN2 : Photon.PunBehaviour , IPunObservable {
                         emission2.enabled = false;
                     }
                 }
-                GameObject obj = PhotonView.Find (localMusicID).gameObject;
-                if (obj != null && photonView.isMine) {
-                    PhotonNetwork.Destroy (obj);
+                GameObject localMusic = PhotonView.Find (localMusicID).gameObject;
+                if (localMusic != null && photonView.isMine) {
+                    PhotonNetwork.Destroy (localMusic);
                 }
             }
             count = 0;
@@ -1431,11 +1431,11 @@ public class PlayerPUN2 : Photon.PunBehaviour , IPunObservable {
                         countBullet = 0;
                     }
                 } else {
-                    int a = (int)(crrTime * 5);
-                    if (countBullet >= a) {
-                        ShowBulletRM(1, a);
+                    int numberBullet = (int)(crrTime * 5);
+                    if (countBullet >= numberBullet) {
+                        ShowBulletRM(1, numberBullet);
                         if (!isPower) {
-                            countBullet -= a;
+                            countBullet -= numberBullet;
                         }
                     } else if (countBullet == 1) {
                         ShowBulletRM(0, 2);
@@ -1629,9 +1629,9 @@ public class PlayerPUN2 : Photon.PunBehaviour , IPunObservable {
     void ShowBulletMusic2() {
         if (photonView.isMine) {
             if (PhotonView.Find (localMusicID) != null) {
-                GameObject obj = PhotonView.Find (localMusicID).gameObject;
-                if (obj != null && photonView.isMine) {
-                    PhotonNetwork.Destroy (obj);
+                GameObject localMusic = PhotonView.Find (localMusicID).gameObject;
+                if (localMusic != null && photonView.isMine) {
+                    PhotonNetwork.Destroy (localMusic);
                 }
             }
             if (isright) {
@@ -1651,22 +1651,22 @@ public class PlayerPUN2 : Photon.PunBehaviour , IPunObservable {
         }
     }
 
-    public void HitPlayerPVP(int currentdamage , GameObject obj) {
+    public void HitPlayerPVP(int currentdamage , GameObject attacker) {
         float randomdame = UnityEngine.Random.Range (0.9f, 1.1f);
         int randomnga = Random.Range (0, 100);
-        if (obj == null || obj.GetPhotonView () != null) {
-            photonView.RPC("getHit_Enemy", PhotonTargets.All, currentdamage , obj.GetPhotonView().viewID , randomdame,randomnga);
+        if (attacker == null || attacker.GetPhotonView () != null) {
+            photonView.RPC("getHit_Enemy", PhotonTargets.All, currentdamage , attacker.GetPhotonView().viewID , randomdame,randomnga);
         }
     }
 
     public void HitEnemyBefore(float distanceCanAttack, int way, int damage, bool isSkill) {
         if (photonView.isMine) {
-            RaycastHit2D[] hit2 = Physics2D.RaycastAll(new Vector2(transform.position.x, transform.position.y + 0.2f), isright ? Vector2.right : Vector2.left, distanceCanAttack / 1.2f, 1 << LayerMask.NameToLayer("Player"));
-            if (hit2.Length > 0) {
-                foreach (RaycastHit2D item in hit2) {
-                    PlayerArena obj = item.collider.GetComponent<PlayerArena>();
-                    if (obj != null && obj != this && obj.team != team) {
-                        obj.HitPlayerPVP (damage,gameObject);
+            RaycastHit2D[] hits = Physics2D.RaycastAll(new Vector2(transform.position.x, transform.position.y + 0.2f), isright ? Vector2.right : Vector2.left, distanceCanAttack / 1.2f, 1 << LayerMask.NameToLayer("Player"));
+            if (hits.Length > 0) {
+                foreach (RaycastHit2D item in hits) {
+                    PlayerArena player = item.collider.GetComponent<PlayerArena>();
+                    if (player != null && player != this && player.team != team) {
+                        player.HitPlayerPVP (damage,gameObject);
                     }
                 }
             }
@@ -1675,12 +1675,12 @@ public class PlayerPUN2 : Photon.PunBehaviour , IPunObservable {
 
     void HitEnemyAfter(float distanceCanAttack , int way, int damage,bool isSkill) {
         if (photonView.isMine) {
-            RaycastHit2D[] hit2 = Physics2D.RaycastAll( new Vector2(transform.position.x, transform.position.y + 0.2f), isright ? Vector2.left : Vector2.right, distanceCanAttack / 1.2f, 1 << LayerMask.NameToLayer("Player"));
-            if (hit2.Length > 0) {
-                foreach (RaycastHit2D item in hit2) {
-                    PlayerArena obj = item.collider.GetComponent<PlayerArena>();
-                    if (obj != null && obj != this && obj.team != team) {
-                        obj.HitPlayerPVP(damage , gameObject);
+            RaycastHit2D[] hits = Physics2D.RaycastAll( new Vector2(transform.position.x, transform.position.y + 0.2f), isright ? Vector2.left : Vector2.right, distanceCanAttack / 1.2f, 1 << LayerMask.NameToLayer("Player"));
+            if (hits.Length > 0) {
+                foreach (RaycastHit2D item in hits) {
+                    PlayerArena player = item.collider.GetComponent<PlayerArena>();
+                    if (player != null && player != this && player.team != team) {
+                        player.HitPlayerPVP(damage , gameObject);
                     }
                 }
             }
@@ -1689,12 +1689,12 @@ public class PlayerPUN2 : Photon.PunBehaviour , IPunObservable {
 
     void HitEnemyGun(float distanceCanAttack , int damage) {
         if (photonView.isMine) {
-            RaycastHit2D[] hit2 = Physics2D.RaycastAll( new Vector2(transform.position.x, transform.position.y + 0.2f), isright ? Vector2.left : Vector2.right, distanceCanAttack / 1.2f, 1 << LayerMask.NameToLayer("Player"));
-            if (hit2.Length > 0) {
-                foreach (RaycastHit2D item in hit2) {
-                    PlayerArena obj = item.collider.GetComponent<PlayerArena>();
-                    if (obj != null && obj != this && obj.team != team) {
-                        obj.HitPlayerPVP(damage , gameObject);
+            RaycastHit2D[] hits = Physics2D.RaycastAll( new Vector2(transform.position.x, transform.position.y + 0.2f), isright ? Vector2.left : Vector2.right, distanceCanAttack / 1.2f, 1 << LayerMask.NameToLayer("Player"));
+            if (hits.Length > 0) {
+                foreach (RaycastHit2D item in hits) {
+                    PlayerArena player = item.collider.GetComponent<PlayerArena>();
+                    if (player != null && player != this && player.team != team) {
+                        player.HitPlayerPVP(damage , gameObject);
                     }
                 }
             }
