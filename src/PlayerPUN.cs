@@ -251,8 +251,8 @@ public class PlayerPUN : Photon.PunBehaviour
             }
             else
             {
-            var b = SimpleJSON.JSON.Parse(w.text);
-            GameManager.countryCode = b["country_code"];
+            var N = SimpleJSON.JSON.Parse(w.text);
+            GameManager.countryCode = N["country_code"];
             photonView.RPC("SetCountry", PhotonTargets.AllBuffered, GameManager.countryCode);
             }
             photonView.RPC("SetName", PhotonTargets.AllBuffered, GameManager.userName);
@@ -1466,15 +1466,15 @@ public class PlayerPUN : Photon.PunBehaviour
                     {
                         if (entry.animation.name == "skill3")
                         {
-                            GameObject cilde;
+                            GameObject sk;
                             if (isright)
                             {
-                                cilde = Instantiate(Resources.Load("ShieldSpecial"), transform.position + new Vector3(0.5f, 0f, 0f), Quaternion.identity) as GameObject;
-                                cilde.transform.localScale = new Vector3(-1f, 1f, 1f);
+                                sk = Instantiate(Resources.Load("ShieldSpecial"), transform.position + new Vector3(0.5f, 0f, 0f), Quaternion.identity) as GameObject;
+                                sk.transform.localScale = new Vector3(-1f, 1f, 1f);
                             }
                             else
                             {
-                                cilde = Instantiate(Resources.Load("ShieldSpecial"), transform.position + new Vector3(-0.5f, 0f, 0f), Quaternion.identity) as GameObject;
+                                sk = Instantiate(Resources.Load("ShieldSpecial"), transform.position + new Vector3(-0.5f, 0f, 0f), Quaternion.identity) as GameObject;
                             }
                         }
                         else if (entry.animation.name == "skill2")
@@ -1619,16 +1619,16 @@ public class PlayerPUN : Photon.PunBehaviour
                                     {
                                         Vector3 pos = transform.position + new Vector3(-1.4f, 2.8f, 0);
                                         Vector2 vec = new Vector2(-0.05f - i * 0.25f, -1f);
-                                        float a = Mathf.Atan2(vec.y, vec.x) * Mathf.Rad2Deg;
-                                        ShowSkill2Whip(pos, vec, a, i, PhotonNetwork.AllocateViewID());
+                                        float angle = Mathf.Atan2(vec.y, vec.x) * Mathf.Rad2Deg;
+                                        ShowSkill2Whip(pos, vec, angle, i, PhotonNetwork.AllocateViewID());
                                     }
                                     else
                                     {
 
                                         Vector3 pos = transform.position + new Vector3(1.4f, 2.8f, 0);
                                         Vector2 vec = new Vector2(0.05f + i * 0.25f, -1f);
-                                        float a = Mathf.Atan2(vec.y, vec.x) * Mathf.Rad2Deg;
-                                        ShowSkill2Whip(pos, vec, a, i, PhotonNetwork.AllocateViewID());
+                                        float angle = Mathf.Atan2(vec.y, vec.x) * Mathf.Rad2Deg;
+                                        ShowSkill2Whip(pos, vec, angle, i, PhotonNetwork.AllocateViewID());
                                     }
                                 }
                             }
@@ -2565,16 +2565,16 @@ public class PlayerPUN : Photon.PunBehaviour
     [PunRPC]
     public void ShowBulletMusicRpc(int viewID)
     {
-        GameObject bullet2; GameObject bullet;
+        GameObject musicAtk; GameObject bullet;
         if (isright)
         {
-            bullet2 = Instantiate(bulletMusic1, transform.position + new Vector3(0f, 0.5f, 0), Quaternion.Euler(0, 90, 0));
+            musicAtk = Instantiate(bulletMusic1, transform.position + new Vector3(0f, 0.5f, 0), Quaternion.Euler(0, 90, 0));
             bullet = Instantiate(bullet1, transform.position + new Vector3(0f, 0.5f, 0), Quaternion.identity);
             bullet.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 400);
         }
         else
         {
-            bullet2 = Instantiate(bulletMusic1, transform.position + new Vector3(0f, 0.5f, 0), Quaternion.Euler(180, 90, 0));
+            musicAtk = Instantiate(bulletMusic1, transform.position + new Vector3(0f, 0.5f, 0), Quaternion.Euler(180, 90, 0));
             bullet = Instantiate(bullet1, transform.position + new Vector3(0f, 0.5f, 0), Quaternion.identity);
             bullet.GetComponent<Rigidbody2D>().AddForce(-Vector2.right * 400);
         }
@@ -2582,7 +2582,7 @@ public class PlayerPUN : Photon.PunBehaviour
         bullet.GetComponent<BulletPlayerPUN2>().ViewID = viewID;
         bullet.GetComponent<BulletPlayerPUN2>().type = 3;
         bullet.GetComponent<BulletPlayerPUN2>().damageBullet = damagePlayerGun;
-        Destroy(bullet2, 0.6f);
+        Destroy(musicAtk, 0.6f);
         Destroy(bullet, 0.6f);
     }
     void ShowBulletMusic2()
@@ -2789,8 +2789,8 @@ public class PlayerPUN : Photon.PunBehaviour
         _shield.GetComponent<ShieldController>().maxhpShield = healthShield;
         _shield.GetComponent<ShieldController>()._Player = gameObject;
         isShield = true;
-        float time = Data.Constellation2[1][GameManager.levelZodiac[1]];
-        Invoke("EndShield", time);
+        float timeshield = Data.Constellation2[1][GameManager.levelZodiac[1]];
+        Invoke("EndShield", timeshield);
     }
     void EndShield()
     {
@@ -3157,17 +3157,17 @@ public class PlayerPUN : Photon.PunBehaviour
 
     }
 
-    void MovePlayer(float a)
+    void MovePlayer(float force)
     {
         if (!isMove)
         {
             if (!isright)
             {
-                rigi.AddForce(-Vector2.right * a);
+                rigi.AddForce(-Vector2.right * force);
             }
             else
             {
-                rigi.AddForce(Vector2.right * a);
+                rigi.AddForce(Vector2.right * force);
             }
             isMove = true;
         }
@@ -3552,8 +3552,7 @@ public class PlayerPUN : Photon.PunBehaviour
         {
             if (HealthMaxPlayer < currentHealth * Data.TalentDef[4][GameManager.levelTalentDef[4]])
             {
-                int a = cdHP * 2;
-                buffHP(a);
+                buffHP(cdHP * 2);
             }
             else
             {
@@ -3653,10 +3652,10 @@ public class PlayerPUN : Photon.PunBehaviour
             playerchild[1].GetComponent<SkeletonAnimation>().timeScale = crrAtkSpeedGun;
         }
     }
-    void ShowEffZodiac(int a)
+    void ShowEffZodiac(int idZodiac)
     {
         zodiaceff.SetActive(true);
-        Instantiate(Resources.Load("Zodiac/" + a), transform.position + new Vector3(0, 1f, 0), Quaternion.identity);
+        Instantiate(Resources.Load("Zodiac/" + idZodiac), transform.position + new Vector3(0, 1f, 0), Quaternion.identity);
     }
     public void OffZodiacEff()
     {

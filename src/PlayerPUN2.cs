@@ -2006,12 +2006,12 @@ public class PlayerPUN2 : Photon.PunBehaviour , IPunObservable {
         }
     }
 
-    void MovePlayer(float a) {
+    void MovePlayer(float force) {
         if (!isMove) {
             if (isright == false) {
-                rigi.AddForce(-Vector2.right * a);
+                rigi.AddForce(-Vector2.right * force);
             } else {
-                rigi.AddForce(Vector2.right * a);
+                rigi.AddForce(Vector2.right * force);
             }
             isMove = true;
         }
@@ -2158,8 +2158,8 @@ public class PlayerPUN2 : Photon.PunBehaviour , IPunObservable {
 
     void Firerun() {
         countFire++;
-        int a = (int)(currentHealth / 100);
-        getHit_Enemy(a,0,UnityEngine.Random.Range (0.9f, 1.1f), UnityEngine.Random.Range (0, 100));
+        int dame = (int)(currentHealth / 100);
+        getHit_Enemy(dame,0,UnityEngine.Random.Range (0.9f, 1.1f), UnityEngine.Random.Range (0, 100));
         if (countFire < 6) {
             Invoke("Firerun", 0.5f);
         } else {
@@ -2346,9 +2346,9 @@ public class PlayerPUN2 : Photon.PunBehaviour , IPunObservable {
         }
     }
 
-    void ShowEffZodiac(int a) {
+    void ShowEffZodiac(int idZodiac) {
         zodiaceff.SetActive (true);
-        Instantiate (Resources.Load ("Zodiac/" + a), transform.position + new Vector3 (0, 1, 0), Quaternion.identity);
+        Instantiate (Resources.Load ("Zodiac/" + idZodiac), transform.position + new Vector3 (0, 1, 0), Quaternion.identity);
     }
 
     public void OffZodiacEff() {
