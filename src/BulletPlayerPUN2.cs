@@ -122,36 +122,36 @@ public class BulletPlayerPUN2 : Photon.MonoBehaviour {
     }
 
     void ExplodeBoom() {
-        GameObject gameObject;
-		gameObject = Instantiate(Resources.Load("ExplodeBoss1"), new Vector3(transform.position.x, 0f - 2.15f, 0), Quaternion.identity) as GameObject;
-		gameObject.GetComponent<Spine.Explode>().dmg = damageBullet;
-        gameObject.GetComponent<Spine.Explode>()._tar = _tar;
+        GameObject explode;
+		explode = Instantiate(Resources.Load("ExplodeBoss1"), new Vector3(transform.position.x, 0f - 2.15f, 0), Quaternion.identity) as GameObject;
+		explode.GetComponent<Spine.Explode>().dmg = damageBullet;
+        explode.GetComponent<Spine.Explode>()._tar = _tar;
 	}
 
     void ExplodeBoss7() {
-        GameObject gameObject;
-        gameObject = Instantiate(Resources.Load("ExplodeBoss7"), new Vector3(transform.position.x, 0f - 2.15f, 0), Quaternion.identity) as GameObject;
-        gameObject.GetComponent<Spine.Explode>().dmg = damageBullet;
-        gameObject.GetComponent<Spine.Explode>()._tar = _tar;
+        GameObject explode;
+        explode = Instantiate(Resources.Load("ExplodeBoss7"), new Vector3(transform.position.x, 0f - 2.15f, 0), Quaternion.identity) as GameObject;
+        explode.GetComponent<Spine.Explode>().dmg = damageBullet;
+        explode.GetComponent<Spine.Explode>()._tar = _tar;
     }
     void ExplodeBoom2() {
-        GameObject gameObject;
-        gameObject = Instantiate(Resources.Load("ExplodeBoss5"), new Vector3(transform.position.x, 0f - 2.15f, 0), Quaternion.identity) as GameObject;
-        gameObject.GetComponent<Spine.Explode>().dmg = damageBullet;
-        gameObject.GetComponent<Spine.Explode>()._tar = _tar;
+        GameObject explode;
+        explode = Instantiate(Resources.Load("ExplodeBoss5"), new Vector3(transform.position.x, 0f - 2.15f, 0), Quaternion.identity) as GameObject;
+        explode.GetComponent<Spine.Explode>().dmg = damageBullet;
+        explode.GetComponent<Spine.Explode>()._tar = _tar;
     }
     void ExplodeBoom3() {
-        GameObject gameObject;
-        gameObject = Instantiate(Resources.Load("ExplodeEnemy12"), transform.position, Quaternion.identity) as GameObject;
-        gameObject.GetComponent<Spine.Explode>().dmg = damageBullet;
-        gameObject.GetComponent<Spine.Explode>()._tar = _tar;
+        GameObject explode;
+        explode = Instantiate(Resources.Load("ExplodeEnemy12"), transform.position, Quaternion.identity) as GameObject;
+        explode.GetComponent<Spine.Explode>().dmg = damageBullet;
+        explode.GetComponent<Spine.Explode>()._tar = _tar;
     }
 
     void ExplodeHammer()
     {
-		GameObject gameObject;
-        gameObject = Instantiate(Resources.Load("ExplodeHammer"), transform.position, Quaternion.identity) as GameObject;
-        gameObject.GetComponent<CompleteAnim>().damage = damageBullet;
+		GameObject explode;
+        explode = Instantiate(Resources.Load("ExplodeHammer"), transform.position, Quaternion.identity) as GameObject;
+        explode.GetComponent<CompleteAnim>().damage = damageBullet;
     }
 
     void ExplodeSlow() {
