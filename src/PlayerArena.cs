@@ -494,7 +494,7 @@ idWp = 0;
             }
 
             damagePlayer = 100 + damageSkin;
-            damagePlayerGun = damagePlayer + (int) Data.damageGunArena[idGun][0];
+            damagePlayerGun = damagePlayer + Data.damageGunArena[idGun][0];
             damagePlayerGun = damagePlayerGun + (damagePlayerGun * percentDmg / 100);
             if (idGun == 3)
             {
@@ -502,7 +502,7 @@ idWp = 0;
             }
 
             maxBulletGun = Data.numberBulletGun[idGun][0];
-            damagePlayerWp = damagePlayer + (int) Data.damageWpArena[idWp][0];
+            damagePlayerWp = damagePlayer + Data.damageWpArena[idWp][0];
             damagePlayerWp = damagePlayerWp + (damagePlayerWp * percentDmg / 100);
             maxEff = Data.EffChanceWp[idWp][0];
 
@@ -592,7 +592,7 @@ idWp = 0;
                 HealthMaxPlayer = 2000 + (int) (500 * Mathf.Pow(1, 1.4f)) + healthSkin;
                 HealthMaxPlayer = HealthMaxPlayer + (int) (HealthMaxPlayer * percentHp / 100f);
                 damagePlayer = 100 + damageSkin;
-                damagePlayerGun = damagePlayer + (int) Data.damageGunArena[idGun][0];
+                damagePlayerGun = damagePlayer + Data.damageGunArena[idGun][0];
                 damagePlayerGun = damagePlayerGun + (damagePlayerGun * percentDmg / 100);
                 if (idGun == 3)
                 {
@@ -600,7 +600,7 @@ idWp = 0;
                 }
 
                 maxBulletGun = Data.numberBulletGun[idGun][0];
-                damagePlayerWp = damagePlayer + (int) Data.damageWpArena[idWp][0];
+                damagePlayerWp = damagePlayer + Data.damageWpArena[idWp][0];
                 damagePlayerWp = damagePlayerWp + (damagePlayerWp * percentDmg / 100);
                 maxEff = Data.EffChanceWp[idWp][0];
 
@@ -1132,12 +1132,12 @@ idWp = 0;
                         }
                     }
 
-                    GameObject gum = PhotonView.Find(localMusicID).gameObject;
-                    if (gum != null)
+                    GameObject localMusic = PhotonView.Find(localMusicID).gameObject;
+                    if (localMusic != null)
                     {
                         if (photonView.isMine)
                         {
-                            PhotonNetwork.Destroy(gum);
+                            PhotonNetwork.Destroy(localMusic);
                         }
                     }
                 }
@@ -1597,20 +1597,20 @@ idWp = 0;
                         {
                             if (entry.animation.name == "skill3")
                             {
-                                GameObject a;
+                                GameObject sk;
                                 if (isright)
                                 {
-                                    a = Instantiate(Resources.Load("ShieldSpecial"),
+                                    sk = Instantiate(Resources.Load("ShieldSpecial"),
                                         transform.position + new Vector3(.5f, 0, 0), Quaternion.identity) as GameObject;
-                                    a.transform.localScale = new Vector3(-1, 1, 1);
+                                    sk.transform.localScale = new Vector3(-1, 1, 1);
                                 }
                                 else
                                 {
-                                    a = Instantiate(Resources.Load("ShieldSpecial"),
+                                    sk = Instantiate(Resources.Load("ShieldSpecial"),
                                         transform.position + new Vector3(-.5f, 0, 0), Quaternion.identity) as GameObject;
                                 }
 
-                                a.GetComponent<ShieldSkillController>().team = this.team;
+                                sk.GetComponent<ShieldSkillController>().team = this.team;
                             }
                             else if (entry.animation.name == "skill2")
                             {
@@ -2006,13 +2006,13 @@ idWp = 0;
                         }
                         else
                         {
-                            int a = (int) (crrTime * 5);
-                            if (countBullet >= a)
+                            int numberBullet = (int) (crrTime * 5);
+                            if (countBullet >= numberBullet)
                             {
-                                ShowBulletRM(1, a);
+                                ShowBulletRM(1, numberBullet);
                                 if (!isPower)
                                 {
-                                    countBullet -= a;
+                                    countBullet -= numberBullet;
                                 }
                             }
                             else if (countBullet == 1)
@@ -2090,42 +2090,42 @@ idWp = 0;
 
                 if (photonView.isMine)
                 {
-                    GameObject a;
+                    GameObject bullet;
                     if (isright)
                     {
                         if (idGun == 3)
                         {
-                            a = PhotonNetwork.Instantiate("Arena/BulletPlayer/bullet2",
+                            bullet = PhotonNetwork.Instantiate("Arena/BulletPlayer/bullet2",
                                 transform.position + new Vector3(pos.x, pos.y, pos.z), Quaternion.identity, 0);
                         }
                         else
                         {
-                            a = PhotonNetwork.Instantiate("Arena/BulletPlayer/bullet1",
+                            bullet = PhotonNetwork.Instantiate("Arena/BulletPlayer/bullet1",
                                 transform.position + new Vector3(pos.x, pos.y, pos.z), Quaternion.identity, 0);
                         }
 
-                        a.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 550);
-                        a.transform.localScale = new Vector3(-1, 1, 1);
+                        bullet.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 550);
+                        bullet.transform.localScale = new Vector3(-1, 1, 1);
                     }
                     else
                     {
                         if (idGun == 3)
                         {
-                            a = PhotonNetwork.Instantiate("Arena/BulletPlayer/bullet2",
+                            bullet = PhotonNetwork.Instantiate("Arena/BulletPlayer/bullet2",
                                 transform.position + new Vector3(-pos.x, pos.y, pos.z), Quaternion.identity, 0);
                         }
                         else
                         {
-                            a = PhotonNetwork.Instantiate("Arena/BulletPlayer/bullet1",
+                            bullet = PhotonNetwork.Instantiate("Arena/BulletPlayer/bullet1",
                                 transform.position + new Vector3(-pos.x, pos.y, pos.z), Quaternion.identity, 0);
                         }
 
-                        a.GetComponent<Rigidbody2D>().AddForce(-Vector2.right * 550);
+                        bullet.GetComponent<Rigidbody2D>().AddForce(-Vector2.right * 550);
                     }
 
-                    a.GetComponent<BulletController>().damageBullet = damagePlayerGun;
-                    a.GetComponent<BulletController>()._parent = this.gameObject;
-                    a.GetComponent<BulletController>().type = idGun;
+                    bullet.GetComponent<BulletController>().damageBullet = damagePlayerGun;
+                    bullet.GetComponent<BulletController>()._parent = this.gameObject;
+                    bullet.GetComponent<BulletController>().type = idGun;
                     if (!isPower)
                     {
                         countBullet--;
@@ -2143,24 +2143,24 @@ idWp = 0;
             AudioController.Instance.SoundGun6();
             if (photonView.isMine)
             {
-                GameObject a;
+                GameObject bullet;
                 if (type == 0)
                 {
-                    a = PhotonNetwork.Instantiate("Arena/BulletPlayer/bulletRMlv1",
+                    bullet = PhotonNetwork.Instantiate("Arena/BulletPlayer/bulletRMlv1",
                         isright
                             ? transform.position + new Vector3(.7f, 0.7f, 0)
                             : transform.position + new Vector3(-.7f, 0.7f, 0), Quaternion.identity, 0);
                 }
                 else if (type == 1)
                 {
-                    a = PhotonNetwork.Instantiate("Arena/BulletPlayer/bulletRMlv2",
+                    bullet = PhotonNetwork.Instantiate("Arena/BulletPlayer/bulletRMlv2",
                         isright
                             ? transform.position + new Vector3(.7f, 0.7f, 0)
                             : transform.position + new Vector3(-.7f, 0.7f, 0), Quaternion.identity, 0);
                 }
                 else
                 {
-                    a = PhotonNetwork.Instantiate("Arena/BulletPlayer/bulletRMlv3",
+                    bullet = PhotonNetwork.Instantiate("Arena/BulletPlayer/bulletRMlv3",
                         isright
                             ? transform.position + new Vector3(.7f, 0.7f, 0)
                             : transform.position + new Vector3(-.7f, 0.7f, 0), Quaternion.identity, 0);
@@ -2168,16 +2168,16 @@ idWp = 0;
 
                 if (isright)
                 {
-                    a.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 550);
+                    bullet.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 550);
                 }
                 else
                 {
-                    a.transform.localScale = new Vector3(-1, 1, 1);
-                    a.GetComponent<Rigidbody2D>().AddForce(-Vector2.right * 550);
+                    bullet.transform.localScale = new Vector3(-1, 1, 1);
+                    bullet.GetComponent<Rigidbody2D>().AddForce(-Vector2.right * 550);
                 }
 
-                a.GetComponent<BulletController>().damageBullet = damagePlayerGun * hs / 2;
-                a.GetComponent<BulletController>()._parent = this.gameObject;
+                bullet.GetComponent<BulletController>().damageBullet = damagePlayerGun * hs / 2;
+                bullet.GetComponent<BulletController>()._parent = this.gameObject;
             }
         }
 
@@ -2223,14 +2223,14 @@ idWp = 0;
         {
             if (photonView.isMine)
             {
-                float a = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
-                GameObject b = PhotonNetwork.Instantiate("Arena/BulletPlayer/bullet1",
-                    transform.position + new Vector3(pos.x, pos.y, pos.z), Quaternion.Euler(new Vector3(0, 0, a)), 0);
-                b.GetComponent<Rigidbody2D>().AddForce(dir * force);
-                b.GetComponent<BulletController>().damageBullet = damagePlayerGun;
-                b.GetComponent<BulletController>()._parent = this.gameObject;
-                b.GetComponent<BulletController>().type = idGun;
-                b.transform.localScale = new Vector3(-1, 1, 1);
+                float angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
+                GameObject bullet = PhotonNetwork.Instantiate("Arena/BulletPlayer/bullet1",
+                    transform.position + new Vector3(pos.x, pos.y, pos.z), Quaternion.Euler(new Vector3(0, 0, angle)), 0);
+                bullet.GetComponent<Rigidbody2D>().AddForce(dir * force);
+                bullet.GetComponent<BulletController>().damageBullet = damagePlayerGun;
+                bullet.GetComponent<BulletController>()._parent = this.gameObject;
+                bullet.GetComponent<BulletController>().type = idGun;
+                bullet.transform.localScale = new Vector3(-1, 1, 1);
             }
         }
 
@@ -2242,21 +2242,21 @@ idWp = 0;
                 GameObject laz;
                 if (photonView.isMine)
                 {
-                    GameObject laz2;
+                    GameObject bullet;
                     if (isright)
                     {
-                        laz2 = PhotonNetwork.Instantiate("Arena/BulletPlayer/bulletlaze",
+                        bullet = PhotonNetwork.Instantiate("Arena/BulletPlayer/bulletlaze",
                             transform.position + new Vector3(pos.x, pos.y, pos.z), Quaternion.identity, 0);
                     }
                     else
                     {
-                        laz2 = PhotonNetwork.Instantiate("Arena/BulletPlayer/bulletlaze",
+                        bullet = PhotonNetwork.Instantiate("Arena/BulletPlayer/bulletlaze",
                             transform.position + new Vector3(-pos.x, pos.y, pos.z), Quaternion.identity, 0);
                     }
 
-                    laz2.GetComponent<CompleteAnim>().isR = isright;
-                    laz2.GetComponent<CompleteAnim>().damage = damagePlayerGun / 2;
-                    laz2.GetComponent<CompleteAnim>()._parent = this.gameObject;
+                    bullet.GetComponent<CompleteAnim>().isR = isright;
+                    bullet.GetComponent<CompleteAnim>().damage = damagePlayerGun / 2;
+                    bullet.GetComponent<CompleteAnim>()._parent = this.gameObject;
                 }
 
                 if (isright)
@@ -2289,29 +2289,29 @@ idWp = 0;
             {
                 if (isright)
                 {
-                    GameObject music1 = PhotonNetwork.Instantiate("Arena/BulletPlayer/musicAttack1",
+                    GameObject musicAtk = PhotonNetwork.Instantiate("Arena/BulletPlayer/musicAttack1",
                         transform.position + new Vector3(0, 0.5f, 0), Quaternion.Euler(0, 90, 0), 0);
-                    GameObject gem = PhotonNetwork.Instantiate("Arena/BulletPlayer/bullet1",
+                    GameObject bullet = PhotonNetwork.Instantiate("Arena/BulletPlayer/bullet1",
                         transform.position + new Vector3(0, 0.5f, 0), Quaternion.identity, 0);
-                    gem.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 250);
-                    gem.GetComponent<BulletController>().photonView.RPC("SetColorAlpha", PhotonTargets.All);
-                    gem.GetComponent<BulletController>().type = 3;
-                    gem.GetComponent<BulletController>().damageBullet = damagePlayerGun;
-                    gem.GetComponent<BulletController>()._parent = this.gameObject;
-                    music1.GetComponent<PhotonDestroyTimeBullet>().DestroyTime(.6f);
+                    bullet.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 250);
+                    bullet.GetComponent<BulletController>().photonView.RPC("SetColorAlpha", PhotonTargets.All);
+                    bullet.GetComponent<BulletController>().type = 3;
+                    bullet.GetComponent<BulletController>().damageBullet = damagePlayerGun;
+                    bullet.GetComponent<BulletController>()._parent = this.gameObject;
+                    musicAtk.GetComponent<PhotonDestroyTimeBullet>().DestroyTime(.6f);
                 }
                 else
                 {
-                    GameObject music1 = PhotonNetwork.Instantiate("Arena/BulletPlayer/musicAttack1",
+                    GameObject musicAtk = PhotonNetwork.Instantiate("Arena/BulletPlayer/musicAttack1",
                         transform.position + new Vector3(0, 0.5f, 0), Quaternion.Euler(180, 90, 0), 0);
-                    GameObject gem = PhotonNetwork.Instantiate("Arena/BulletPlayer/bullet1",
+                    GameObject bullet = PhotonNetwork.Instantiate("Arena/BulletPlayer/bullet1",
                         transform.position + new Vector3(0, 0.5f, 0), Quaternion.identity, 0);
-                    gem.GetComponent<Rigidbody2D>().AddForce(-Vector2.right * 250);
-                    gem.GetComponent<BulletController>().photonView.RPC("SetColorAlpha", PhotonTargets.All);
-                    gem.GetComponent<BulletController>().type = 3;
-                    gem.GetComponent<BulletController>().damageBullet = damagePlayerGun;
-                    gem.GetComponent<BulletController>()._parent = this.gameObject;
-                    music1.GetComponent<PhotonDestroyTimeBullet>().DestroyTime(.6f);
+                    bullet.GetComponent<Rigidbody2D>().AddForce(-Vector2.right * 250);
+                    bullet.GetComponent<BulletController>().photonView.RPC("SetColorAlpha", PhotonTargets.All);
+                    bullet.GetComponent<BulletController>().type = 3;
+                    bullet.GetComponent<BulletController>().damageBullet = damagePlayerGun;
+                    bullet.GetComponent<BulletController>()._parent = this.gameObject;
+                    musicAtk.GetComponent<PhotonDestroyTimeBullet>().DestroyTime(.6f);
                 }
             }
         }
@@ -2323,12 +2323,12 @@ idWp = 0;
             {
                 if (PhotonView.Find(localMusicID) != null)
                 {
-                    GameObject music1 = PhotonView.Find(localMusicID).gameObject;
-                    if (music1 != null)
+                    GameObject localMusic = PhotonView.Find(localMusicID).gameObject;
+                    if (localMusic != null)
                     {
                         if (photonView.isMine)
                         {
-                            PhotonNetwork.Destroy(music1);
+                            PhotonNetwork.Destroy(localMusic);
                         }
                     }
                 }
@@ -2363,13 +2363,13 @@ idWp = 0;
             }
         }
 
-        public void HitPlayerPVP(int currentdamage, GameObject obj)
+        public void HitPlayerPVP(int currentdamage, GameObject attacker)
         {
-            float a = Random.Range(0.9f, 1.1f);
-            int b = Random.Range(0, 100);
-            if (obj == null || obj.GetPhotonView() != null)
+            float randomdame = Random.Range(0.9f, 1.1f);
+            int randomnga = Random.Range(0, 100);
+            if (attacker == null || attacker.GetPhotonView() != null)
             {
-                photonView.RPC("getHit_Enemy", PhotonTargets.All, (currentdamage), obj.GetPhotonView().viewID, a, b);
+                photonView.RPC("getHit_Enemy", PhotonTargets.All, (currentdamage), attacker.GetPhotonView().viewID, randomdame, randomnga);
             }
         }
 
@@ -2496,8 +2496,8 @@ idWp = 0;
             _shield.GetComponent<ShieldController>().maxhpShield = healthShield;
             _shield.GetComponent<ShieldController>()._Player = this.gameObject;
             isShield = true;
-            float time1 = Data.Constellation2[1][GameManager.levelZodiac[1]];
-            Invoke("EndShield", time1);
+            float timeshield = Data.Constellation2[1][GameManager.levelZodiac[1]];
+            Invoke("EndShield", timeshield);
         }
 
         void EndShield()
@@ -2875,17 +2875,17 @@ idWp = 0;
             }
         }
 
-        void MovePlayer(float a)
+        void MovePlayer(float force)
         {
             if (!isMove)
             {
                 if (!isright)
                 {
-                    rigi.AddForce(-Vector2.right * a);
+                    rigi.AddForce(-Vector2.right * force);
                 }
                 else
                 {
-                    rigi.AddForce(Vector2.right * a);
+                    rigi.AddForce(Vector2.right * force);
                 }
 
                 isMove = true;
@@ -3085,7 +3085,7 @@ idWp = 0;
             {
                 if (!isSkill1 && !isSkill2 && !isSkill3 && !isSock && !isFocus1 && !isNga)
                 {
-                    float time1 = 2;
+                    float timeSock = 2;
                     EndSlow();
                     isSock = true;
                     effSock = Instantiate(Resources.Load("Eff/EffSock")) as GameObject;
@@ -3093,7 +3093,7 @@ idWp = 0;
                     effSock.transform.localPosition = new Vector3(.06f, 0.8f, 0f);
                     skeletonAnimationHead.timeScale = 0;
                     speed = 0;
-                    Invoke("EndSock", time1);
+                    Invoke("EndSock", timeSock);
                 }
             }
         }
@@ -3124,14 +3124,14 @@ idWp = 0;
             {
                 if (!isSkill1 && !isSkill2 && !isSkill3 && !isSock && !isFocus1 && !isNga && !isSlow)
                 {
-                    float time1 = 3;
+                    float timeSlow = 3;
                     isSlow = true;
                     effSlow = Instantiate(Resources.Load("Eff/EffSlow")) as GameObject;
                     effSlow.transform.parent = transform;
                     effSlow.transform.localPosition = new Vector3(0.03f, 0.3f, 0f);
                     skeletonAnimationHead.timeScale = atkSpeedWp / 2;
                     speed = currentSpeed / 2f;
-                    Invoke("EndSlow", time1);
+                    Invoke("EndSlow", timeSlow);
                 }
             }
         }
@@ -3302,10 +3302,10 @@ idWp = 0;
             }
         }
 
-        void ShowEffZodiac(int a)
+        void ShowEffZodiac(int idZodiac)
         {
             zodiaceff.SetActive(true);
-            Instantiate(Resources.Load("Zodiac/" + a), transform.position + new Vector3(0, 1, 0),
+            Instantiate(Resources.Load("Zodiac/" + idZodiac), transform.position + new Vector3(0, 1, 0),
                 Quaternion.identity);
         }
 
@@ -3500,7 +3500,7 @@ idWp = 0;
         {
             if (eventcode == 0)
             {
-                PhotonPlayer playerPhoton = PhotonPlayer.Find(senderid);
+                PhotonPlayer otherPlayer = PhotonPlayer.Find(senderid);
                 string[] data = (string[]) content;
                 if (data.Length > 0) 
                 {
