@@ -118,9 +118,9 @@ public class ArenaController : PunBehaviour
     [PunRPC]
     private void SetKillerWorld(string nameKiller, int teamKiller, string nameVictim, int teamVictim)
     {
-        GameObject temp = Instantiate(_layerKiller);
-        temp.transform.SetParent(contentListKiller, false);
-        temp.GetComponent<LayerKill>().SettingLayerKill(nameKiller, teamKiller, nameVictim, teamVictim);
+        GameObject layerKill = Instantiate(_layerKiller);
+        layerKill.transform.SetParent(contentListKiller, false);
+        layerKill.GetComponent<LayerKill>().SettingLayerKill(nameKiller, teamKiller, nameVictim, teamVictim);
     }
 
     private int SettingPlayer(GameObject _playerIns)
@@ -165,8 +165,8 @@ public class ArenaController : PunBehaviour
         }
         else if (PunTeams.PlayersPerTeam[PunTeams.Team.red].Count == PunTeams.PlayersPerTeam[PunTeams.Team.blue].Count)
         {
-            int a = UnityEngine.Random.Range(0, 2);
-            if (a == 0)
+            int randomTeam = UnityEngine.Random.Range(0, 2);
+            if (randomTeam == 0)
             {
                 PhotonNetwork.player.SetTeam(PunTeams.Team.blue);
                 _playerController.transform.position = new Vector3(UnityEngine.Random.Range(-16f, -14f), 0.2f, UnityEngine.Random.Range(-16f, -14f) * 0.01f);
@@ -590,11 +590,11 @@ public class ArenaController : PunBehaviour
             if (modePlay == 0)
             {
                 Debug.Log(moneyEndGameTeamA + "va " + moneyEndGameTeamB + "va " + playerInTeam);
-                coinBonus = (int)((moneyEndGameTeamA + moneyEndGameTeamB) / playerInTeam);
+                coinBonus = (moneyEndGameTeamA + moneyEndGameTeamB) / playerInTeam;
             }
             else if (modePlay == 1)
             {
-                gemBonus = (int)((moneyEndGameTeamA + moneyEndGameTeamB) / playerInTeam);
+                gemBonus = (moneyEndGameTeamA + moneyEndGameTeamB) / playerInTeam;
             }
 
             _UIGamePlay.Win();
