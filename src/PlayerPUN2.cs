@@ -1483,26 +1483,26 @@ public class PlayerPUN2 : Photon.PunBehaviour , IPunObservable {
                 }
             }
             if (photonView.isMine) {
-                GameObject Bullet1;
+                GameObject bullet;
                 if (isright) {
                     if (idGun == 3) {
-                        Bullet1 = PhotonNetwork.Instantiate ("Arena/BulletPlayer/bullet2", transform.position + new Vector3 (pos.x, pos.y, pos.z), Quaternion.identity, 0);
+                        bullet = PhotonNetwork.Instantiate ("Arena/BulletPlayer/bullet2", transform.position + new Vector3 (pos.x, pos.y, pos.z), Quaternion.identity, 0);
                     } else {
-                        Bullet1 = PhotonNetwork.Instantiate ("Arena/BulletPlayer/bullet1", transform.position + new Vector3 (pos.x, pos.y, pos.z), Quaternion.identity, 0);
+                        bullet = PhotonNetwork.Instantiate ("Arena/BulletPlayer/bullet1", transform.position + new Vector3 (pos.x, pos.y, pos.z), Quaternion.identity, 0);
                     }
-                    Bullet1.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 550f);
-                    Bullet1.transform.localScale = new Vector3(-1, 1, 1);
+                    bullet.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 550f);
+                    bullet.transform.localScale = new Vector3(-1, 1, 1);
                 } else {
                     if (idGun == 3) {
-                        Bullet1 = PhotonNetwork.Instantiate ("Arena/BulletPlayer/bullet2", transform.position + new Vector3 (-pos.x, pos.y, pos.z), Quaternion.identity, 0);
+                        bullet = PhotonNetwork.Instantiate ("Arena/BulletPlayer/bullet2", transform.position + new Vector3 (-pos.x, pos.y, pos.z), Quaternion.identity, 0);
                     } else {
-                        Bullet1 = PhotonNetwork.Instantiate ("Arena/BulletPlayer/bullet1", transform.position + new Vector3 (-pos.x, pos.y, pos.z), Quaternion.identity, 0);
+                        bullet = PhotonNetwork.Instantiate ("Arena/BulletPlayer/bullet1", transform.position + new Vector3 (-pos.x, pos.y, pos.z), Quaternion.identity, 0);
                     }
-                    Bullet1.GetComponent<Rigidbody2D>().AddForce(-Vector2.right * 550f);
+                    bullet.GetComponent<Rigidbody2D>().AddForce(-Vector2.right * 550f);
                 }
-                Bullet1.GetComponent<BulletController>().damageBullet = damagePlayerGun;
-                Bullet1.GetComponent<BulletController>()._parent = gameObject;
-                Bullet1.GetComponent<BulletController>().type = idGun;
+                bullet.GetComponent<BulletController>().damageBullet = damagePlayerGun;
+                bullet.GetComponent<BulletController>()._parent = gameObject;
+                bullet.GetComponent<BulletController>().type = idGun;
                 if (!isPower) {
                     countBullet--;
                 }
@@ -1515,22 +1515,22 @@ public class PlayerPUN2 : Photon.PunBehaviour , IPunObservable {
     void ShowBulletRM(int type, int hs ) {
         AudioController.Instance.SoundGun6();
         if (photonView.isMine) {
-            GameObject Bullet1;
+            GameObject bullet;
             if (type == 0) {
-                Bullet1 = PhotonNetwork.Instantiate("Arena/BulletPlayer/bulletRMlv1", isright  ? transform.position + new Vector3(0.7f, 0.7f, 0f) : transform.position + new Vector3(-0.7f, 0.7f, 0f), Quaternion.identity, 0);
+                bullet = PhotonNetwork.Instantiate("Arena/BulletPlayer/bulletRMlv1", isright  ? transform.position + new Vector3(0.7f, 0.7f, 0f) : transform.position + new Vector3(-0.7f, 0.7f, 0f), Quaternion.identity, 0);
             } else if (type == 1) {
-                Bullet1 = PhotonNetwork.Instantiate("Arena/BulletPlayer/bulletRMlv2", isright  ? transform.position + new Vector3(0.7f, 0.7f, 0f) : transform.position + new Vector3(-0.7f, 0.7f, 0f), Quaternion.identity, 0);
+                bullet = PhotonNetwork.Instantiate("Arena/BulletPlayer/bulletRMlv2", isright  ? transform.position + new Vector3(0.7f, 0.7f, 0f) : transform.position + new Vector3(-0.7f, 0.7f, 0f), Quaternion.identity, 0);
             }else{
-                Bullet1 = PhotonNetwork.Instantiate("Arena/BulletPlayer/bulletRMlv3", isright  ? transform.position + new Vector3(0.7f, 0.7f, 0f) : transform.position + new Vector3(-0.7f, 0.7f, 0f), Quaternion.identity, 0);
+                bullet = PhotonNetwork.Instantiate("Arena/BulletPlayer/bulletRMlv3", isright  ? transform.position + new Vector3(0.7f, 0.7f, 0f) : transform.position + new Vector3(-0.7f, 0.7f, 0f), Quaternion.identity, 0);
             }
             if (isright) {
-                Bullet1.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 550f);
+                bullet.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 550f);
             } else {
-                Bullet1.transform.localScale = new Vector3(-1, 1, 1);
-                Bullet1.GetComponent<Rigidbody2D>().AddForce(-Vector2.right * 550f);
+                bullet.transform.localScale = new Vector3(-1, 1, 1);
+                bullet.GetComponent<Rigidbody2D>().AddForce(-Vector2.right * 550f);
             }
-            Bullet1.GetComponent<BulletController>().damageBullet = damagePlayerGun*hs/2;
-            Bullet1.GetComponent<BulletController>()._parent = gameObject;
+            bullet.GetComponent<BulletController>().damageBullet = damagePlayerGun*hs/2;
+            bullet.GetComponent<BulletController>()._parent = gameObject;
         }
     }
 
@@ -1565,38 +1565,38 @@ public class PlayerPUN2 : Photon.PunBehaviour , IPunObservable {
     void LoadBullet(Vector3 pos, Vector2 dir, float force) {
         if (photonView.isMine) {
             float angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
-            GameObject Bullet1 = PhotonNetwork.Instantiate ("Arena/BulletPlayer/bullet1", transform.position + new Vector3(pos.x, pos.y, pos.z), Quaternion.Euler(new Vector3(0, 0, angle)), 0);
-            Bullet1.GetComponent<Rigidbody2D>().AddForce(dir * force);
-            Bullet1.GetComponent<BulletController>().damageBullet = damagePlayerGun;
-            Bullet1.GetComponent<BulletController>()._parent = gameObject;
-            Bullet1.GetComponent<BulletController>().type = idGun;
-            Bullet1.transform.localScale = new Vector3(-1, 1, 1);
+            GameObject bullet = PhotonNetwork.Instantiate ("Arena/BulletPlayer/bullet1", transform.position + new Vector3(pos.x, pos.y, pos.z), Quaternion.Euler(new Vector3(0, 0, angle)), 0);
+            bullet.GetComponent<Rigidbody2D>().AddForce(dir * force);
+            bullet.GetComponent<BulletController>().damageBullet = damagePlayerGun;
+            bullet.GetComponent<BulletController>()._parent = gameObject;
+            bullet.GetComponent<BulletController>().type = idGun;
+            bullet.transform.localScale = new Vector3(-1, 1, 1);
         }
     }
 
     void ShowbulletLaze(Vector3 pos) {
         if (countBullet > 0) {
             AudioController.Instance.SoundGun5();
-            GameObject laze1;
+            GameObject laz;
             if (photonView.isMine) {
-                GameObject Bullet1;
+                GameObject bullet;
                 if (isright) {
-                    Bullet1 = PhotonNetwork.Instantiate("Arena/BulletPlayer/bulletlaze", transform.position + new Vector3(pos.x, pos.y, pos.z), Quaternion.identity, 0);
+                    bullet = PhotonNetwork.Instantiate("Arena/BulletPlayer/bulletlaze", transform.position + new Vector3(pos.x, pos.y, pos.z), Quaternion.identity, 0);
                 } else {
-                    Bullet1 = PhotonNetwork.Instantiate("Arena/BulletPlayer/bulletlaze", transform.position + new Vector3(-pos.x, pos.y, pos.z), Quaternion.identity, 0);
+                    bullet = PhotonNetwork.Instantiate("Arena/BulletPlayer/bulletlaze", transform.position + new Vector3(-pos.x, pos.y, pos.z), Quaternion.identity, 0);
                 }
-                Bullet1.GetComponent<CompleteAnim>().isR = isright;
-                Bullet1.GetComponent<CompleteAnim>().damage = damagePlayerGun/ 2;
-                Bullet1.GetComponent<CompleteAnim>()._parent = gameObject;
+                bullet.GetComponent<CompleteAnim>().isR = isright;
+                bullet.GetComponent<CompleteAnim>().damage = damagePlayerGun/ 2;
+                bullet.GetComponent<CompleteAnim>()._parent = gameObject;
             }
 
             if (isright) {
-                laze1 = Instantiate(laze, transform.position + new Vector3(pos.x, pos.y, pos.z), Quaternion.identity);
+                laz = Instantiate(laze, transform.position + new Vector3(pos.x, pos.y, pos.z), Quaternion.identity);
             } else {
-                laze1 = Instantiate(laze, transform.position + new Vector3(-pos.x, pos.y, pos.z), Quaternion.identity);
-                laze1.transform.localScale = new Vector3(-1, 1, 1);
+                laz = Instantiate(laze, transform.position + new Vector3(-pos.x, pos.y, pos.z), Quaternion.identity);
+                laz.transform.localScale = new Vector3(-1, 1, 1);
             }
-            laze1.transform.parent = transform;
+            laz.transform.parent = transform;
             if (!isPower) {
                 countBullet--;
             }
@@ -1608,20 +1608,20 @@ public class PlayerPUN2 : Photon.PunBehaviour , IPunObservable {
     void ShowBulletMusic() {
         if (photonView.isMine) {
             GameObject musicAtk;
-            GameObject Bullet1;
+            GameObject bullet;
             if (isright) {
                 musicAtk = PhotonNetwork.Instantiate("Arena/BulletPlayer/musicAttack1", transform.position + new Vector3(0f, 0.5f, 0), Quaternion.Euler(0, 90, 0), 0);
-                Bullet1 = PhotonNetwork.Instantiate ("Arena/BulletPlayer/bullet1", transform.position + new Vector3(0, 0.5f, 0), Quaternion.identity, 0);
-                Bullet1.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 250);
+                bullet = PhotonNetwork.Instantiate ("Arena/BulletPlayer/bullet1", transform.position + new Vector3(0, 0.5f, 0), Quaternion.identity, 0);
+                bullet.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 250);
             } else {
                 musicAtk = PhotonNetwork.Instantiate("Arena/BulletPlayer/musicAttack1", transform.position + new Vector3(0f, 0.5f, 0), Quaternion.Euler(180, 90, 0), 0);
-                Bullet1 = PhotonNetwork.Instantiate ("Arena/BulletPlayer/bullet1", transform.position + new Vector3(0, 0.5f, 0), Quaternion.identity, 0);
-                Bullet1.GetComponent<Rigidbody2D>().AddForce(-Vector2.right * 250);
+                bullet = PhotonNetwork.Instantiate ("Arena/BulletPlayer/bullet1", transform.position + new Vector3(0, 0.5f, 0), Quaternion.identity, 0);
+                bullet.GetComponent<Rigidbody2D>().AddForce(-Vector2.right * 250);
             }
-            Bullet1.GetComponent<BulletController> ().photonView.RPC ("SetColorAlpha", PhotonTargets.All);
-            Bullet1.GetComponent<BulletController>().type = 3;
-            Bullet1.GetComponent<BulletController>().damageBullet = damagePlayerGun;
-            Bullet1.GetComponent<BulletController>()._parent = gameObject;
+            bullet.GetComponent<BulletController> ().photonView.RPC ("SetColorAlpha", PhotonTargets.All);
+            bullet.GetComponent<BulletController>().type = 3;
+            bullet.GetComponent<BulletController>().damageBullet = damagePlayerGun;
+            bullet.GetComponent<BulletController>()._parent = gameObject;
             musicAtk.GetComponent<PhotonDestroyTimeBullet>().DestroyTime (0.6f);
         }
     }
@@ -1739,9 +1739,9 @@ public class PlayerPUN2 : Photon.PunBehaviour , IPunObservable {
     }
 
     void ShowAssassin() {
-        GameObject pet1 = Instantiate(Resources.Load("Pet/3"), transform.position, Quaternion.identity) as GameObject;
-        pet1.GetComponent<Spine.PetAttackController>()._Player=gameObject;
-        pet1.GetComponent<Spine.PetAttackController>().damage = (int)((damagePlayerWp * Data.Constellation2 [2] [GameManager.levelZodiac [2]])/100);
+        GameObject pet = Instantiate(Resources.Load("Pet/3"), transform.position, Quaternion.identity) as GameObject;
+        pet.GetComponent<Spine.PetAttackController>()._Player=gameObject;
+        pet.GetComponent<Spine.PetAttackController>().damage = (int)((damagePlayerWp * Data.Constellation2 [2] [GameManager.levelZodiac [2]])/100);
     }
 
     IEnumerator ShowSkill3Cloud() {
