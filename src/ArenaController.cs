@@ -270,15 +270,15 @@ public class ArenaController : PunBehaviour
             {
                 int rand = UnityEngine.Random.Range(1, 7);
                 timesBoxLeft = (timeToEnd / 35);
-                GameObject BoxWeapon1 = PhotonNetwork.InstantiateSceneObject("Arena/BoxWeapon2", new Vector3(UnityEngine.Random.Range(-16f, -14f), 0.2f, UnityEngine.Random.Range(-16f, -14f) * 0.01f), transform.rotation, 0, null);
-                GameObject BoxWeapon2 = PhotonNetwork.InstantiateSceneObject("Arena/BoxWeapon2", new Vector3(UnityEngine.Random.Range(22f, 24f), 0.2f, UnityEngine.Random.Range(22f, 24f) * 0.01f), transform.rotation, 0, null);
-                BoxWeapon1.GetComponent<BoxWeapon>().photonView.RPC("ChangeTypeBox", PhotonTargets.All, 0, rand);
-                BoxWeapon2.GetComponent<BoxWeapon>().photonView.RPC("ChangeTypeBox", PhotonTargets.All, 0, rand);
+                GameObject boxLeft = PhotonNetwork.InstantiateSceneObject("Arena/BoxWeapon2", new Vector3(UnityEngine.Random.Range(-16f, -14f), 0.2f, UnityEngine.Random.Range(-16f, -14f) * 0.01f), transform.rotation, 0, null);
+                GameObject boxRight = PhotonNetwork.InstantiateSceneObject("Arena/BoxWeapon2", new Vector3(UnityEngine.Random.Range(22f, 24f), 0.2f, UnityEngine.Random.Range(22f, 24f) * 0.01f), transform.rotation, 0, null);
+                boxLeft.GetComponent<BoxWeapon>().photonView.RPC("ChangeTypeBox", PhotonTargets.All, 0, rand);
+                boxRight.GetComponent<BoxWeapon>().photonView.RPC("ChangeTypeBox", PhotonTargets.All, 0, rand);
 
-                ExitGames.Client.Photon.Hashtable hhs = new ExitGames.Client.Photon.Hashtable();
-                hhs.Add("CountBox", timesBoxLeft);
+                ExitGames.Client.Photon.Hashtable props = new ExitGames.Client.Photon.Hashtable();
+                props.Add("CountBox", timesBoxLeft);
 
-                PhotonNetwork.room.SetCustomProperties(hhs);
+                PhotonNetwork.room.SetCustomProperties(props);
             }
         }
     }
@@ -413,10 +413,10 @@ public class ArenaController : PunBehaviour
                         }
                     }
 
-                    ExitGames.Client.Photon.Hashtable hhs = new ExitGames.Client.Photon.Hashtable();
-                    hhs.Add("MoneyTeamA", moneyTeamA);
-                    hhs.Add("MoneyTeamB", moneyTeamB);
-                    PhotonNetwork.room.SetCustomProperties(hhs);
+                    ExitGames.Client.Photon.Hashtable props = new ExitGames.Client.Photon.Hashtable();
+                    props.Add("MoneyTeamA", moneyTeamA);
+                    props.Add("MoneyTeamB", moneyTeamB);
+                    PhotonNetwork.room.SetCustomProperties(props);
         if (PhotonNetwork.playerList.Length == 1)
         {
             playerWhoIsIt = PhotonNetwork.player.ID;
@@ -454,10 +454,10 @@ public class ArenaController : PunBehaviour
             return;
         }
 
-        ExitGames.Client.Photon.Hashtable hhs = new ExitGames.Client.Photon.Hashtable();
-        hhs.Add("StartTime", PhotonNetwork.time);
-        hhs.Add("CountBox", 0);
-        PhotonNetwork.room.SetCustomProperties(hhs);
+        ExitGames.Client.Photon.Hashtable props = new ExitGames.Client.Photon.Hashtable();
+        props.Add("StartTime", PhotonNetwork.time);
+        props.Add("CountBox", 0);
+        PhotonNetwork.room.SetCustomProperties(props);
     }
 
     public override void OnPhotonPlayerDisconnected(PhotonPlayer otherPlayer)
