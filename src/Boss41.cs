@@ -215,8 +215,8 @@ public class Boss41 : EnemyController
         }
         _countBullet++;
         posAtk[1] = new Vector3(Random.Range(-2, 18), -1.9f, 0);
-        float a = Vector2.Distance(posAtk[1], this.transform.position);
-        posAtk[0] = new Vector3(posAtk[1].x - 1, bulletIns.transform.position.y + (a * 0.6f), 0);
+        float distanceTarget = Vector2.Distance(posAtk[1], this.transform.position);
+        posAtk[0] = new Vector3(posAtk[1].x - 1, bulletIns.transform.position.y + (distanceTarget * 0.6f), 0);
         bulletIns.transform.DOPath(posAtk, 12f, PathType.CatmullRom, PathMode.TopDown2D, 10, null).SetLookAt(0.01f).SetEase(Ease.Linear).SetSpeedBased(true);
         bulletIns.GetComponent<BulletController>()._tar = this.gameObject;
 
